@@ -12,12 +12,10 @@ using ICSharpCode.SharpZipLib.Zip;
 #else
     using System;
     using System.Security.Cryptography;
-    using Io.Gloture;
 #endif
 
 #if UNITY_EDITOR||UNITY_WEBGL
 #else
-    using UnityEngine.Networking;
     using System.Xml.Serialization;
 #endif
 
@@ -27,12 +25,7 @@ using UnityEditor.Windows;
 #endif
 
 using UnityEngine.UI;
-using DG.Tweening;
 
-
-#if UNITY_ANDROID
-using UnityEngine.Purchasing;
-#endif
 
 #if UNITY_IPHONE
 using UnityEngine.SocialPlatforms;
@@ -586,7 +579,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
     }
 
     //ポップアップデータを作る
-    private void CreatePopupItem(bool createNew, int type, string message, bool getNewItem, bool synthFlag, KeyItem keyItem, SpareItem spareItem, GimmickItem gimmickItem, string stateCode)
+    private void CreatePopupItem(bool createNew, int type, string message, bool getNewItem = false, bool synthFlag = false, KeyItem keyItem = null, SpareItem spareItem = null, GimmickItem gimmickItem = null, string stateCode = null)
     {
         if (MessageArea != null)
         {

@@ -4,7 +4,7 @@ using UnityEngine.U2D;
 using UnityEngine.UI;
 
 public partial class GameManager
-    : SingletonMonoBehaviour<GameManager>
+    : SingletonMonoBehaviour<GameManager>, InputGesture
 {
     public bool DebugAllInit = false;
     public bool DebugMode = false;

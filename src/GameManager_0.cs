@@ -82,7 +82,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
     /// failed add leaves no orphan entry in the save data. For an item already held, the count is
     /// raised before the refresh and is kept even if no Image is returned.
     /// </summary>
-    private bool AddKeyItem(string eventId, bool allRefresh, bool synthFlag) 
+    private bool AddKeyItem(string eventId, bool allRefresh = false, bool synthFlag = false) 
     {
         bool addFlag = false;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using SaveGameFree;
-using DG.Tweening;
 
 /// <summary>
 /// Attached to each hint row button; forwards clicks to the SelectHintController four transforms

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using DG.Tweening;
 using SaveGameFree;
 using System.Runtime.InteropServices;
 using GoogleMobileAds.Api;
