@@ -64,7 +64,7 @@ public partial class GameManager
     public GameObject BackButton;
     public GameObject RightButton;
 
-    private int lastSelectedItemIndex = -1;
+    private int lastSelectedItemIndex = 0;
     private int selectedItemIndex = -1;
     private bool selectedItemFlag = false;
     private bool chainSelectedItemFlag = false;

@@ -43,7 +43,7 @@ public static class StoryItems
 
     /// <summary>
     /// A new page starts whenever storyPage differs from the previous matching row, so a page's
-    /// rows must be contiguous. Only the JP text is used. Rows with page 0 before any other page
+    /// rows must be contiguous. The text follows the system language. Rows with page 0 before any other page
     /// are dropped, since no list exists yet.
     /// </summary>
     public static List<StoryController.ScenarioList> GetStoryListFromId(string storyId)
@@ -66,7 +66,7 @@ public static class StoryItems
                     resultList.Add(currentScenarioList);
                 }
 
-                if (currentScenarioList != null) currentScenarioList.List.Add(item.storyDescriptionJP);
+                if (currentScenarioList != null) currentScenarioList.List.Add(Application.systemLanguage.ToString() == "Japanese" ? item.storyDescriptionJP : item.storyDescriptionEN);
                 currentPage = item.storyPage;
             }
         }
