@@ -1,0 +1,171 @@
+using System.Linq;
+using Host;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Issue 7: the title scene ("Top", TopController), driven through the host like a player.
+    public class TopTests
+    {
+        const string Store = "https://play.google.com/store/apps/details?id=com.sytavio.escape2d4";
+
+        static GameObject Obj(string path) { return GameHost.Find(path); }
+        static string Label(string path) { return Obj(path).GetComponent<Text>().text; }
+        static string Icon() { return Obj("Canvas/SoundButton").GetComponent<Image>().sprite.texture.name; }
+        static AudioSource Bgm() { return BgmManager.Instance.CurrentAudioSource; }
+
+        static bool SePlayed(string key)
+        {
+            var se = Obj("SeManager");
+            return se != null && se.GetComponents<AudioSource>().Any(s => s.clip.name == key && s.isPlaying);
+        }
+
+        // Plays a new game until its first autosave (the menu button saves), then launches the title again.
+        static string MakeSave(SystemLanguage language)
+        {
+            string dir = Play.Boot();
+            Play.Do("click Canvas/StartButton", "wait 2", "click Canvas/TopView/StartButton", "wait 3");
+            var gm = SingletonMonoBehaviour<GameManager>.Instance;
+            for (int i = 0; i < 30 && gm.StoryDialog.activeInHierarchy; i++) Play.Do("tap 540 960", "wait 1");
+            Play.Do("click Canvas/FooterArea/MenuButton");
+            Assert.True(gm.saveData.gameBoolDatas.ContainsKey("keop1"));
+            GameHost.Boot(dir, language);
+            return dir;
+        }
+
+        [Fact]
+        public void Launch_PlaysTitleMusic_CurtainAndSoundIcon_WritesFirstRunPrefs()
+        {
+            Play.Boot();
+            Assert.Equal("Top", GameHost.SceneName);
+            Assert.Equal("bgm_main", Bgm().clip.name);
+            Assert.True(Bgm().isPlaying);
+            Assert.Equal(0.3f, Bgm().volume);
+            Assert.True(SePlayed("se_curtain"));
+            Assert.NotNull(Obj("Canvas/Curtain").GetComponent<Animation>());
+            Assert.Equal("bt_sound_on", Icon());
+            Assert.True(PlayerPrefsX.GetBool("V1.0.0"));
+            Assert.Equal(0, PlayerPrefs.GetInt("CFIAS", -1));
+            Assert.False(Obj("Canvas/InitDialog").activeSelf);
+            Assert.False(Obj("Canvas/FinishDialog").activeSelf);
+        }
+
+        [Fact]
+        public void Start_WithoutSave_ClosesCurtainThenLoadsGame()
+        {
+            Play.Boot();
+            Play.Do("click Canvas/StartButton");
+            Assert.False(Obj("Canvas/InitDialog").activeSelf);
+            Assert.True(Obj("Canvas/Curtain").GetComponent<Animation>().IsPlaying("CurtainClosure"));
+            Assert.Equal("Top", GameHost.SceneName);
+            Play.Do("wait 1.5");
+            Assert.Equal("Game", GameHost.SceneName);
+            Assert.NotNull(SingletonMonoBehaviour<GameManager>.Instance);
+        }
+
+        [Fact]
+        public void Start_WithSave_AsksInEitherLanguage_CancelCloses_OkWipesAndStarts()
+        {
+            string dir = MakeSave(SystemLanguage.Japanese);
+            Play.Do("click Canvas/StartButton");
+            Assert.True(Obj("Canvas/InitDialog").activeSelf);
+            Assert.Equal("セーブデータを削除して\n最初からやり直しますか？", Label("Canvas/InitDialog/Container/ConstInitLabel"));
+
+            GameHost.Boot(dir, SystemLanguage.English);
+            Play.Do("click Canvas/StartButton");
+            Assert.StartsWith("Would you like to delete the save data", Label("Canvas/InitDialog/Container/ConstInitLabel"));
+            Play.Do("click Canvas/InitDialog/Container/CancelButton", "wait 1.5");
+            Assert.False(Obj("Canvas/InitDialog").activeSelf);
+            Assert.Equal("Top", GameHost.SceneName);
+
+            Play.Do("click Canvas/StartButton", "click Canvas/InitDialog/Container/OkButton");
+            Assert.False(Obj("Canvas/InitDialog").activeSelf);
+            Play.Do("wait 1.5");
+            Assert.Equal("Game", GameHost.SceneName);
+            var save = SingletonMonoBehaviour<GameManager>.Instance.saveData;
+            Assert.Empty(save.gameBoolDatas);
+            Assert.Empty(save.itemDatas);
+
+            // The wiped save no longer counts: Start goes straight to the game.
+            GameHost.Boot(dir, SystemLanguage.English);
+            Play.Do("click Canvas/StartButton");
+            Assert.False(Obj("Canvas/InitDialog").activeSelf);
+            Assert.True(Obj("Canvas/Curtain").GetComponent<Animation>().IsPlaying("CurtainClosure"));
+        }
+
+        [Fact]
+        public void Continue_LoadsGameWithTheSave()
+        {
+            MakeSave(SystemLanguage.English);
+            Play.Do("click Canvas/ContinueButton");
+            Assert.True(Obj("Canvas/Curtain").GetComponent<Animation>().IsPlaying("CurtainClosure"));
+            Play.Do("wait 1.5");
+            Assert.Equal("Game", GameHost.SceneName);
+            Assert.True(SingletonMonoBehaviour<GameManager>.Instance.saveData.gameBoolDatas["keop1"]);
+        }
+
+        [Fact]
+        public void Sound_TogglesMusicEffectsAndIcon_KeptAfterRestart()
+        {
+            string dir = Play.Boot();
+            Play.Do("click Canvas/SoundButton");
+            Assert.Equal(0f, Bgm().volume);
+            Assert.Equal("bt_sound_off", Icon());
+            Assert.True(PlayerPrefsX.GetBool("SOUND"));
+
+            GameHost.Boot(dir);
+            Assert.Equal(0f, Bgm().volume);
+            Assert.Equal("bt_sound_off", Icon());
+            Assert.False(SePlayed("se_curtain"));
+            Play.Do("click Canvas/ReviewButton");
+            Assert.False(SePlayed("se_button1"));
+
+            Play.Do("click Canvas/SoundButton");
+            Assert.Equal(0.3f, Bgm().volume);
+            Assert.Equal("bt_sound_on", Icon());
+            GameHost.Boot(dir);
+            Assert.False(PlayerPrefsX.GetBool("SOUND"));
+            Assert.Equal(0.3f, Bgm().volume);
+            Assert.Equal("bt_sound_on", Icon());
+        }
+
+        [Fact]
+        public void Finish_ButtonAndBackKey_AskInEitherLanguage_CancelCloses_OkQuits()
+        {
+            string dir = Play.Boot();
+            Play.Do("click Canvas/FinishButton");
+            Assert.True(Obj("Canvas/FinishDialog").activeSelf);
+            Assert.Equal("Do you want to finish?", Label("Canvas/FinishDialog/Container/ConstFinishLabel"));
+            Play.Do("click Canvas/FinishDialog/Container/CancelButton");
+            Assert.False(Obj("Canvas/FinishDialog").activeSelf);
+            Assert.False(EngineHost.QuitRequested);
+
+            GameHost.Boot(dir, SystemLanguage.Japanese);
+            Play.Do("key Escape");
+            Assert.True(Obj("Canvas/FinishDialog").activeSelf);
+            Assert.Equal("アプリを終了しますか？", Label("Canvas/FinishDialog/Container/ConstFinishLabel"));
+            Assert.False(EngineHost.QuitRequested);
+            Play.Do("click Canvas/FinishDialog/Container/OkButton");
+            Assert.True(EngineHost.QuitRequested);
+        }
+
+        [Fact]
+        public void ReviewShareReport_OpenStoreShareSheetAndMail_InEitherLanguage()
+        {
+            string dir = Play.Boot();
+            Play.Do("click Canvas/ReviewButton", "click Canvas/ShareButton", "click Canvas/ReportButton");
+            Assert.Equal(Store, EngineHost.OpenedUrls[0]);
+            Assert.True(SePlayed("se_button1"));
+            Assert.Equal("App Share", AndroidSocialGate.LastCaption);
+            Assert.Contains("\n" + Store + "\n", AndroidSocialGate.LastMessage);
+            Assert.StartsWith("mailto:", EngineHost.OpenedUrls[1]);
+
+            GameHost.Boot(dir, SystemLanguage.Japanese);
+            Play.Do("click Canvas/ShareButton");
+            Assert.Equal("アプリをシェアする", AndroidSocialGate.LastCaption);
+            Assert.Contains("\n" + Store + "\n#脱出ゲーム", AndroidSocialGate.LastMessage);
+        }
+    }
+}
