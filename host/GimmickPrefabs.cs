@@ -1,6 +1,7 @@
 // Stands in for the editor-made gimmick prefabs "Prefabs/gimmick001".."gimmick013" (opened by GameManager in popupDialog3's
 // "Container/Gimmicks"): each is laid out as its GimmickController0NN(Manager) reads it, inspector fields set, buttons and
-// EventTriggers wired as persistent listeners. Positions are local to the prefab root, in screen pixels (1 px = 1 world unit).
+// EventTriggers wired as persistent listeners. Every parent sits at the origin; positions are screen pixels (1 px = 1 world
+// unit, origin bottom left) around the popup's centre (540, 960).
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
@@ -30,11 +31,13 @@ namespace Host
             EngineHost.RegisterPrefab("Prefabs/gimmick013", Gimmick013);
         }
 
-        // An Image object at a local position; the sprite is a blank one of that name.
+        const float CX = 540f, CY = 960f;
+
+        // An Image object at (x, y) from the popup's centre; the sprite is a blank one of that name.
         static Image At(string name, Transform parent, float x, float y, string sprite = null)
         {
             var image = Build.Image(name, parent, sprite);
-            image.transform.localPosition = new Vector3(x, y, 0f);
+            image.transform.localPosition = new Vector3(CX + x, CY + y, 0f);
             return image;
         }
 
@@ -74,7 +77,7 @@ namespace Host
                 ctrl.buttonImage = image;
                 Click(image, i == 0 ? (UnityAction)ctrl.OnButtonClick1 : i == 1 ? (UnityAction)ctrl.OnButtonClick2 : ctrl.OnButtonClick3);
             }
-            Build.Button("ResetButton", root.transform, manager.OnButtonReset).transform.localPosition = new Vector3(0f, -300f, 0f);
+            Build.Button("ResetButton", root.transform, manager.OnButtonReset).transform.localPosition = new Vector3(CX, CY - 300f, 0f);
             return root;
         }
 
@@ -107,7 +110,7 @@ namespace Host
             for (int i = 0; i < 3; i++)
             {
                 var face = Build.Image(names[i] + "Image", root.transform);
-                Build.Touchable(face.gameObject, (i - 1) * 300f, 0f, 240f, 240f, "GimmickPopup");
+                Build.Touchable(face.gameObject, CX + (i - 1) * 300f, CY, 240f, 240f, "GimmickPopup");
                 hands[i] = At(names[i], root.transform, (i - 1) * 300f, 0f, "gimmick003_hand").gameObject;
             }
             ctrl.first = hands[0];
@@ -128,7 +131,7 @@ namespace Host
             for (int i = 0; i < 6; i++)
             {
                 var block = Build.Image("Block" + (i + 1), root.transform, "gimmick005_block");
-                Build.Touchable(block.gameObject, (i - 2.5f) * 150f, -200f, 120f, 160f, "GimmickPopup");
+                Build.Touchable(block.gameObject, CX + (i - 2.5f) * 150f, CY - 200f, 120f, 160f, "GimmickPopup");
                 ctrl.buttonList.Add(block.gameObject);
             }
             return root;
@@ -146,7 +149,7 @@ namespace Host
                 ctrl.buttonImage = image;
                 Click(image, ctrl.OnButtonClick);
             }
-            Build.Button("ResetButton", root.transform, manager.OnButtonReset).transform.localPosition = new Vector3(0f, -400f, 0f);
+            Build.Button("ResetButton", root.transform, manager.OnButtonReset).transform.localPosition = new Vector3(CX, CY - 400f, 0f);
             return root;
         }
 
@@ -163,7 +166,7 @@ namespace Host
                 Click(image, (UnityAction)System.Delegate.CreateDelegate(typeof(UnityAction), ctrl, "OnButtonClick"));
             }
             Build.Button("ResetButton", root.transform, (UnityAction)System.Delegate.CreateDelegate(typeof(UnityAction), manager, "OnButtonReset"))
-                .transform.localPosition = new Vector3(0f, -300f, 0f);
+                .transform.localPosition = new Vector3(CX, CY - 300f, 0f);
             return root;
         }
 
@@ -192,9 +195,10 @@ namespace Host
             Trigger(trigger, EventTriggerType.Drag, ctrl.OnDrag);
             Trigger(trigger, EventTriggerType.EndDrag, ctrl.OnEndDrag);
             Trigger(trigger, EventTriggerType.PointerUp, ctrl.OnPointerUp);
-            ctrl.dial = Build.Image("Dial", root.transform, "gimmick013_dial").gameObject;
-            ctrl.dialTap = Build.Image("DialTap", root.transform, "gimmick013_dial_tap", false).gameObject;
-            ctrl.dialDescription = Build.Image("DialDescription", root.transform, "gimmick013_description").gameObject;
+            ctrl.dial = At("Dial", root.transform, 0f, 0f, "gimmick013_dial").gameObject;
+            ctrl.dialTap = At("DialTap", root.transform, 0f, 0f, "gimmick013_dial_tap").gameObject;
+            ctrl.dialTap.SetActive(false);
+            ctrl.dialDescription = At("DialDescription", root.transform, 0f, -350f, "gimmick013_description").gameObject;
             return root;
         }
     }
