@@ -15,10 +15,11 @@ namespace Host
     {
         public static string SceneName { get; internal set; } = "";
 
-        public static void Boot(string dataDir, SystemLanguage language = SystemLanguage.English)
+        public static void Boot(string dataDir, SystemLanguage language = SystemLanguage.English, Rect? safeArea = null)
         {
             EngineHost.Reset(dataDir);
             EngineHost.Language = language;
+            EngineHost.SetScreen(Screen.width, Screen.height, safeArea ?? new Rect(0, 0, Screen.width, Screen.height));
             EngineHost.RegisterScene("Top", TopScene.Build);
             EngineHost.RegisterScene("Game", GameScene.Build);
             GameScene.RegisterAssets();

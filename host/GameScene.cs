@@ -55,6 +55,8 @@ namespace Host
 
             // Header: room name and the item bar.
             var header = Host.Build.Node("HeaderArea", c, false);   // shown when play starts (GameManager.Update)
+            ((RectTransform)header.transform).anchorMin = new Vector2(0f, 1f);   // a strip along the top edge
+            ((RectTransform)header.transform).anchorMax = Vector2.one;
             header.AddComponent<SafeAreaBounds>();
             var roomName = Host.Build.Text("RoomNameText", header.transform);
             var bar = Host.Build.Node("ItemBar", header.transform);
@@ -79,6 +81,8 @@ namespace Host
 
             // Footer: room moves, menu and hints.
             var footer = Host.Build.Node("FooterArea", c, false);
+            ((RectTransform)footer.transform).anchorMin = Vector2.zero;   // a strip along the bottom edge
+            ((RectTransform)footer.transform).anchorMax = new Vector2(1f, 0f);
             footer.AddComponent<SafeAreaBounds>();
             var left = Host.Build.Button("LeftButton", footer.transform, gm.ButtonClickForLeft).gameObject;
             var back = Host.Build.Button("BackButton", footer.transform, gm.ButtonClickForBack).gameObject;
