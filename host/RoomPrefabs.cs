@@ -24,7 +24,7 @@ namespace Host
                 Area(e, "Doorway", 1, null, E(EventType.MOVE_MAIN_ROOM, "bg_game02_01", "ke001"));
                 Area(e, "Box", 3, "object004a", E(EventType.KEY_EVENT, "ke002"));
                 Ladder(e, "object037", "ke010");
-                Area(e, "HighShelf", 5, null, E(EventType.LOOK_SPARE, "spare019"));
+                Build.Image("Item", Area(e, "HighShelf", 5, null, E(EventType.LOOK_SPARE, "spare019")), "item018");   // the key seen up there
             });
             Room("bg_game01_02", e =>
             {
@@ -67,7 +67,9 @@ namespace Host
             });
             Room("bg_game04_01", e =>
             {
-                Area(e, "Flashlight", 0, "item014", E(EventType.GET_ITEM, "item014"));
+                var hook = E(EventType.GET_ITEM, "item014");
+                hook.eventRequirementId = "item013";   // out of reach: hooked down with the crowbar, or once ke030 is done
+                Area(e, "Flashlight", 0, "item014", hook);
                 Area(e, "Switches", 3, null, E(EventType.LOOK_GIMMICK, "gimmick006"));
                 Area(e, "Bag", 4, "item033", E(EventType.GET_ITEM, "item033", "gimmick006"));
             });

@@ -764,9 +764,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
         if (!saveData.gameBoolDatas.TryGetValueEx("ke027", false))
         {
-            // The crowbar, "item013", is removed here even though the shared check below also
-            // removes it.
-            if (objectItem != null && currentSelectedItem != null && currentSelectedItem.keyId != null && currentSelectedItem.keyId.Equals("item013") && objectItem.objectId.Equals("object060") && RemoveKeyItem(currentSelectedItem.keyId))
+            if (objectItem != null && currentSelectedItem != null && currentSelectedItem.keyId != null && currentSelectedItem.keyId.Equals("item013") && objectItem.objectId.Equals("object060"))
             {
                 result = true;
 

@@ -186,10 +186,10 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                                                 // stay in sync.
                                                 if (linkedBackgroundItemForPopup != null)
                                                 {
-                                                    if (!saveData.gameBoolDatas.TryGetValueEx(currentRoomItem.roomId + " " + linkedBackgroundItemForPopup.parent.gameObject.name + " " + tfm.gameObject.name + " " + spriteName, false))
+                                                    if (!saveData.gameBoolDatas.TryGetValueEx(currentRoomItem.roomId + " " + linkedBackgroundItemForPopup.parent.gameObject.name + " " + linkedBackgroundItemForPopup.gameObject.name + " " + spriteName, false))
                                                     {
                                                         //現在いた部屋が1文字じゃない時;
-                                                        saveData.gameBoolDatas.AddOrReplace(currentRoomItem.roomId + " " + linkedBackgroundItemForPopup.parent.gameObject.name + " " + tfm.gameObject.name + " " + spriteName, true);
+                                                        saveData.gameBoolDatas.AddOrReplace(currentRoomItem.roomId + " " + linkedBackgroundItemForPopup.parent.gameObject.name + " " + linkedBackgroundItemForPopup.gameObject.name + " " + spriteName, true);
                                                         linkedBackgroundItemForPopup.gameObject.SetActive(false);
                                                     }
                                                 }
@@ -208,10 +208,10 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                                                 saveData.gameBoolDatas.AddOrReplace(rectTransform.parent.parent.name + " " + rectTransform.gameObject.name + " " + tfm.gameObject.name + " " + spriteName, true);
                                                 if (linkedBackgroundItemForPopup != null)
                                                 {
-                                                    if (!saveData.gameBoolDatas.TryGetValueEx(currentRoomItem.roomId + " " + linkedBackgroundItemForPopup.parent.gameObject.name + " " + tfm.gameObject.name + " " + spriteName, false))
+                                                    if (!saveData.gameBoolDatas.TryGetValueEx(currentRoomItem.roomId + " " + linkedBackgroundItemForPopup.parent.gameObject.name + " " + linkedBackgroundItemForPopup.gameObject.name + " " + spriteName, false))
                                                     {
                                                         //現在いた部屋が1文字じゃない時;
-                                                        saveData.gameBoolDatas.AddOrReplace(currentRoomItem.roomId + " " + linkedBackgroundItemForPopup.parent.gameObject.name + " " + tfm.gameObject.name + " " + spriteName, true);
+                                                        saveData.gameBoolDatas.AddOrReplace(currentRoomItem.roomId + " " + linkedBackgroundItemForPopup.parent.gameObject.name + " " + linkedBackgroundItemForPopup.gameObject.name + " " + spriteName, true);
                                                         linkedBackgroundItemForPopup.gameObject.SetActive(false);
                                                     }
                                                 }

@@ -324,7 +324,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 //RoomManagerに取得した前後の部屋を登録
                 SingletonMonoBehaviour<RoomManager>.Instance.LastRoomItem = saveData.roomManagerItem.rmLastRoomItem;
                 SingletonMonoBehaviour<RoomManager>.Instance.CurrentRoomItem = saveData.roomManagerItem.rmCurrentRoomItem;
-
+                RoomNameText.text = Application.systemLanguage.ToString() == "Japanese" ? SingletonMonoBehaviour<RoomManager>.Instance.CurrentRoomItem.roomNameJP : SingletonMonoBehaviour<RoomManager>.Instance.CurrentRoomItem.roomNameEN;
 
                 //ボタン更新(描画反映前)
                 RefreshItemAndObjectInRoom(SingletonMonoBehaviour<RoomManager>.Instance.CurrentParentRoom.transform.Find(SingletonMonoBehaviour<RoomManager>.Instance.CurrentParentRoom.name));
@@ -531,7 +531,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
             if (checkDataItem)
             {
-                popupItems.Clear();
+                while (popupItems.Count > 0) RefreshForPopupContents(true);
                 MessageArea.SetActive(false); //(不要処理の可能性あり)
             }
         }

@@ -445,9 +445,6 @@ public partial class GameManager
         else
         {
             bannerView1.Show();
-            bannerView2.Show();
-
-            zZucksBanner.enabled = true;
 
             // Set when the story or ending dialog is open; either one forces every banner to be
             // hidden.

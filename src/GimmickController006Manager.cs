@@ -35,8 +35,10 @@ public class GimmickController006Manager : MonoBehaviour {
 
 	private void Awake() {
 		InitializeInputList();
-		LoadStatusFromSaveData();
 	}
+
+	// Restored in Start, after the buttons' Awake, which renames every button's sprite "off".
+	private void Start() { LoadStatusFromSaveData(); }
 
 	public bool GetClearStatus() {
 		return clear;

@@ -448,6 +448,7 @@ public class SelectHintController : MonoBehaviour
 				answerLockImageImage.enabled = true;
 				eachInstance.hintItem.unlockAnswer = false;
 			}
+			eachInstance.hintItem = SingletonMonoBehaviour<GameManager>.Instance.saveData.hintDatas [index];
 		}
 	}
 
