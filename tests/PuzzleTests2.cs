@@ -110,7 +110,7 @@ namespace Game.Tests
         {
             string dir = PlayTo("008", SystemLanguage.Japanese);
             Assert.True(Open("gimmick008"));
-            Assert.False(SePlayed("se_gimmick"));
+            Assert.False(SePlayed("se_gimmick"));   // the route reaches 008 before any other puzzle is solved
             Do(Answers["008"]);
             Assert.True(SePlayed("se_gimmick"));
             Assert.False(Flag("gimmick008"));   // the unlock follows about a second later
