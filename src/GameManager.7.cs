@@ -389,6 +389,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
             if (AutoSave)
             {
+                SaveRoomManagerItem();
                 SaveProcessAtFirst();
             }
         }

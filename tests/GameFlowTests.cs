@@ -248,7 +248,8 @@ namespace Game.Tests
             Assert.Null(Obj("BaseRoom/bg_game01_02"));
             string save = File.ReadAllText(Path.Combine(dir, "SAVE_V1.0.0.json"));
             Assert.DoesNotContain("item004", save);
-            Assert.DoesNotContain("bg_game01_02", save);
+            Assert.DoesNotContain("\"roomId\":\"bg_game01_02\"", save);
+            Assert.Contains("\"roomId\":\"bg_game01_01\"", save);
         }
     }
 }

@@ -87,8 +87,7 @@ namespace Game.Tests
             Do("HintDialog/Container/CloseButton");
             Assert.False(Gm.HintDialog.activeSelf);
 
-            Do("F:RightButton", "wait 1.5");   // the save holds a room only after a move
-            GameHost.Boot(dir);
+            GameHost.Boot(dir);                // no move yet: the first room is in the save from the start
             Enter("ContinueButton");
             Assert.True(Gm.saveData.gameBoolDatas["keop1"]);
             Assert.Contains(Gm.saveData.itemDatas, k => k.keyId == "item004");
