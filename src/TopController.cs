@@ -311,6 +311,7 @@ public class TopController : MonoBehaviour
         saveData.gameBoolDatas.Clear();
         saveData.gameIntDatas.Clear();
         saveData.hintDatas.Clear();
+        saveData.saved = false;
 
         SaveProcess();
     }

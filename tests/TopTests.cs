@@ -87,6 +87,9 @@ namespace Game.Tests
             var save = SingletonMonoBehaviour<GameManager>.Instance.saveData;
             Assert.Empty(save.gameBoolDatas);
             Assert.Empty(save.itemDatas);
+            Play.Do("click Canvas/TopView/StartButton");   // the game's own Start does not ask again
+            Assert.False(Obj("Canvas/InitDialog").activeSelf);
+            Assert.True(Obj("Canvas/StoryDialog").activeSelf);
 
             // The wiped save no longer counts: Start goes straight to the game.
             GameHost.Boot(dir, SystemLanguage.English);
