@@ -226,6 +226,7 @@ namespace Host
             gm.BackButton = back;
             gm.RightButton = right;
             gm.InterAdArea = interAd;
+            gm.timeForDisplayInterAd = 0.3f;   // inspector value at the timer's gate: the interstitial shows once, a second after the scene starts
             gm.HeaderAdArea = headerAd;
             gm.FooterAdArea = footerAd;
             gm.MenuAdArea = menuAd;

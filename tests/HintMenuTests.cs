@@ -174,6 +174,10 @@ namespace Game.Tests
             Play.Boot();
             Enter("StartButton", true);
             Assert.Equal("HF", Ads());
+            var interstitial = Gm.InterAdArea.GetComponent<InterstitialAdZucks>();
+            Assert.Equal(1, interstitial.ShowCount);   // the timer ran down once after the scene started
+            Do("wait 5");
+            Assert.Equal(1, interstitial.ShowCount);
             Do("F:HintButton");
             Assert.Equal("F", Ads());
             Do("HintDialog/Container/CloseButton", "F:MenuButton");
