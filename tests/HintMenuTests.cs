@@ -132,6 +132,24 @@ namespace Game.Tests
             Assert.True(Gm.saveData.hintDatas[2].unlockAnswer);
         }
 
+        // When neither video network has a video, OK shows the load error and nothing unlocks.
+        [Fact]
+        public void HintVideo_NoneReady_ShowsLoadErrorAndStaysLocked()
+        {
+            Maio.NoFill = GoogleMobileAds.Api.RewardBasedVideoAd.NoFill = true;
+            try
+            {
+                Play.Boot();
+                Enter("StartButton");
+                Do("F:HintButton", "click " + Row(0) + "HintButton");
+                Assert.DoesNotContain("[ad]", Do("H:VideoDialog/Container/OkButton"));
+                Assert.Equal("You can not load video ads.Please leave a while and try again.", Label(Msg + "MessageBlock/Message"));
+                Assert.False(Gm.saveData.hintDatas[0].unlockHint);
+                Assert.True(Locked(0, "Hint"));
+            }
+            finally { Maio.NoFill = GoogleMobileAds.Api.RewardBasedVideoAd.NoFill = false; }
+        }
+
         // Job 15, in Japanese: open, sound off and on, report, review, share, close; home goes back to the game's top
         // view (with its PR and more-apps links).
         [Fact]

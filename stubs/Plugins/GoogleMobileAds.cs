@@ -96,9 +96,13 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> OnAdClosed;
         public event EventHandler<Reward> OnAdRewarded;
 
+        // Set by a test: loading fails with no fill.
+        public static bool NoFill;
+
         public void LoadAd(AdRequest request, string adUnitId)
         {
-            loaded = true;
+            loaded = !NoFill;
+            if (NoFill && OnAdFailedToLoad != null) OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "No fill" });
         }
 
         public bool IsLoaded()

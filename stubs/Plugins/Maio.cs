@@ -20,6 +20,9 @@ public static class Maio
 
     public static bool TestMode { get; private set; }
 
+    // Set by a test: no video is ready to show.
+    public static bool NoFill;
+
     public static void SetAdTestMode(bool adTestMode)
     {
         TestMode = adTestMode;
@@ -32,12 +35,12 @@ public static class Maio
 
     public static bool CanShow()
     {
-        return started;
+        return started && !NoFill;
     }
 
     public static void Show()
     {
-        if (!started) return;
+        if (!CanShow()) return;
         Debug.Log("[ad] maio video shown");
         if (OnFinishedAd != null) OnFinishedAd(ZoneId, PlayTime, false, "");
         if (OnClosedAd != null) OnClosedAd(ZoneId);
