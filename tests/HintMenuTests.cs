@@ -207,8 +207,16 @@ namespace Game.Tests
         }
 
         // The way out from a new game: N tap grid cell N (host/RoomPrefabs.cs), C close popups, L/R/B arrows, w wait,
-        // iNNN select item NNN, gNNN[/path]:names gimmick buttons (path Buttons/Button), d drag, D gimmick013's dial.
-        const string Route = "3 C L C 4 C 3 C i009 0 w3 C 1 C R C 0 i006 4 w3 C 1 w2 C 0 4 g001:112333 w2 C 3 C 1 4 g004:111112223445555556666 w2 C 4 C R C R C 0 C 3 w1.5 4 C R C 3 g006/Grid/Button:02,03,05,07,09,10,12,15 w2 C 4 C R C 0 w3 C 3 g008:1111233344 w2 C 4 C R C 7 C i017 6 C 7 w1 C 0 g002/Tiles/Tile:121314 w2 C 1 C 3 C B C 6 C 9 w1.5 C 5 C i017 4 C 5 4 4 C 4 C 1 w1.5 C 2 4 d003:240,960,140,1060 d003:540,960,640,1060 d003:840,960,740,860 w2 C 5 C R C 0 C 6 i015 3 C 4 C B C i018 0 C 1 C R C 0 i011 4 w3 C 1 C i012 6 w3 C 7 i013 4 w1 C 5 i020 3 3 C 3 g009:111112233344444444455555556666 w2 C 4 C 8 w1.5 C C 4 C i041 3 C 4 C 6 g010:112222223333344455555566666 w2 C 7 C 9 g007:1134444444445556 w2 C 10 C L C B C 4 C 0 i025 4 C 5 C 4 w1.5 C 6 g011/Arrows/:RLLRRRL w2 C 7 C 5 w1.5 C 6 C 7 C 3 w1.5 C B C i019 0 w3 C 1 i026 4 w3 C 2 w1.5 C 0 w1.5 C L C 0 i031 4 w2 C 1 w1.5 C C 1 C i017 0 C 1 i013 4 w3 C 3 g012:1111111122333333334444444555555 w2 C 4 C 0 C 1 w1.5 C C 3 C i019 1 w2 C 0 C 2 C i033 i033 i034 7 w1 C i035 4 w2 C 5 C 6 i036 4 w2 C 7 C i027 i027 7 w1 C B C B C 3 5 3 C 3 i038 4 w2 5 D w2 C 4 C 6 i016 4 w3 C 7 w1.5 C L C 1 C";
+        // iNNN select item NNN, gNNN[/path]:names gimmick buttons (path Buttons/Button), d drag, D gimmick013's dial;
+        // " | " splits it where both red gears are held and after item027 is taken apart.
+        const string Route = "3 C L C 4 C 3 C i009 0 w3 C 1 C R C 0 i006 4 w3 C 1 w2 C 0 4 g001:112333 w2 C 3 C 1 4 g004:111112223445555556666 w2 C 4 C R C R C 0 C 3 w1.5 4 C R C 3 g006/Grid/Button:02,03,05,07,09,10,12,15 w2 C 4 C R C 0 w3 C 3 g008:1111233344 w2 C 4 C R C 7 C i017 6 C 7 w1 C 0 g002/Tiles/Tile:121314 w2 C 1 C 3 C B C 6 C 9 w1.5 C 5 C i017 4 C 5 4 4 C 4 C 1 w1.5 C 2 4 d003:240,960,140,1060 d003:540,960,640,1060 d003:840,960,740,860 w2 C 5 C R C 0 C 6 i015 3 C 4 C B C i018 0 C 1 C R C 0 i011 4 w3 C 1 C i012 6 w3 C 7 i013 4 w1 C 5 i020 3 3 C 3 g009:111112233344444444455555556666 w2 C 4 C 8 w1.5 C C 4 C i041 3 C 4 C 6 g010:112222223333344455555566666 w2 C 7 C 9 g007:1134444444445556 w2 C 10 C L C B C 4 C 0 i025 4 C 5 C 4 w1.5 C 6 g011/Arrows/:RLLRRRL w2 C 7 C 5 w1.5 C 6 C 7 C 3 w1.5 C B C i019 0 w3 C 1 i026 4 w3 C 2 w1.5 C 0 w1.5 C L C 0 i031 4 w2 C 1 w1.5 C C 1 C i017 0 C 1 i013 4 w3 C 3 g012:1111111122333333334444444555555 w2 C 4 C 0 C 1 w1.5 C C 3 C i019 1 w2 C 0 C 2 C i033 i033 i034 7 w1 C i035 4 w2 C 5 C 6 i036 4 w2 C 7 C | i027 i027 7 w1 C | B C B C 3 5 3 C 3 i038 4 w2 5 D w2 C 4 C 6 i016 4 w3 C 7 w1.5 C L C 1 C";
+
+        // The item bar's slot showing item NNN (null if none), and the count badge on it.
+        static Transform Slot(string n)
+        {
+            return Gm.content.Cast<Transform>().FirstOrDefault(s => s.Find("Image").gameObject.activeSelf && s.Find("Image").GetComponent<Image>().sprite.name.StartsWith("item" + n));
+        }
+        static string Badge(string n) { var t = Slot(n).Find("Text"); return t.gameObject.activeSelf ? t.GetComponent<Text>().text : "-"; }
 
         static void Walk(string route)
         {
@@ -220,9 +228,7 @@ namespace Game.Tests
                 else if (t[0] == 'w') Do("wait " + a);
                 else if (t[0] == 'C') for (int i = 0; i < 4; i++) Do("CloseButton", "wait 0.4");
                 else if ("LRB".Contains(t[0])) Do("F:" + (t == "L" ? "Left" : t == "R" ? "Right" : "Back") + "Button", "wait 1.5");
-                else if (t[0] == 'i')
-                    Do("HeaderArea/ItemBar/Viewport/Content/" + Gm.content.Cast<Transform>().First(s => s.Find("Image").gameObject.activeSelf &&
-                        s.Find("Image").GetComponent<Image>().sprite.name.StartsWith("item" + a)).name);
+                else if (t[0] == 'i') Do("HeaderArea/ItemBar/Viewport/Content/" + Slot(a).name);
                 else if (t[0] == 'g')
                 {
                     var p = a.Split(':');
@@ -238,13 +244,22 @@ namespace Game.Tests
         }
 
         // Job 16: cutting the chain and boarding the helicopter plays story002 with no header, footer or banner; when it
-        // ends the ending dialog opens (no banner); its home button goes back to the top view.
+        // ends the ending dialog opens (no banner); its home button goes back to the top view. On the way (job 11): the
+        // second red gear shows a count badge of 2 (kept when the bar is redrawn), and item027 taken apart in its close-up
+        // gives item037 and item038 in its place.
         [Fact]
-        public void Ending_EscapePlaysStory002_ThenEndingDialog_HomeToTopView()
+        public void Ending_EscapePlaysStory002_ThenEndingDialog_HomeToTopView_DisassembleAndCountBadgeOnTheWay()
         {
             Play.Boot();
             Enter("StartButton");
-            Walk(Route);
+            var part = Route.Split(" | ");
+            Walk(part[0]);
+            Assert.Equal("2", Badge("032"));
+            Walk(part[1]);
+            Assert.Equal(",db,db", string.Join(",", new[] { "027", "037", "038" }.Select(n =>
+                (Gm.saveData.itemDatas.Exists(k => k.keyId == "item" + n) ? "d" : "") + (Slot(n) != null ? "b" : ""))));
+            Assert.Equal("2", Badge("032"));
+            Walk(part[2]);
             Assert.Equal("bg_game12_02", RoomManager.Instance.CurrentRoomItem.roomId);
             Walk("i040 0 w1");
             Assert.True(Gm.saveData.gameBoolDatas["ke037"]);
