@@ -3,12 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Host;
-using SaveGameFree;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 using zTap;
+using static Game.Tests.Play;
 
 namespace Game.Tests
 {
@@ -42,19 +41,6 @@ namespace Game.Tests
             public void OnGestureDrag(GestureInfo info) { Log.Add(name + ":drag"); }
             public void OnGestureUp(GestureInfo info) { Log.Add(name + ":up"); }
             public void OnGestureFlick(GestureInfo info) { Log.Add(name + ":flick"); }
-        }
-
-        // Title → game scene → new game; the opening story is tapped through and the prologue messages closed.
-        static string StartNewGame()
-        {
-            string dir = Play.Boot();
-            Play.Do("click Canvas/StartButton", "wait 2", "click Canvas/TopView/StartButton", "wait 3");
-            var gm = SingletonMonoBehaviour<GameManager>.Instance;
-            for (int i = 0; i < 30 && gm.StoryDialog.activeInHierarchy; i++) Play.Do("tap 540 960", "wait 1");
-            Assert.False(gm.StoryDialog.activeInHierarchy);
-            for (int i = 0; i < 10 && gm.popupItems.Count > 0; i++) Play.Do("click Canvas/CloseButton", "wait 1");
-            Assert.Empty(gm.popupItems);
-            return dir;
         }
 
         // ---- issue 2: the engine stand-in ----
@@ -106,13 +92,12 @@ namespace Game.Tests
         [Fact]
         public void Saver_SaveDuringPlay_IsRestoredAfterRestart()
         {
-            string dir = StartNewGame();
+            string dir = NewGame();
             Play.Do("tap 180 1200", "wait 2");   // the box in the first room: ke002 gives the can opener and autosaves
             Assert.True(File.Exists(Path.Combine(dir, "SAVE_V1.0.0.json")));
 
-            GameHost.Boot(dir);
-            Play.Do("click Canvas/ContinueButton", "wait 2", "click Canvas/TopView/ContinueButton", "wait 2");
-            var save = SingletonMonoBehaviour<GameManager>.Instance.saveData;
+            Continue(dir);
+            var save = GM.saveData;
             Assert.True(save.saved);
             Assert.Equal(new[] { "item004" }, save.itemDatas.Select(i => i.keyId));
             Assert.True(save.gameBoolDatas.TryGetValueEx("ke002"));
@@ -209,12 +194,11 @@ namespace Game.Tests
         [Fact]
         public void Tap_OnTouchableObjectInFirstRoom_RunsItsEvent()
         {
-            StartNewGame();
-            var gm = SingletonMonoBehaviour<GameManager>.Instance;
+            NewGame();
             Assert.Contains("OnGestureDown", Play.Do("tap 900 100", "wait 1"));   // nothing touchable there
-            Assert.Empty(gm.saveData.itemDatas);
+            Assert.Empty(GM.saveData.itemDatas);
             Play.Do("tap 180 1200", "wait 2");   // the box, cell 3: ke002
-            Assert.Equal(new[] { "item004" }, gm.saveData.itemDatas.Select(i => i.keyId));
+            Assert.Equal(new[] { "item004" }, GM.saveData.itemDatas.Select(i => i.keyId));
             Assert.Contains("You got can opener.", Play.Do("show"));
         }
 

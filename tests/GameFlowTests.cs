@@ -1,22 +1,18 @@
 using System.IO;
 using System.Linq;
-using Host;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Play;
 
 namespace Game.Tests
 {
     // Issue 8 part A: the "Game" scene's launch, new game and story, moving, popups, save and continue.
     public class GameFlowTests
     {
-        static GameManager GM { get { return SingletonMonoBehaviour<GameManager>.Instance; } }
         static SaveGameFree.RoomItem Room { get { return SingletonMonoBehaviour<RoomManager>.Instance.CurrentRoomItem; } }
-        static GameObject Obj(string path) { return GameHost.Find(path); }
         static bool On(string path) { return Obj(path).activeInHierarchy; }
-        static string Label(string path) { return Obj(path).GetComponent<Text>().text; }
         static string[] Items() { return GM.saveData.itemDatas.Select(i => i.keyId).ToArray(); }
-        static bool Flag(string key) { return GM.saveData.gameBoolDatas.TryGetValueEx(key, false); }
 
         // Player's shorthand: CLOSE taps [X] while it shows; LEFT/RIGHT/BACK move and wait out the fade; SEL n taps slot n.
         static void Do(params string[] commands)
@@ -30,25 +26,6 @@ namespace Game.Tests
                 else output += Play.Do(c);
             }
             Assert.DoesNotContain("error:", output);
-        }
-
-        // From the title into the game scene's own top view.
-        static string Launch(SystemLanguage language = SystemLanguage.English)
-        {
-            string dir = Play.Boot(language);
-            Do("click Canvas/StartButton", "wait 3");
-            Assert.Equal("Game", GameHost.SceneName);
-            return dir;
-        }
-
-        // A new game played through its opening story (and its prologue).
-        static string NewGame(bool prologue = true)
-        {
-            string dir = Launch();
-            Do("click Canvas/TopView/StartButton", "wait 3");
-            for (int i = 0; i < 20 && GM.StoryDialog.activeInHierarchy; i++) Do("tap 540 100");
-            if (prologue) Do("CLOSE", "wait 0.4");
-            return dir;
         }
 
         // Opens the door to the container yard, fetches the ladder, sets it and climbs onto the container (sub room).
@@ -176,7 +153,7 @@ namespace Game.Tests
         [Fact]
         public void Popups_CloseInOrderByCloseButton_ThenTouchIsLockedBriefly()
         {
-            NewGame(false);
+            NewGame(prologue: false);
             Assert.False(On("Canvas/FooterArea/LeftButton"));
             Do("click Canvas/CloseButton");
             Assert.Equal("This warehouse is surrounded by fence of concrete.", Label("Canvas/MessageArea/Text"));
@@ -214,8 +191,7 @@ namespace Game.Tests
             string dir = NewGame();
             ClimbContainer();
             var items = Items();
-            GameHost.Boot(dir);
-            Do("click Canvas/ContinueButton", "wait 3", "click Canvas/TopView/ContinueButton", "wait 3");
+            Continue(dir);
             Assert.False(On("Canvas/StoryDialog"));
             Assert.Empty(GM.popupItems);
             Assert.Equal("bg_game02_01a", Room.roomId);

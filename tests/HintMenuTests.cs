@@ -2,11 +2,11 @@ using System;
 using System.Linq;
 using System.Reflection;
 using GoogleMobileAds.Api;
-using Host;
 using SaveGameFree;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Play;
 
 namespace Game.Tests
 {
@@ -15,9 +15,6 @@ namespace Game.Tests
     {
         const string H = "Canvas/HintDialog/Container/Items/ScrollViews/", Video = H + "VideoDialog/Container/", Msg = H + "MessageDialog/Container/";
 
-        static GameManager Gm { get { return SingletonMonoBehaviour<GameManager>.Instance; } }
-        static GameObject Obj(string path) { return GameHost.Find(path); }
-        static string Label(string path) { return Obj(path).GetComponent<Text>().text; }
         static string Row(int i) { return H + "ListView/Viewport/Content/SelectHintButton(Clone)#" + i + "/"; }
         static bool Locked(int i, string which) { return Obj(Row(i) + which + "LockImage").GetComponent<Image>().enabled; }
         // A command, or a button path under Canvas/ (prefix F: FooterArea/, M: MenuDialog/Container/, H: the hint views).
@@ -29,30 +26,8 @@ namespace Game.Tests
         // The banners on screen: H header (AdMob top), F footer (AdMob bottom), Z the Zucks menu banner.
         static string Ads()
         {
-            Func<string, bool> shown = f => ((BannerView)typeof(GameManager).GetField(f, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Gm)).IsShown;
-            return (shown("bannerView1") ? "H" : "") + (shown("bannerView2") ? "F" : "") + (Gm.MenuAdArea.GetComponent<ZucksBanner>().IsShown ? "Z" : "");
-        }
-
-        static void TapThroughStory()
-        {
-            for (int i = 0; i < 40 && Gm.StoryDialog.activeInHierarchy; i++) Do("tap 540 960", "wait 0.5");
-            Assert.False(Gm.StoryDialog.activeInHierarchy);
-        }
-
-        static void ClosePopups() { for (int i = 0; i < 10 && Gm.popupItems.Count > 0; i++) Do("CloseButton", "wait 0.5"); }
-
-        // Title → game scene → its top view → Start (the story tapped through, the prologue closed) or Continue; with
-        // ads, the banners of the top view and of the opening story are checked on the way.
-        static void Enter(string button, bool ads = false)
-        {
-            Do(button, "wait 2");
-            if (ads) Assert.Equal("H", Ads());
-            Do("TopView/" + button, "wait 3");
-            if (button != "StartButton") return;
-            Assert.True(Gm.StoryDialog.activeInHierarchy);
-            if (ads) Assert.Equal("", Ads());
-            TapThroughStory();
-            ClosePopups();
+            Func<string, bool> shown = f => ((BannerView)typeof(GameManager).GetField(f, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GM)).IsShown;
+            return (shown("bannerView1") ? "H" : "") + (shown("bannerView2") ? "F" : "") + (GM.MenuAdArea.GetComponent<ZucksBanner>().IsShown ? "Z" : "");
         }
 
         // Job 14: a locked hint asks for a video, the maio stand-in plays it, the hint unlocks (saved with the game's
@@ -60,8 +35,7 @@ namespace Game.Tests
         [Fact]
         public void HintScreen_VideoUnlocksHint_DetailBackClose_SavedWithProgress()
         {
-            string dir = Play.Boot();
-            Enter("StartButton");
+            string dir = NewGame();
             Do("tap 180 1200", "wait 1");   // the box: ke002 gives the can opener
             ClosePopups();
             Do("F:HintButton");
@@ -85,12 +59,11 @@ namespace Game.Tests
             Assert.True(Obj(H + "ListView").activeSelf);
             Assert.False(Obj(H + "DetailView").activeSelf || Obj(H + "BackButton").activeSelf);
             Do("HintDialog/Container/CloseButton");
-            Assert.False(Gm.HintDialog.activeSelf);
+            Assert.False(GM.HintDialog.activeSelf);
 
-            GameHost.Boot(dir);                // no move yet: the first room is in the save from the start
-            Enter("ContinueButton");
-            Assert.True(Gm.saveData.gameBoolDatas["keop1"]);
-            Assert.Contains(Gm.saveData.itemDatas, k => k.keyId == "item004");
+            Continue(dir);                     // no move yet: the first room is in the save from the start
+            Assert.True(GM.saveData.gameBoolDatas["keop1"]);
+            Assert.Contains(GM.saveData.itemDatas, k => k.keyId == "item004");
             Do("F:HintButton", "click " + Row(0) + "HintButton");
             Assert.False(Locked(0, "Hint"));
             Assert.True(Obj(H + "DetailView").activeSelf);   // no video asked
@@ -101,17 +74,16 @@ namespace Game.Tests
         [Fact]
         public void HintAnswer_Japanese_CancelOrUnlock_StartOverResetsList_LaterUnlockSaved()
         {
-            string dir = Play.Boot(SystemLanguage.Japanese);
-            Enter("StartButton");
+            string dir = NewGame(SystemLanguage.Japanese);
             Do("F:HintButton", "click " + Row(1) + "AnswerButton");
             Assert.Equal("動画を視聴して\n答えを解放しますか？", Label(Video + "MessageBlock/Message"));
             Assert.DoesNotContain("[ad]", Do("H:VideoDialog/Container/CancelButton"));
-            Assert.False(Gm.saveData.hintDatas[1].unlockAnswer);
+            Assert.False(GM.saveData.hintDatas[1].unlockAnswer);
             Assert.True(Locked(1, "Answer"));
 
             Do("click " + Row(1) + "AnswerButton", "H:VideoDialog/Container/OkButton");
             Assert.Equal("答えを解放しました！", Label(Msg + "MessageBlock/Message"));
-            Assert.True(Gm.saveData.hintDatas[1].unlockAnswer);
+            Assert.True(GM.saveData.hintDatas[1].unlockAnswer);
             Assert.True(Locked(1, "Hint"));
             Do("H:MessageDialog/Container/OkButton", "click " + Row(1) + "AnswerButton");
             Assert.Equal(HintItems.hintItems[1].hintAnswerDescriptionJP.Replace("\\n", "\n"), Label(H + "DetailView/Viewport/Content/Text"));
@@ -122,14 +94,13 @@ namespace Game.Tests
             ClosePopups();
             Do("F:HintButton");
             Assert.True(Locked(1, "Answer"));
-            Assert.False(Gm.saveData.hintDatas[1].unlockAnswer);
+            Assert.False(GM.saveData.hintDatas[1].unlockAnswer);
             Do("click " + Row(2) + "AnswerButton", "H:VideoDialog/Container/OkButton");
             Assert.False(Locked(2, "Answer"));
-            Assert.True(Gm.saveData.hintDatas[2].unlockAnswer);
+            Assert.True(GM.saveData.hintDatas[2].unlockAnswer);
             Do("H:MessageDialog/Container/OkButton", "HintDialog/Container/CloseButton", "F:RightButton", "wait 1.5");
-            GameHost.Boot(dir);
-            Enter("ContinueButton");
-            Assert.True(Gm.saveData.hintDatas[2].unlockAnswer);
+            Continue(dir);
+            Assert.True(GM.saveData.hintDatas[2].unlockAnswer);
         }
 
         // When neither video network has a video, OK shows the load error and nothing unlocks.
@@ -139,12 +110,11 @@ namespace Game.Tests
             Maio.NoFill = GoogleMobileAds.Api.RewardBasedVideoAd.NoFill = true;
             try
             {
-                Play.Boot();
-                Enter("StartButton");
+                NewGame();
                 Do("F:HintButton", "click " + Row(0) + "HintButton");
                 Assert.DoesNotContain("[ad]", Do("H:VideoDialog/Container/OkButton"));
                 Assert.Equal("You can not load video ads.Please leave a while and try again.", Label(Msg + "MessageBlock/Message"));
-                Assert.False(Gm.saveData.hintDatas[0].unlockHint);
+                Assert.False(GM.saveData.hintDatas[0].unlockHint);
                 Assert.True(Locked(0, "Hint"));
             }
             finally { Maio.NoFill = GoogleMobileAds.Api.RewardBasedVideoAd.NoFill = false; }
@@ -155,19 +125,18 @@ namespace Game.Tests
         [Fact]
         public void Menu_SoundReportReviewShareClose_HomeBackToTopView()
         {
-            Play.Boot(SystemLanguage.Japanese);
-            Enter("StartButton");
+            NewGame(SystemLanguage.Japanese);
             var bgm = BgmManager.Instance.CurrentAudioSource;
             Do("F:MenuButton");
-            Assert.True(Gm.MenuDialog.activeSelf);
+            Assert.True(GM.MenuDialog.activeSelf);
             Do("M:SoundButton");
             Assert.True(PlayerPrefsX.GetBool("SOUND"));
             Assert.Equal(0f, bgm.volume);
-            Assert.StartsWith("bt_sound_off", Gm.soundButton.GetComponent<Image>().sprite.name);
+            Assert.StartsWith("bt_sound_off", GM.soundButton.GetComponent<Image>().sprite.name);
             Do("M:SoundButton");
             Assert.False(PlayerPrefsX.GetBool("SOUND"));
             Assert.Equal(1f, bgm.volume);
-            Assert.StartsWith("bt_sound_on", Gm.soundButtonForMenu.GetComponent<Image>().sprite.name);
+            Assert.StartsWith("bt_sound_on", GM.soundButtonForMenu.GetComponent<Image>().sprite.name);
 
             Do("M:ReportButton", "M:ReviewButton", "M:ShareButton");
             Assert.Equal("mailto:?subject=" + Uri.EscapeDataString("不具合・ご意見のご報告"), EngineHost.OpenedUrls[0]);
@@ -175,24 +144,29 @@ namespace Game.Tests
             Assert.Equal("アプリをシェアする", AndroidSocialGate.LastCaption);
             Assert.Contains(EngineHost.OpenedUrls[1], AndroidSocialGate.LastMessage);
             Do("M:CloseButton");
-            Assert.False(Gm.MenuDialog.activeSelf);
+            Assert.False(GM.MenuDialog.activeSelf);
 
             Do("F:MenuButton", "M:HomeButton", "wait 2");
-            Assert.True(Gm.topView.activeSelf);
+            Assert.True(GM.topView.activeSelf);
             Assert.Equal("bgm_main", BgmManager.Instance.CurrentAudioSource.clip.name);
             Do("TopView/PRButton", "TopView/MoreAppsButton");
             Assert.Equal("http://promo.example/pr/promotion.html", EngineHost.OpenedUrls[2]);
             Assert.StartsWith("https://play.google.com/store/apps/developer?id=", EngineHost.OpenedUrls[3]);
         }
 
-        // Job 17: the banners of each screen (top view and story in Enter, the ending in Ending_...).
+        // Job 17: the banners of each screen (the ending's in Ending_...).
         [Fact]
         public void Ads_EachScreenShowsItsBanners()
         {
-            Play.Boot();
-            Enter("StartButton", true);
+            Launch();
+            Assert.Equal("H", Ads());
+            Do("TopView/StartButton", "wait 3");
+            Assert.True(GM.StoryDialog.activeInHierarchy);
+            Assert.Equal("", Ads());
+            TapThroughStory();
+            ClosePopups();
             Assert.Equal("HF", Ads());
-            var interstitial = Gm.InterAdArea.GetComponent<InterstitialAdZucks>();
+            var interstitial = GM.InterAdArea.GetComponent<InterstitialAdZucks>();
             Assert.Equal(1, interstitial.ShowCount);   // the timer ran down once after the scene started
             Do("wait 5");
             Assert.Equal(1, interstitial.ShowCount);
@@ -214,7 +188,7 @@ namespace Game.Tests
         // The item bar's slot showing item NNN (null if none), and the count badge on it.
         static Transform Slot(string n)
         {
-            return Gm.content.Cast<Transform>().FirstOrDefault(s => s.Find("Image").gameObject.activeSelf && s.Find("Image").GetComponent<Image>().sprite.name.StartsWith("item" + n));
+            return GM.content.Cast<Transform>().FirstOrDefault(s => s.Find("Image").gameObject.activeSelf && s.Find("Image").GetComponent<Image>().sprite.name.StartsWith("item" + n));
         }
         static string Badge(string n) { var t = Slot(n).Find("Text"); return t.gameObject.activeSelf ? t.GetComponent<Text>().text : "-"; }
 
@@ -250,34 +224,33 @@ namespace Game.Tests
         [Fact]
         public void Ending_EscapePlaysStory002_ThenEndingDialog_HomeToTopView_DisassembleAndCountBadgeOnTheWay()
         {
-            Play.Boot();
-            Enter("StartButton");
+            NewGame();
             var part = Route.Split(" | ");
             Walk(part[0]);
             Assert.Equal("2", Badge("032"));
             Walk(part[1]);
             Assert.Equal(",db,db", string.Join(",", new[] { "027", "037", "038" }.Select(n =>
-                (Gm.saveData.itemDatas.Exists(k => k.keyId == "item" + n) ? "d" : "") + (Slot(n) != null ? "b" : ""))));
+                (GM.saveData.itemDatas.Exists(k => k.keyId == "item" + n) ? "d" : "") + (Slot(n) != null ? "b" : ""))));
             Assert.Equal("2", Badge("032"));
             Walk(part[2]);
             Assert.Equal("bg_game12_02", RoomManager.Instance.CurrentRoomItem.roomId);
             Walk("i040 0 w1");
-            Assert.True(Gm.saveData.gameBoolDatas["ke037"]);
+            Assert.True(GM.saveData.gameBoolDatas["ke037"]);
             ClosePopups();
 
             Do("tap 540 1450", "wait 11");
-            Assert.True(Gm.StoryDialog.activeSelf);
-            Assert.False(Gm.HeaderArea.activeSelf || Gm.FooterArea.activeSelf);
+            Assert.True(GM.StoryDialog.activeSelf);
+            Assert.False(GM.HeaderArea.activeSelf || GM.FooterArea.activeSelf);
             var story = Obj("Canvas/StoryDialog/Container/StoryItems/Text").GetComponent<StoryController>();
             Assert.Equal(StoryItems.GetStoryListFromId("story002")[0].List[0], story.scenarioList[0].List[0]);
             Assert.Equal("", Ads());
             TapThroughStory();
             Do("wait 1");
-            Assert.True(Gm.EndingDialog.activeSelf);
+            Assert.True(GM.EndingDialog.activeSelf);
             Assert.Equal("", Ads());
             Do("EndingDialog/Container/HomeButton", "wait 2");
-            Assert.False(Gm.EndingDialog.activeSelf);
-            Assert.True(Gm.topView.activeSelf);
+            Assert.False(GM.EndingDialog.activeSelf);
+            Assert.True(GM.topView.activeSelf);
         }
     }
 }

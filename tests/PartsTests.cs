@@ -6,6 +6,7 @@ using Host;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Play;
 
 namespace Game.Tests
 {
@@ -115,10 +116,7 @@ namespace Game.Tests
         }
 
         // From a new game to gimmick003's popup: hammer, barrel, key, warehouse door, third container, its lock.
-        static readonly string[] ToGimmick003 = new[] { "click Canvas/StartButton", "wait 2", "click Canvas/TopView/StartButton", "wait 3" }
-            .Concat(Enumerable.Repeat(new[] { "tap 540 960", "wait 1" }, 8).SelectMany(c => c))
-            .Concat(new[] {
-                "click Canvas/CloseButton", "click Canvas/CloseButton", "click Canvas/CloseButton", "wait 1",
+        static readonly string[] ToGimmick003 = {
                 "click Canvas/FooterArea/RightButton", "wait 2", "click Canvas/CloseButton", "click Canvas/CloseButton", "wait 1",
                 "tap 180 1200", "wait 2", "click Canvas/CloseButton", "wait 1",
                 "click Canvas/HeaderArea/ItemBar/Viewport/Content/Slot00", "wait 1", "tap 180 1450", "wait 2", "click Canvas/CloseButton", "wait 1",
@@ -126,12 +124,12 @@ namespace Game.Tests
                 "tap 180 1450", "wait 2", "click Canvas/HeaderArea/ItemBar/Viewport/Content/Slot00", "wait 1", "tap 540 1200", "wait 3",
                 "click Canvas/CloseButton", "wait 1", "click Canvas/CloseButton", "wait 1",
                 "tap 540 1450", "wait 3", "click Canvas/CloseButton", "click Canvas/CloseButton", "wait 1",
-                "tap 900 1450", "wait 2", "tap 540 1200", "wait 2" }).ToArray();
+                "tap 900 1450", "wait 2", "tap 540 1200", "wait 2" };
 
         [Fact]
         public void ClickDetector_LogsPointerDownDragAndEndDrag_BesideTheGimmicksOwnTriggers()
         {
-            Play.Boot();
+            NewGame();
             Play.Do(ToGimmick003);
             Assert.True(GameHost.Find("Canvas/GimmickPopup/Container/Gimmicks/gimmick003").activeInHierarchy);
 
@@ -155,11 +153,10 @@ namespace Game.Tests
             Assert.False(sources[1].loop);
 
             Play.Do("click Canvas/StartButton", "wait 2");
-            var gm = SingletonMonoBehaviour<GameManager>.Instance;
-            gm.PlaySoundEffectLoop("se_gondola");
+            GM.PlaySoundEffectLoop("se_gondola");
             var gondola = SeManager.Instance.GetComponents<AudioSource>().Single(s => s.clip.name == "se_gondola");
             Assert.True(gondola.isPlaying && gondola.loop);
-            gm.StopSoundEffect("se_gondola");
+            GM.StopSoundEffect("se_gondola");
             Assert.False(gondola.isPlaying);
 
             int count = SeManager.Instance.GetComponents<AudioSource>().Length;

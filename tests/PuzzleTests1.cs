@@ -4,6 +4,7 @@ using Host;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Play;
 
 namespace Game.Tests
 {
@@ -19,27 +20,19 @@ namespace Game.Tests
         const string S004 = "gimmick004/Buttons/Button1*5,gimmick004/Buttons/Button2*3,gimmick004/Buttons/Button3," +
                             "gimmick004/Buttons/Button4*2,gimmick004/Buttons/Button5*6,gimmick004/Buttons/Button6*4";
 
-        static GameManager GM { get { return SingletonMonoBehaviour<GameManager>.Instance; } }
-        static bool Flag(string key) { return GM.saveData.gameBoolDatas.TryGetValueEx(key, false); }
         static GameObject Obj(string path) { return GameHost.Find(path.StartsWith("Canvas") ? path : G + path); }
         static string Label(string path) { return Obj(path).GetComponentInChildren<Text>().text; }
         static string Sprite(string path) { return Obj(path).GetComponent<Image>().sprite.name; }
         static string Last() { return GM.popupItems.Last().popupCustomTextList.Last(); }
 
-        // A route, comma separated: "start" plays a new game past its story, C closes every popup, cN taps room cell N,
+        // A route, comma separated: C closes every popup, cN taps room cell N,
         // L/R/B move, sN taps item slot N, "gimmickNNN/..*K" clicks a gimmick button K times, "drag gimmickNNN .." drags on it.
         static string Go(string route)
         {
             string output = "";
             foreach (var step in route.Split(',').Select(s => s.Trim()))
             {
-                if (step == "start")
-                {
-                    output += Play.Do("click Canvas/StartButton", "wait 3", "click Canvas/TopView/StartButton", "wait 3");
-                    for (int i = 0; i < 30 && GM.StoryDialog.activeInHierarchy; i++) output += Play.Do("tap 540 960", "wait 1");
-                    output += Go("C");
-                }
-                else if (step == "C") { for (int i = 0; i < 6 && Obj("Canvas/CloseButton").activeInHierarchy; i++) output += Play.Do("click Canvas/CloseButton", "wait 0.6"); }
+                if (step == "C") { for (int i = 0; i < 6 && Obj("Canvas/CloseButton").activeInHierarchy; i++) output += Play.Do("click Canvas/CloseButton", "wait 0.6"); }
                 else if (step == "L" || step == "R" || step == "B") output += Play.Do("click Canvas/FooterArea/" + new[] { "LeftButton", "RightButton", "BackButton" }["LRB".IndexOf(step)], "wait 1.5");
                 else if (step[0] == 'c' && char.IsDigit(step[1])) { int n = int.Parse(step.Substring(1)); output += Play.Do("tap " + (180 + 360 * (n % 3)) + " " + (1450 - 250 * (n / 3)), "wait 1"); }
                 else if (step[0] == 's' && char.IsDigit(step[1])) output += Play.Do("click Canvas/HeaderArea/ItemBar/Viewport/Content/Slot0" + step.Substring(1), "wait 0.6");
@@ -71,8 +64,8 @@ namespace Game.Tests
         [Fact]
         public void Gimmick001_SymbolLock_AnswerUnlocksFirstContainer()
         {
-            string dir = Play.Boot();
-            Go("start," + ToYard + "," + Open001);
+            string dir = NewGame();
+            Go(ToYard + "," + Open001);
             Assert.Equal("It is locked with symbols.", Last());
             Go(S001);
             AssertUnlocked(dir, "gimmick001", "The container is unlocked.");
@@ -84,9 +77,9 @@ namespace Game.Tests
         [Fact]
         public void Gimmick002_TileSwaps_KeptOnReopen_AnswerUnlocks()
         {
-            string dir = Play.Boot();
+            string dir = NewGame();
             // The ladder from the next room but one, set against the container, then up to its roof.
-            Go("start," + ToYard + ",R,C,R,C,c0,C,L,C,L,C,s0,c6,C,c7,C,c0");
+            Go(ToYard + ",R,C,R,C,c0,C,L,C,L,C,s0,c6,C,c7,C,c0");
             Assert.Equal("Tiles are lined up.", Last());
             Go("gimmick002/Tiles/Tile1,gimmick002/Tiles/Tile2,gimmick002/Tiles/Tile1,gimmick002/Tiles/Tile3");
             var before = Enumerable.Range(1, 4).Select(i => Obj("gimmick002/Tiles/Tile" + i).transform.position).ToArray();
@@ -102,8 +95,8 @@ namespace Game.Tests
         [Fact]
         public void Gimmick003_ClockHandsDraggedToTheAnswer_SnapAndUnlock()
         {
-            string dir = Play.Boot();
-            Go("start," + ToYard + "," + Open003);
+            string dir = NewGame();
+            Go(ToYard + "," + Open003);
             Go(S003);                                                   // sloppy drags snap to the nearest 45 degrees
             Assert.Equal(45f, Obj("gimmick003/first").transform.eulerAngles.z, 3);
             Assert.Equal(315f, Obj("gimmick003/second").transform.eulerAngles.z, 3);
@@ -115,8 +108,8 @@ namespace Game.Tests
         [Fact]
         public void Gimmick004_AppleButtons_AnswerUnlocks_InJapanese()
         {
-            string dir = Play.Boot(SystemLanguage.Japanese);
-            Go("start," + ToYard + "," + Open004);
+            string dir = NewGame(SystemLanguage.Japanese);
+            Go(ToYard + "," + Open004);
             Go(S004);
             Assert.Equal("531264", string.Concat(Enumerable.Range(1, 6).Select(i => Label("gimmick004/Buttons/Button" + i))));
             AssertUnlocked(dir, "gimmick004", "コンテナの鍵が開いた");
@@ -126,8 +119,8 @@ namespace Game.Tests
         [Fact]
         public void Gimmick005_BlocksRaisedByTaps_HeightsKeptOnReopen_AnswerUnlocks()
         {
-            string dir = Play.Boot();
-            Go("start," + ToYard + ",R,C,R,C,c6");
+            string dir = NewGame();
+            Go(ToYard + ",R,C,R,C,c6");
             Assert.Equal("There is a blueprint of a toy.", Last());
             string Tap(int block, int times) => string.Join(",", Enumerable.Repeat("drag gimmick005 " + (165 + 150 * block) + " 800 " + (165 + 150 * block) + " 800", times));
             Go(Tap(0, 2) + "," + Tap(1, 4) + "," + Tap(2, 1) + ",wait 1");
@@ -141,8 +134,8 @@ namespace Game.Tests
         [Fact]
         public void Gimmick006_Switches_OnesKeptOnReopen_StillToggle_AnswerUnlocks()
         {
-            string dir = Play.Boot();
-            Go("start," + ToYard + ",R,C,R,C,R,C,c3");
+            string dir = NewGame();
+            Go(ToYard + ",R,C,R,C,R,C,c3");
             Assert.Equal("There are 4x4 switches.", Last());
             Go("gimmick006/Grid/Button02,gimmick006/Grid/Button04");   // one right switch, one wrong
             Go("C,c3");
@@ -158,9 +151,9 @@ namespace Game.Tests
         [Fact]
         public void Gimmick007_Timetable_KeptOnReopen_Reset_AnswerUnlocks()
         {
-            string dir = Play.Boot();
+            string dir = NewGame();
             // Containers 2 and 3 opened for the crowbar and the wire, the rust and the manhole lock in the office yard, down the hole.
-            Go("start," + ToYard + "," + Open004 + "," + S004 + ",wait 2,C," + Open003 + "," + S003 + ",wait 2,C,c4,C,c5,C," +
+            Go(ToYard + "," + Open004 + "," + S004 + ",wait 2,C," + Open003 + "," + S003 + ",wait 2,C,c4,C,c5,C," +
                "R,C,B,C,R,C,s0,c6,C,s0,c7,c4,C,c8,C,c9");
             Assert.Equal("There is a train timetable.", Last());
             Go("gimmick007/Buttons/Button1*2,gimmick007/Buttons/Button4*9,C,c9");
@@ -177,8 +170,8 @@ namespace Game.Tests
         [Fact]
         public void WrongInputStaysLocked_HalfDoneKeptOnReopen_ResetClearsIt()
         {
-            Play.Boot();
-            Go("start," + ToYard + "," + Open001 + ",gimmick001/Buttons/Button1*3,gimmick001/Buttons/Button2,gimmick001/Buttons/Button3*3,wait 2");
+            NewGame();
+            Go(ToYard + "," + Open001 + ",gimmick001/Buttons/Button1*3,gimmick001/Buttons/Button2,gimmick001/Buttons/Button3*3,wait 2");
             Assert.False(Flag("gimmick001"));
             Assert.Equal(new[] { 3, 1, 3 }, PlayerPrefsX.GetIntArray("SGMK001"));
             Go("C," + Open001);

@@ -6,6 +6,7 @@ using Host;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Play;
 
 namespace Game.Tests
 {
@@ -44,18 +45,9 @@ namespace Game.Tests
             { "013", Turn(0, 1, 2, 3, 4, 3, 2, 1, 0, -1, -2, -3, -4, -3, -2, -1, 0, 1) },
         };
 
-        static GameManager GM { get { return SingletonMonoBehaviour<GameManager>.Instance; } }
-        static bool Flag(string key) { return GM.saveData.gameBoolDatas.TryGetValueEx(key, false); }
-        static string Label(string path) { return GameHost.Find(path).GetComponent<Text>().text; }
         static string Message() { return Label("Canvas/MessageArea/Text"); }
         static bool Open(string gimmick) { var g = GameHost.Find(G + gimmick); return g != null && g.activeInHierarchy; }
         static string[] Digits(string lockPath, int n) { return Enumerable.Range(1, n).Select(i => Label(G + lockPath + i + "/Text")).ToArray(); }
-
-        static bool SePlayed(string key)
-        {
-            var se = GameHost.Find("SeManager");
-            return se != null && se.GetComponents<AudioSource>().Any(s => s.clip.name == key && s.isPlaying);
-        }
 
         // Presses button i of a cycling lock counts[i] times.
         static string[] Counts(string buttons, string counts)
@@ -93,10 +85,7 @@ namespace Game.Tests
         // A new game, its story and prologue, then the route up to the mark; returns the data folder.
         static string PlayTo(string mark, SystemLanguage language = SystemLanguage.English)
         {
-            string dir = Play.Boot(language);
-            Do("click Canvas/StartButton", "wait 3", "click Canvas/TopView/StartButton", "wait 3");
-            for (int i = 0; i < 30 && GM.StoryDialog.activeInHierarchy; i++) Do("tap 540 960", "wait 1");
-            Step("C");
+            string dir = NewGame(language);
             foreach (var token in Route.Split(' '))
             {
                 if (token == "#" + mark) return dir;
@@ -136,8 +125,7 @@ namespace Game.Tests
             Step("C1"); Step("c3");
             Assert.Equal(new[] { "2", "1", "0", "0" }, Digits(B, 4));
 
-            GameHost.Boot(dir);
-            Do("click Canvas/ContinueButton", "wait 3", "click Canvas/TopView/ContinueButton", "wait 3");
+            Continue(dir);
             Step("C"); Step("c3");
             Assert.Equal(new[] { "2", "1", "0", "0" }, Digits(B, 4));
 

@@ -4,6 +4,7 @@ using Host;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Play;
 
 namespace Game.Tests
 {
@@ -11,12 +12,10 @@ namespace Game.Tests
     // player. Rooms and touch areas: host/RoomPrefabs.cs (cell n is tapped at 180 + 360 * (n % 3), 1450 - 250 * (n / 3)).
     public class RoomEventTests
     {
-        static GameManager GM { get { return SingletonMonoBehaviour<GameManager>.Instance; } }
-        static bool Flag(string key) { return GM.saveData.gameBoolDatas.TryGetValueEx(key, false); }
         static bool Holds(string id) { return GM.saveData.itemDatas.Any(i => i.keyId == id); }
         static string Room() { return SingletonMonoBehaviour<RoomManager>.Instance.CurrentRoomItem.roomId; }
-        static bool Shown(string path) { var go = GameHost.Find(path); return go != null && go.activeInHierarchy; }
-        static string Message() { return Shown("Canvas/MessageArea") ? GameHost.Find("Canvas/MessageArea/Text").GetComponent<Text>().text : ""; }
+        static bool Shown(string path) { var go = Obj(path); return go != null && go.activeInHierarchy; }
+        static string Message() { return Shown("Canvas/MessageArea") ? Label("Canvas/MessageArea/Text") : ""; }
         static string Area(string room, string area) { return "BaseRoom/" + room.Substring(0, 12) + "/" + room + "/EventArea/" + area; }
 
         // Commands split by ';'. CLOSE closes what is open, SEL itemNNN taps that item's slot, LEFT/RIGHT/BACK move,
@@ -38,14 +37,6 @@ namespace Game.Tests
                 else sb.Append(Play.Do(line));
             }
             return sb.ToString();
-        }
-
-        static void NewGame(SystemLanguage language = SystemLanguage.English)
-        {
-            Play.Boot(language);
-            Play.Do("click Canvas/StartButton", "wait 2", "click Canvas/TopView/StartButton", "wait 3");
-            for (int i = 0; i < 40 && (GM.StoryDialog.activeInHierarchy || GM.popupItems.Count > 0); i++) Play.Do("tap 540 100", "wait 0.5");
-            Run("CLOSE");
         }
 
         // From the start: the can opener from the box, the hammer, the barrel broken, the warehouse key behind it.

@@ -1,8 +1,8 @@
-using System.Linq;
 using Host;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Play;
 
 namespace Game.Tests
 {
@@ -11,26 +11,15 @@ namespace Game.Tests
     {
         const string Store = "https://play.google.com/store/apps/details?id=com.sytavio.escape2d4";
 
-        static GameObject Obj(string path) { return GameHost.Find(path); }
-        static string Label(string path) { return Obj(path).GetComponent<Text>().text; }
         static string Icon() { return Obj("Canvas/SoundButton").GetComponent<Image>().sprite.texture.name; }
         static AudioSource Bgm() { return BgmManager.Instance.CurrentAudioSource; }
-
-        static bool SePlayed(string key)
-        {
-            var se = Obj("SeManager");
-            return se != null && se.GetComponents<AudioSource>().Any(s => s.clip.name == key && s.isPlaying);
-        }
 
         // Plays a new game until its first autosave (the menu button saves), then launches the title again.
         static string MakeSave(SystemLanguage language)
         {
-            string dir = Play.Boot();
-            Play.Do("click Canvas/StartButton", "wait 2", "click Canvas/TopView/StartButton", "wait 3");
-            var gm = SingletonMonoBehaviour<GameManager>.Instance;
-            for (int i = 0; i < 30 && gm.StoryDialog.activeInHierarchy; i++) Play.Do("tap 540 960", "wait 1");
+            string dir = NewGame(prologue: false);
             Play.Do("click Canvas/FooterArea/MenuButton");
-            Assert.True(gm.saveData.gameBoolDatas.ContainsKey("keop1"));
+            Assert.True(GM.saveData.gameBoolDatas.ContainsKey("keop1"));
             GameHost.Boot(dir, language);
             return dir;
         }
@@ -62,7 +51,7 @@ namespace Game.Tests
             Assert.Equal("Top", GameHost.SceneName);
             Play.Do("wait 1.5");
             Assert.Equal("Game", GameHost.SceneName);
-            Assert.NotNull(SingletonMonoBehaviour<GameManager>.Instance);
+            Assert.NotNull(GM);
         }
 
         [Fact]
@@ -84,7 +73,7 @@ namespace Game.Tests
             Assert.False(Obj("Canvas/InitDialog").activeSelf);
             Play.Do("wait 1.5");
             Assert.Equal("Game", GameHost.SceneName);
-            var save = SingletonMonoBehaviour<GameManager>.Instance.saveData;
+            var save = GM.saveData;
             Assert.Empty(save.gameBoolDatas);
             Assert.Empty(save.itemDatas);
             Play.Do("click Canvas/TopView/StartButton");   // the game's own Start does not ask again
@@ -106,7 +95,7 @@ namespace Game.Tests
             Assert.True(Obj("Canvas/Curtain").GetComponent<Animation>().IsPlaying("CurtainClosure"));
             Play.Do("wait 1.5");
             Assert.Equal("Game", GameHost.SceneName);
-            Assert.True(SingletonMonoBehaviour<GameManager>.Instance.saveData.gameBoolDatas["keop1"]);
+            Assert.True(GM.saveData.gameBoolDatas["keop1"]);
         }
 
         [Fact]
