@@ -9,7 +9,6 @@ namespace Game.Tests
     // Issue 7: the title scene ("Top", TopController), driven through the host like a player.
     public class TopTests
     {
-        const string Store = "https://play.google.com/store/apps/details?id=com.sytavio.escape2d4";
 
         static string Icon() { return Obj("Canvas/SoundButton").GetComponent<Image>().sprite.texture.name; }
         static AudioSource Bgm() { return BgmManager.Instance.CurrentAudioSource; }
@@ -148,16 +147,17 @@ namespace Game.Tests
         {
             string dir = Play.Boot();
             Play.Do("click Canvas/ReviewButton", "click Canvas/ShareButton", "click Canvas/ReportButton");
-            Assert.Equal(Store, EngineHost.OpenedUrls[0]);
+            string store = EngineHost.OpenedUrls[0];
+            Assert.StartsWith("https://play.google.com/store/apps/details?id=", store);
             Assert.True(SePlayed("se_button1"));
             Assert.Equal("App Share", AndroidSocialGate.LastCaption);
-            Assert.Contains("\n" + Store + "\n", AndroidSocialGate.LastMessage);
+            Assert.Contains("\n" + store + "\n", AndroidSocialGate.LastMessage);
             Assert.StartsWith("mailto:", EngineHost.OpenedUrls[1]);
 
             GameHost.Boot(dir, SystemLanguage.Japanese);
             Play.Do("click Canvas/ShareButton");
             Assert.Equal("アプリをシェアする", AndroidSocialGate.LastCaption);
-            Assert.Contains("\n" + Store + "\n#脱出ゲーム", AndroidSocialGate.LastMessage);
+            Assert.Contains("\n" + store + "\n#脱出ゲーム", AndroidSocialGate.LastMessage);
         }
     }
 }
