@@ -121,7 +121,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             for (int i = 0; i < content.childCount; i++)
             {
                 RectTransform image = content.GetChild(i).Find("Image") as RectTransform;
-                if (image.gameObject.activeInHierarchy)
+                if (image.gameObject.activeSelf)
                 {
                     image.GetComponent<Image>().sprite = null;
                     RectTransform textCount = content.GetChild(i).Find("Text") as RectTransform;
@@ -184,7 +184,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             RectTransform image = content.GetChild(i).Find("Image") as RectTransform;
             Image background = content.GetChild(i).Find("BackgroundImage").GetComponent<Image>();
             
-            if (image.gameObject.activeInHierarchy)
+            if (image.gameObject.activeSelf)
             {
                 //(恒久的でないと想定)未設定ならば設定する
                 if (!background.name.Equals("bg_item02"))

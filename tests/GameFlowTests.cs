@@ -13,6 +13,7 @@ namespace Game.Tests
         static SaveGameFree.RoomItem Room { get { return SingletonMonoBehaviour<RoomManager>.Instance.CurrentRoomItem; } }
         static bool On(string path) { return Obj(path).activeInHierarchy; }
         static string[] Items() { return GM.saveData.itemDatas.Select(i => i.keyId).ToArray(); }
+        const string Slot = "Canvas/HeaderArea/ItemBar/Viewport/Content/Slot0";
 
         // Player's shorthand: CLOSE taps [X] while it shows; LEFT/RIGHT/BACK move and wait out the fade; SEL n taps slot n.
         static void Do(params string[] commands)
@@ -22,7 +23,7 @@ namespace Game.Tests
             {
                 if (c == "CLOSE") { for (int i = 0; i < 6 && On("Canvas/CloseButton"); i++) output += Play.Do("click Canvas/CloseButton", "wait 0.4"); }
                 else if (c == "LEFT" || c == "RIGHT" || c == "BACK") output += Play.Do("click Canvas/FooterArea/" + c[0] + c.Substring(1).ToLower() + "Button", "wait 1.5");
-                else if (c.StartsWith("SEL ")) output += Play.Do("click Canvas/HeaderArea/ItemBar/Viewport/Content/Slot0" + c.Substring(4));
+                else if (c.StartsWith("SEL ")) output += Play.Do("click " + Slot + c.Substring(4));
                 else output += Play.Do(c);
             }
             Assert.DoesNotContain("error:", output);
@@ -226,6 +227,25 @@ namespace Game.Tests
             Assert.DoesNotContain("item004", save);
             Assert.DoesNotContain("\"roomId\":\"bg_game01_02\"", save);
             Assert.Contains("\"roomId\":\"bg_game01_01\"", save);
+
+            // Right after a launch the item bar's header is still hidden; its slots follow the save all the same.
+            TapThroughStory();
+            ClosePopups();
+            Do("tap 180 1200", "CLOSE");
+            Host.GameHost.Boot(dir);
+            Do("click Canvas/ContinueButton", "wait 3");
+            Assert.False(On("Canvas/HeaderArea"));
+            Assert.True(Obj(Slot + "0/Image").activeSelf);
+            Assert.Equal("bg_item02", Obj(Slot + "0/BackgroundImage").GetComponent<Image>().sprite.name);
+            Do("click Canvas/TopView/StartButton", "click Canvas/InitDialog/Container/OkButton", "wait 3");
+            Assert.Empty(Items());
+            Assert.False(Obj(Slot + "0/Image").activeSelf);
+            Assert.Equal("bg_item01", Obj(Slot + "0/BackgroundImage").GetComponent<Image>().sprite.name);
+            TapThroughStory();
+            ClosePopups();
+            Do("tap 180 1200", "CLOSE");
+            Assert.True(Obj(Slot + "0/Image").activeSelf);
+            Assert.False(Obj(Slot + "1/Image").activeSelf);
         }
     }
 }
