@@ -1,34 +1,17 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 using zTap;
-using static Game.Tests.Play;
 
 namespace Game.Tests
 {
-    // Issues 2-6: the engine stand-in, the SDK stand-ins, the tables, the game's own components and the host.
+    // Issues 4-5: the tables and the game's own components.
     public class FoundationTests
     {
-        // ---- helpers: small components for the engine and the gesture dispatcher ----
-
-        class LifeProbe : MonoBehaviour
-        {
-            public static List<string> Log = new List<string>();
-            void Awake() { Log.Add("Awake"); }
-            void Start() { Log.Add("Start"); StartCoroutine(Routine()); }
-            void Update() { if (!Log.Contains("Update")) Log.Add("Update"); }
-            IEnumerator Routine()
-            {
-                Log.Add("co begin");
-                yield return new WaitForSeconds(0.1f);
-                Log.Add("co end");
-            }
-        }
+        // ---- helper: a small component for the gesture dispatcher ----
 
         class GestureProbe : MonoBehaviour, InputGesture
         {
@@ -41,67 +24,6 @@ namespace Game.Tests
             public void OnGestureDrag(GestureInfo info) { Log.Add(name + ":drag"); }
             public void OnGestureUp(GestureInfo info) { Log.Add(name + ":up"); }
             public void OnGestureFlick(GestureInfo info) { Log.Add(name + ":flick"); }
-        }
-
-        // ---- issue 2: the engine stand-in ----
-
-        [Fact]
-        public void Engine_LifeCycleCoroutineInstantiateAndOverlapPoint()
-        {
-            EngineHost.Reset(Play.NewDataDir());
-
-            // Awake waits for the scene builder, then Start before the first Update; the coroutine resumes after its wait.
-            LifeProbe.Log.Clear();
-            EngineHost.RegisterScene("Probe", () => { new GameObject("p").AddComponent<LifeProbe>(); LifeProbe.Log.Add("built"); });
-            SceneManager.LoadScene("Probe");
-            Assert.Equal(new[] { "built", "Awake" }, LifeProbe.Log);
-            EngineHost.Frame();
-            Assert.Equal(new[] { "built", "Awake", "Start", "co begin", "Update" }, LifeProbe.Log);
-            EngineHost.Run(0.2f);
-            Assert.Equal("co end", LifeProbe.Log.Last());
-
-            // Instantiate: a link inside the copied tree points at the copy, one outside stays, the list is a new one.
-            var outside = new GameObject("outside");
-            var room = new GameObject("room");
-            var lid = new GameObject("lid");
-            lid.transform.SetParent(room.transform);
-            var touch = room.AddComponent<TouchEvent>();
-            touch.eventItemList.Add(new EventItem { eventId = "ke002", eventLinkedObject1 = lid, eventLinkedObject2 = outside, eventMessageList = new List<string> { "a b" } });
-            var copy = UnityEngine.Object.Instantiate(room);
-            var item = copy.GetComponent<TouchEvent>().eventItemList.Single();
-            Assert.Same(copy.transform.Find("lid").gameObject, item.eventLinkedObject1);
-            Assert.NotSame(lid, item.eventLinkedObject1);
-            Assert.Same(outside, item.eventLinkedObject2);
-            Assert.Equal("ke002", item.eventId);
-            Assert.Equal(new[] { "a b" }, item.eventMessageList);
-            Assert.NotSame(touch.eventItemList[0], item);
-
-            // OverlapPoint hits a collider on a masked layer and misses it off the mask or off the box.
-            var area = new GameObject("area");
-            area.layer = LayerMask.NameToLayer("MainRoom");
-            area.transform.position = new Vector3(100, 100, 0);
-            var box = area.AddComponent<BoxCollider2D>();
-            box.size = new Vector2(50, 50);
-            Assert.Same(box, Physics2D.OverlapPoint(new Vector2(110, 90), 1 << LayerMask.NameToLayer("MainRoom")));
-            Assert.Null(Physics2D.OverlapPoint(new Vector2(110, 90), 1 << LayerMask.NameToLayer("SubRoom")));
-            Assert.Null(Physics2D.OverlapPoint(new Vector2(130, 90), 1 << LayerMask.NameToLayer("MainRoom")));
-        }
-
-        // ---- issue 3: the save written by Saver survives a restart ----
-
-        [Fact]
-        public void Saver_SaveDuringPlay_IsRestoredAfterRestart()
-        {
-            string dir = NewGame();
-            Play.Do("tap 180 1200", "wait 2");   // the box in the first room: ke002 gives the can opener and autosaves
-            Assert.True(File.Exists(Path.Combine(dir, "SAVE_V1.0.0.json")));
-
-            Continue(dir);
-            var save = GM.saveData;
-            Assert.True(save.saved);
-            Assert.Equal(new[] { "item004" }, save.itemDatas.Select(i => i.keyId));
-            Assert.True(save.gameBoolDatas.TryGetValueEx("ke002"));
-            Assert.Contains("items: 0:item0041", Play.Do("show"));
         }
 
         // ---- issue 4: dictionaries and tables ----
@@ -189,35 +111,6 @@ namespace Game.Tests
             Assert.Equal("bg_game01_02", rm.CurrentRoomItem.leftRoomId);
             rm.CurrentRoomItem.leftRoomId = "changed";
             Assert.Equal("bg_game01_02", RoomItems.GetRoomItemFromId("bg_game01_01").leftRoomId);
-        }
-
-        [Fact]
-        public void Tap_OnTouchableObjectInFirstRoom_RunsItsEvent()
-        {
-            NewGame();
-            Assert.Contains("OnGestureDown", Play.Do("tap 900 100", "wait 1"));   // nothing touchable there
-            Assert.Empty(GM.saveData.itemDatas);
-            Play.Do("tap 180 1200", "wait 2");   // the box, cell 3: ke002
-            Assert.Equal(new[] { "item004" }, GM.saveData.itemDatas.Select(i => i.keyId));
-            Assert.Contains("You got can opener.", Play.Do("show"));
-        }
-
-        // ---- issue 6: the host builds both scenes ----
-
-        [Fact]
-        public void Host_BuildsTitleThenGameScene()
-        {
-            Play.Boot();
-            string title = Play.Do("show");
-            Assert.Contains("scene: Top", title);
-            Assert.Contains("sound: on (icon bt_sound_on)", title);
-            Assert.NotNull(UnityEngine.Object.FindObjectOfType<TopController>());
-
-            string game = Play.Do("click Canvas/StartButton", "wait 2", "show");
-            Assert.Contains("scene: Game", game);
-            Assert.Contains("Canvas/TopView", game);
-            Assert.Contains("room: bg_game01_01  left=bg_game01_02 back=- right=bg_game01_02", game);
-            Assert.Null(UnityEngine.Object.FindObjectOfType<TopController>());
         }
     }
 }

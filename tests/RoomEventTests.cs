@@ -48,6 +48,8 @@ namespace Game.Tests
         public void RoomTaps_TakeItems_ShowDescriptions_KeyEventsAndLocks()
         {
             NewGame();
+            Assert.Contains("OnGestureDown", Run("tap 900 100; wait 1"));   // nothing touchable there
+            Assert.Empty(GM.saveData.itemDatas);
             Run("tap 180 1200");   // the box: ke002 shows its close-up and hands over the can opener
             Assert.True(Holds("item004") && Flag("ke002"));
             Assert.Equal("You got can opener.", Message());
