@@ -148,12 +148,12 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             string popupText = string.Empty;
             if (Application.systemLanguage.ToString() == "Japanese")
             {
-                if (currentTapObject.objectDescriptionJP != null && !currentTapObject.objectDescriptionJP.Equals(string.Empty))
+                if (currentTapObject != null && currentTapObject.objectDescriptionJP != null && !currentTapObject.objectDescriptionJP.Equals(string.Empty))
                 {
                     popupText = currentTapObject.objectDescriptionJP;
                 }
             }
-            else if (currentTapObject.objectDescriptionEN != null && !currentTapObject.objectDescriptionEN.Equals(string.Empty))
+            else if (currentTapObject != null && currentTapObject.objectDescriptionEN != null && !currentTapObject.objectDescriptionEN.Equals(string.Empty))
             {
                 popupText = currentTapObject.objectDescriptionEN;
             }
@@ -193,10 +193,13 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 }
                 CreatePopupItem(true, 0, popupText);
                 OpenPopupArea();
-                StartCoroutine(DelayMethod(1.5f, () =>
+                if (bExecuted == true)
                 {
-                    objectTransform.transform.GetComponent<EventFader>().FadeOut(false, 1f, false, "z", 0f, false, "x", 0f);
-                }));
+                    StartCoroutine(DelayMethod(1.5f, () =>
+                    {
+                        objectTransform.transform.GetComponent<EventFader>().FadeOut(false, 1f, false, "z", 0f, false, "x", 0f);
+                    }));
+                }
             }
             if (bExecuted == true)
             {
@@ -297,12 +300,12 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             string popupText = string.Empty;
             if (Application.systemLanguage.ToString() == "Japanese")
             {
-                if (currentTapObject.objectDescriptionJP != null && !currentTapObject.objectDescriptionJP.Equals(string.Empty))
+                if (currentTapObject != null && currentTapObject.objectDescriptionJP != null && !currentTapObject.objectDescriptionJP.Equals(string.Empty))
                 {
                     popupText = currentTapObject.objectDescriptionJP;
                 }
             }
-            else if (currentTapObject.objectDescriptionEN != null && !currentTapObject.objectDescriptionEN.Equals(string.Empty))
+            else if (currentTapObject != null && currentTapObject.objectDescriptionEN != null && !currentTapObject.objectDescriptionEN.Equals(string.Empty))
             {
                 popupText = currentTapObject.objectDescriptionEN;
             }
@@ -410,12 +413,12 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             string popupText = string.Empty;
             if (Application.systemLanguage.ToString() == "Japanese")
             {
-                if (currentTapObject.objectDescriptionJP != null && !currentTapObject.objectDescriptionJP.Equals(string.Empty))
+                if (currentTapObject != null && currentTapObject.objectDescriptionJP != null && !currentTapObject.objectDescriptionJP.Equals(string.Empty))
                 {
                     popupText = currentTapObject.objectDescriptionJP;
                 }
             }
-            else if (currentTapObject.objectDescriptionEN != null && !currentTapObject.objectDescriptionEN.Equals(string.Empty))
+            else if (currentTapObject != null && currentTapObject.objectDescriptionEN != null && !currentTapObject.objectDescriptionEN.Equals(string.Empty))
             {
                 popupText = currentTapObject.objectDescriptionEN;
             }
@@ -438,11 +441,9 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
     {
         bool bExecuted = false;
         ObjectItem currentTapObject = ObjectItems.GetObjectItemFromId(objectTransform.GetComponent<SpriteRenderer>().sprite.name.Substring(0, objectTransform.GetComponent<SpriteRenderer>().sprite.name.Length));
-        // Unlike the other events, currentTapObject is not null-checked before objectId is read.
-        // An unknown sprite name therefore cannot reach the false return.
         if (saveData.gameBoolDatas.TryGetValueEx("ke010", false) == false)
         {
-            if (currentSelectedItem != null && currentSelectedItem.keyId != null && currentTapObject.objectId != null && currentSelectedItem.keyId.Equals("item017") && currentTapObject.objectId.Equals("object037"))
+            if (currentSelectedItem != null && currentSelectedItem.keyId != null && currentTapObject != null && currentTapObject.objectId != null && currentSelectedItem.keyId.Equals("item017") && currentTapObject.objectId.Equals("object037"))
             {
                 bExecuted = RemoveKeyItem(currentSelectedItem.keyId);
                 PlaySoundEffect("se_putstep");
@@ -457,7 +458,10 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 }
                 CreatePopupItem(true, 0, popupText);
                 OpenPopupArea();
-                objectTransform.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 1f);
+                if (bExecuted == true)
+                {
+                    objectTransform.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 1f);
+                }
             }
             if (bExecuted == true)
             {
@@ -499,7 +503,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         // blocks placing any of the three.
         if (saveData.gameBoolDatas.TryGetValueEx("ke011", false) == false && saveData.gameBoolDatas.TryGetValueEx("ke012", false) == false && saveData.gameBoolDatas.TryGetValueEx("ke013", false) == false)
         {
-            if (currentSelectedItem != null && currentSelectedItem.keyId != null && currentTapObject.objectId != null && currentSelectedItem.keyId.Equals("item020") && currentTapObject.objectId.Equals("object042"))
+            if (currentSelectedItem != null && currentSelectedItem.keyId != null && currentTapObject != null && currentTapObject.objectId != null && currentSelectedItem.keyId.Equals("item020") && currentTapObject.objectId.Equals("object042"))
             {
                 if (RemoveKeyItem(currentSelectedItem.keyId) == true)
                 {
@@ -540,7 +544,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         ObjectItem currentTapObject = ObjectItems.GetObjectItemFromId(objectTransform.GetComponent<Image>().sprite.name.Substring(0, objectTransform.GetComponent<Image>().sprite.name.Length - 1));
         if (saveData.gameBoolDatas.TryGetValueEx("ke011", false) == true)
         {
-            if (currentTapObject.objectId != null && currentTapObject.objectId.Equals("object042"))
+            if (currentTapObject != null && currentTapObject.objectId != null && currentTapObject.objectId.Equals("object042"))
             {
                 if (AddKeyItem("item020") == true)
                 {
@@ -583,7 +587,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         ObjectItem currentTapObject = ObjectItems.GetObjectItemFromId(objectTransform.GetComponent<Image>().sprite.name.Substring(0, objectTransform.GetComponent<Image>().sprite.name.Length - 1));
         if (saveData.gameBoolDatas.TryGetValueEx("ke011", false) == false && saveData.gameBoolDatas.TryGetValueEx("ke012", false) == false && saveData.gameBoolDatas.TryGetValueEx("ke013", false) == false)
         {
-            if (currentSelectedItem != null && currentSelectedItem.keyId != null && currentTapObject.objectId != null && currentSelectedItem.keyId.Equals("item021") && currentTapObject.objectId.Equals("object043"))
+            if (currentSelectedItem != null && currentSelectedItem.keyId != null && currentTapObject != null && currentTapObject.objectId != null && currentSelectedItem.keyId.Equals("item021") && currentTapObject.objectId.Equals("object043"))
             {
                 if (RemoveKeyItem(currentSelectedItem.keyId) == true)
                 {
@@ -621,7 +625,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         ObjectItem currentTapObject = ObjectItems.GetObjectItemFromId(objectTransform.GetComponent<Image>().sprite.name.Substring(0, objectTransform.GetComponent<Image>().sprite.name.Length - 1));
         if (saveData.gameBoolDatas.TryGetValueEx("ke012", false) == true)
         {
-            if (currentTapObject.objectId != null && currentTapObject.objectId.Equals("object043"))
+            if (currentTapObject != null && currentTapObject.objectId != null && currentTapObject.objectId.Equals("object043"))
             {
                 if (AddKeyItem("item021") == true)
                 {
@@ -658,7 +662,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         ObjectItem currentTapObject = ObjectItems.GetObjectItemFromId(objectTransform.GetComponent<Image>().sprite.name.Substring(0, objectTransform.GetComponent<Image>().sprite.name.Length - 1));
         if (saveData.gameBoolDatas.TryGetValueEx("ke011", false) == false && saveData.gameBoolDatas.TryGetValueEx("ke012", false) == false && saveData.gameBoolDatas.TryGetValueEx("ke013", false) == false)
         {
-            if (currentSelectedItem != null && currentSelectedItem.keyId != null && currentTapObject.objectId != null && currentSelectedItem.keyId.Equals("item023") && currentTapObject.objectId.Equals("object044"))
+            if (currentSelectedItem != null && currentSelectedItem.keyId != null && currentTapObject != null && currentTapObject.objectId != null && currentSelectedItem.keyId.Equals("item023") && currentTapObject.objectId.Equals("object044"))
             {
                 if (RemoveKeyItem(currentSelectedItem.keyId) == true)
                 {
@@ -696,7 +700,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         ObjectItem currentTapObject = ObjectItems.GetObjectItemFromId(objectTransform.GetComponent<Image>().sprite.name.Substring(0, objectTransform.GetComponent<Image>().sprite.name.Length - 1));
         if (saveData.gameBoolDatas.TryGetValueEx("ke013", false) == true)
         {
-            if (currentTapObject.objectId != null && currentTapObject.objectId.Equals("object044"))
+            if (currentTapObject != null && currentTapObject.objectId != null && currentTapObject.objectId.Equals("object044"))
             {
                 if (AddKeyItem("item023") == true)
                 {

@@ -110,7 +110,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             // RemoveKeyItem is evaluated last, so the item is consumed only after every other
             // condition holds; moving it earlier in the chain would take the item even on a wrong
             // target.
-            if (currentSelectedItem != null && currentSelectedItem.keyId != null && objectItem.objectId != null && currentSelectedItem.keyId.Equals("item025") && objectItem.objectId.Equals("object049") &&
+            if (currentSelectedItem != null && currentSelectedItem.keyId != null && objectItem != null && objectItem.objectId != null && currentSelectedItem.keyId.Equals("item025") && objectItem.objectId.Equals("object049") &&
                             RemoveKeyItem(currentSelectedItem.keyId) == true)
             {
                 result = true;
@@ -396,8 +396,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
         if (!saveData.gameBoolDatas.TryGetValueEx("ke022", false))
         {
-            // objectItem is null-checked here, but the else branch below still reads objectItem's
-            // descriptions, so it relies on the lookup succeeding.
             if (currentSelectedItem != null && currentSelectedItem.keyId != null && objectItem != null && currentSelectedItem.keyId.Equals("item026") && objectItem.objectId.Equals("object033") &&
                     RemoveKeyItem(currentSelectedItem.keyId))
             {
@@ -466,14 +464,14 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
             if (Application.systemLanguage.ToString() == "Japanese")
             {
-                if (objectItem.objectDescriptionJP != null && !objectItem.objectDescriptionJP.Equals(string.Empty))
+                if (objectItem != null && objectItem.objectDescriptionJP != null && !objectItem.objectDescriptionJP.Equals(string.Empty))
                 {
                     description = objectItem.objectDescriptionJP;
                 }
             }
             else
             {
-                if (objectItem.objectDescriptionEN != null && !objectItem.objectDescriptionEN.Equals(string.Empty))
+                if (objectItem != null && objectItem.objectDescriptionEN != null && !objectItem.objectDescriptionEN.Equals(string.Empty))
                 {
                     description = objectItem.objectDescriptionEN;
                 }
@@ -631,11 +629,11 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
         if (!saveData.gameBoolDatas.TryGetValueEx("ke025", false))
         {
-            if (currentSelectedItem != null && currentSelectedItem.keyId != null && objectItem.objectId != null && currentSelectedItem.keyId.Equals("item017") &&
+            if (currentSelectedItem != null && currentSelectedItem.keyId != null && objectItem != null && objectItem.objectId != null && currentSelectedItem.keyId.Equals("item017") &&
                                 objectItem.objectId.Equals("object054"))
             {
-                // The result comes from RemoveKeyItem, but the sound, popup and visible ladder
-                // below run even if removal fails, and then "ke025" stays unset.
+                // The result comes from RemoveKeyItem; the sound and popup below run even if
+                // removal fails, but the ladder shows only once it is placed.
                 result = RemoveKeyItem(currentSelectedItem.keyId);
 
                 PlaySoundEffect("se_putstep");
@@ -656,7 +654,10 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 OpenPopupArea();
                 // Alpha 1 shows the placed ladder; CallKeyEvent025S sets it back to 0 when the
                 // ladder is taken.
-                objectTransform.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 1f);
+                if (result)
+                {
+                    objectTransform.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 1f);
+                }
             }
 
             if (result)
@@ -701,7 +702,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         {
             // This is the same ladder as CallKeyEvent025 with its own flag "ke026", so it can
             // stand at only one spot at a time because placing consumes the item.
-            if (currentSelectedItem != null && currentSelectedItem.keyId != null && objectItem.objectId != null && currentSelectedItem.keyId.Equals("item017") &&
+            if (currentSelectedItem != null && currentSelectedItem.keyId != null && objectItem != null && objectItem.objectId != null && currentSelectedItem.keyId.Equals("item017") &&
                         objectItem.objectId.Equals("object059"))
             {
                 result = RemoveKeyItem(currentSelectedItem.keyId);
@@ -722,7 +723,10 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 CreatePopupItem(true, 0, item, false, false, null, null, null, null);
 
                 OpenPopupArea();
-                objectTransform.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 1f);
+                if (result)
+                {
+                    objectTransform.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 1f);
+                }
             }
 
             if (result)
@@ -820,14 +824,14 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
             if (Application.systemLanguage.ToString() == "Japanese")
             {
-                if (objectItem.objectDescriptionJP != null && !objectItem.objectDescriptionJP.Equals(string.Empty))
+                if (objectItem != null && objectItem.objectDescriptionJP != null && !objectItem.objectDescriptionJP.Equals(string.Empty))
                 {
                     description = objectItem.objectDescriptionJP;
                 }
             }
             else
             {
-                if (objectItem.objectDescriptionEN != null && !objectItem.objectDescriptionEN.Equals(string.Empty))
+                if (objectItem != null && objectItem.objectDescriptionEN != null && !objectItem.objectDescriptionEN.Equals(string.Empty))
                 {
                     description = objectItem.objectDescriptionEN;
                 }
@@ -907,14 +911,14 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
             if (Application.systemLanguage.ToString() == "Japanese")
             {
-                if (objectItem.objectDescriptionJP != null && !objectItem.objectDescriptionJP.Equals(string.Empty))
+                if (objectItem != null && objectItem.objectDescriptionJP != null && !objectItem.objectDescriptionJP.Equals(string.Empty))
                 {
                     description = objectItem.objectDescriptionJP;
                 }
             }
             else
             {
-                if (objectItem.objectDescriptionEN != null && !objectItem.objectDescriptionEN.Equals(string.Empty))
+                if (objectItem != null && objectItem.objectDescriptionEN != null && !objectItem.objectDescriptionEN.Equals(string.Empty))
                 {
                     description = objectItem.objectDescriptionEN;
                 }
@@ -1015,9 +1019,8 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
         if (!saveData.gameBoolDatas.TryGetValueEx("ke030", false))
         {
-            // No item is needed: tapping the lever alone triggers it, with objectItem assumed
-            // non-null.
-            if (objectItem.objectId != null && objectItem.objectId.Equals("object069"))
+            // No item is needed: tapping the lever alone triggers it.
+            if (objectItem != null && objectItem.objectId != null && objectItem.objectId.Equals("object069"))
             {
                 result = true;
 

@@ -21,7 +21,7 @@ public partial class GameManager
         // Once ke031 is saved, the method does nothing and returns false.
         if (saveData.gameBoolDatas.TryGetValueEx("ke031", false) == false)
         {
-            if (currentSelectedItem != null && currentSelectedItem.keyId != null && thisObjectItem.objectId != null)
+            if (currentSelectedItem != null && currentSelectedItem.keyId != null && thisObjectItem != null && thisObjectItem.objectId != null)
             {
                 if (currentSelectedItem.keyId.Equals("item035") && thisObjectItem.objectId.Equals("object074"))
                 {
@@ -188,14 +188,14 @@ public partial class GameManager
                 // When the selected item does not fit, the object's own description is shown
                 // instead; objectDescriptionJP and objectDescriptionEN may be null or empty, and
                 // then no popup opens at all.
-                if (thisObjectItem.objectDescriptionJP != null && !thisObjectItem.objectDescriptionJP.Equals(""))
+                if (thisObjectItem != null && thisObjectItem.objectDescriptionJP != null && !thisObjectItem.objectDescriptionJP.Equals(""))
                 {
                     popupDescription = thisObjectItem.objectDescriptionJP;
                 }
             }
             else
             {
-                if (thisObjectItem.objectDescriptionEN != null && !thisObjectItem.objectDescriptionEN.Equals(""))
+                if (thisObjectItem != null && thisObjectItem.objectDescriptionEN != null && !thisObjectItem.objectDescriptionEN.Equals(""))
                 {
                     popupDescription = thisObjectItem.objectDescriptionEN;
                 }
@@ -222,7 +222,7 @@ public partial class GameManager
 
         if (saveData.gameBoolDatas.TryGetValueEx("ke033", false) == false)
         {
-            if (currentSelectedItem != null && currentSelectedItem.keyId != null && thisObjectItem.objectId != null
+            if (currentSelectedItem != null && currentSelectedItem.keyId != null && thisObjectItem != null && thisObjectItem.objectId != null
                 && currentSelectedItem.keyId.Equals("item037") && thisObjectItem.objectId.Equals("object080"))
             {
                 requirementPassResult = RemoveKeyItem(currentSelectedItem.keyId);
@@ -262,7 +262,7 @@ public partial class GameManager
 
         if (saveData.gameBoolDatas.TryGetValueEx("ke034", false) == false)
         {
-            if (currentSelectedItem != null && currentSelectedItem.keyId != null && thisObjectItem.objectId != null
+            if (currentSelectedItem != null && currentSelectedItem.keyId != null && thisObjectItem != null && thisObjectItem.objectId != null
                 && currentSelectedItem.keyId.Equals("item032") && thisObjectItem.objectId.Equals("object079"))
             {
                 requirementPassResult = RemoveKeyItem(currentSelectedItem.keyId);
@@ -345,7 +345,7 @@ public partial class GameManager
 
         if (saveData.gameBoolDatas.TryGetValueEx("ke036", false) == false)
         {
-            if (currentSelectedItem != null && currentSelectedItem.keyId != null && thisObjectItem.objectId != null
+            if (currentSelectedItem != null && currentSelectedItem.keyId != null && thisObjectItem != null && thisObjectItem.objectId != null
                 && currentSelectedItem.keyId.Equals("item038") && thisObjectItem.objectId.Equals("object086"))
             {
                 requirementPassResult = RemoveKeyItem(currentSelectedItem.keyId);
@@ -418,7 +418,7 @@ public partial class GameManager
 
         if (saveData.gameBoolDatas.TryGetValueEx("ke037", false) == false)
         {
-            if (currentSelectedItem != null && currentSelectedItem.keyId != null && thisObjectItem.objectId != null
+            if (currentSelectedItem != null && currentSelectedItem.keyId != null && thisObjectItem != null && thisObjectItem.objectId != null
                 && currentSelectedItem.keyId.Equals("item040") && thisObjectItem.objectId.Equals("object089"))
             {
                 requirementPassResult = RemoveKeyItem(currentSelectedItem.keyId);
@@ -457,14 +457,14 @@ public partial class GameManager
 
                 if (Application.systemLanguage.ToString() == "Japanese")
                 {
-                    if (thisObjectItem.objectDescriptionJP != null && !thisObjectItem.objectDescriptionJP.Equals(""))
+                    if (thisObjectItem != null && thisObjectItem.objectDescriptionJP != null && !thisObjectItem.objectDescriptionJP.Equals(""))
                     {
                         popupDescription = thisObjectItem.objectDescriptionJP;
                     }
                 }
                 else
                 {
-                    if (thisObjectItem.objectDescriptionEN != null && !thisObjectItem.objectDescriptionEN.Equals(""))
+                    if (thisObjectItem != null && thisObjectItem.objectDescriptionEN != null && !thisObjectItem.objectDescriptionEN.Equals(""))
                     {
                         popupDescription = thisObjectItem.objectDescriptionEN;
                     }

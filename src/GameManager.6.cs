@@ -727,9 +727,8 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 }
                 if (actionObjectAndActionTargetExist && atThisActionItem != null)
                 {
-                    // For moved actions, the object and collider are put back by writing the saved
-                    // local positions into world position. This matches the forward move, which
-                    // reads local and writes world.
+                    // For moved actions, the object and collider are put back to their saved world
+                    // positions, the frame the forward move reads and writes.
                     if (atThisActionItem.actionNeedPosition)
                     {
                         actionObjectTransform.position = new UnityEngine.Vector3(atThisActionItem.actionDefaultObjectPosition.x, atThisActionItem.actionDefaultObjectPosition.y, atThisActionItem.actionDefaultObjectPosition.z);
@@ -774,10 +773,9 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 thisActionItem.actionNumber = actionItems.Count + 1;
                 thisActionItem.actionObject = actionObjectTransform.gameObject;
                 thisActionItem.actionCollider = actionColliderTransform.gameObject;
-                // Local positions are saved here and restored later as world positions, so these
-                // must stay in matching frames.
-                thisActionItem.actionDefaultObjectPosition = new UnityEngine.Vector3(actionObjectTransform.localPosition.x, actionObjectTransform.localPosition.y, actionObjectTransform.localPosition.z);
-                thisActionItem.actionDefaultColliderPosition = new UnityEngine.Vector3(actionColliderTransform.localPosition.x, actionColliderTransform.localPosition.y, actionColliderTransform.localPosition.z);
+                // World positions are saved here and restored later as world positions.
+                thisActionItem.actionDefaultObjectPosition = new UnityEngine.Vector3(actionObjectTransform.position.x, actionObjectTransform.position.y, actionObjectTransform.position.z);
+                thisActionItem.actionDefaultColliderPosition = new UnityEngine.Vector3(actionColliderTransform.position.x, actionColliderTransform.position.y, actionColliderTransform.position.z);
                 thisActionItem.actionCode = thisEventItem.eventId;
                 actionItems.Add(thisActionItem);
 
@@ -788,8 +786,8 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                         thisActionItem.actionNeedPosition = true;
                         // The shift is 0.5 along x, applied the same way to object and collider so
                         // the touch area follows the object.
-                        actionObjectTransform.position = new UnityEngine.Vector3(actionObjectTransform.localPosition.x + 0.5f, actionObjectTransform.localPosition.y, actionObjectTransform.localPosition.z);
-                        actionColliderTransform.position = new UnityEngine.Vector3(actionColliderTransform.localPosition.x + 0.5f, actionColliderTransform.localPosition.y, actionColliderTransform.localPosition.z);
+                        actionObjectTransform.position = new UnityEngine.Vector3(actionObjectTransform.position.x + 0.5f, actionObjectTransform.position.y, actionObjectTransform.position.z);
+                        actionColliderTransform.position = new UnityEngine.Vector3(actionColliderTransform.position.x + 0.5f, actionColliderTransform.position.y, actionColliderTransform.position.z);
                         break;
                     case "ac002": // デスク3引き出しを開ける;
                         PlaySoundEffect("se_opendrawer");
@@ -835,8 +833,8 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                         PlaySoundEffect("se_cushion");
                         thisActionItem.actionNeedPosition = true;
                         // The shift is 1.2 along y.
-                        actionObjectTransform.position = new UnityEngine.Vector3(actionObjectTransform.localPosition.x, actionObjectTransform.localPosition.y + 1.2f, actionObjectTransform.localPosition.z);
-                        actionColliderTransform.position = new UnityEngine.Vector3(actionColliderTransform.localPosition.x, actionColliderTransform.localPosition.y + 1.2f, actionColliderTransform.localPosition.z);
+                        actionObjectTransform.position = new UnityEngine.Vector3(actionObjectTransform.position.x, actionObjectTransform.position.y + 1.2f, actionObjectTransform.position.z);
+                        actionColliderTransform.position = new UnityEngine.Vector3(actionColliderTransform.position.x, actionColliderTransform.position.y + 1.2f, actionColliderTransform.position.z);
                         break;
                     case "ac011"://部屋周りにかけている絵を退いて、また部屋にある扉を開ける - 廊下に繋ぐ扉;
                         PlaySoundEffect("se_openbox2");
@@ -847,8 +845,8 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                         PlaySoundEffect("se_putstep");
                         thisActionItem.actionNeedPosition = true;
                         // The shift is 2.5 along x.
-                        actionObjectTransform.position = new UnityEngine.Vector3(actionObjectTransform.localPosition.x + 2.5f, actionObjectTransform.localPosition.y, actionObjectTransform.localPosition.z);
-                        actionColliderTransform.position = new UnityEngine.Vector3(actionColliderTransform.localPosition.x + 2.5f, actionColliderTransform.localPosition.y, actionColliderTransform.localPosition.z);
+                        actionObjectTransform.position = new UnityEngine.Vector3(actionObjectTransform.position.x + 2.5f, actionObjectTransform.position.y, actionObjectTransform.position.z);
+                        actionColliderTransform.position = new UnityEngine.Vector3(actionColliderTransform.position.x + 2.5f, actionColliderTransform.position.y, actionColliderTransform.position.z);
                         break;
                     case "ac013":
                         PlaySoundEffect("se_breakwall");
@@ -910,15 +908,15 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             if (Application.systemLanguage.ToString() == "Japanese")
             {
                 // mixObjectItem is null when neither lookup matched, or when the object has
-                // neither an Image nor a SpriteRenderer.
-                if (mixObjectItem.objectDescriptionJP != null && !mixObjectItem.objectDescriptionJP.Equals(string.Empty))
+                // neither an Image nor a SpriteRenderer; then no message is shown.
+                if (mixObjectItem != null && mixObjectItem.objectDescriptionJP != null && !mixObjectItem.objectDescriptionJP.Equals(string.Empty))
                 {
                     getMessage = mixObjectItem.objectDescriptionJP;
                 }
             }
             else
             {
-                if (mixObjectItem.objectDescriptionEN != null && !mixObjectItem.objectDescriptionEN.Equals(string.Empty))
+                if (mixObjectItem != null && mixObjectItem.objectDescriptionEN != null && !mixObjectItem.objectDescriptionEN.Equals(string.Empty))
                 {
                     getMessage = mixObjectItem.objectDescriptionEN;
                 }

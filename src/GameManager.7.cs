@@ -396,15 +396,15 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         else
         {
             //ヒント情報をプロジェクトから参照し、状態だけ入れ替える
-            for (int i = 0; i < saveData.hintDatas.Count; i ++)
+            for (int i = 0; i < HintItems.hintItems.Count; i ++)
             {
-                HintItem tempItem = saveData.hintDatas[i];
+                HintItem hintItemTemp = HintItems.hintItems[i];
 
                 bool enableDataCreate = false;
-                HintItem hintItemTemp = null;
-                for (int j = 0; j < HintItems.hintItems.Count; j++)
+                HintItem tempItem = null;
+                for (int j = 0; j < saveData.hintDatas.Count; j++)
                 {
-                    hintItemTemp = HintItems.hintItems[j];
+                    tempItem = saveData.hintDatas[j];
                     if (tempItem.hintId.Equals(hintItemTemp.hintId))
                     {
                         tempItem.hintDescriptionJP = hintItemTemp.hintDescriptionJP;
@@ -416,9 +416,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                         break;
                     }
                 }
-                // When no id matches, hintItemTemp is the last table entry, or null for an empty
-                // table, and that is what gets added; the loop also visits added entries because
-                // Count is read each time.
+                // A table hint that the save does not hold yet is added to it.
                 if (!enableDataCreate)
                 {
                     saveData.hintDatas.Add(hintItemTemp);

@@ -1122,14 +1122,14 @@ public partial class GameManager
 
             if (Application.systemLanguage.ToString().Equals(SystemLanguage.Japanese.ToString()))
             {
-                if ((objectItem.objectDescriptionJP != null) && !objectItem.objectDescriptionJP.Equals(string.Empty))
+                if ((objectItem != null) && (objectItem.objectDescriptionJP != null) && !objectItem.objectDescriptionJP.Equals(string.Empty))
                 {
                     message1 = objectItem.objectDescriptionJP;
                 }
             }
             else
             {
-                if ((objectItem.objectDescriptionEN != null) && !objectItem.objectDescriptionEN.Equals(string.Empty))
+                if ((objectItem != null) && (objectItem.objectDescriptionEN != null) && !objectItem.objectDescriptionEN.Equals(string.Empty))
                 {
                     message1 = objectItem.objectDescriptionEN;
                 }

@@ -106,11 +106,11 @@ public class GimmickController003 : MonoBehaviour {
 
 		AdjustClockFraction();
 
-		// Turns the stored 0..360 angle into a dial position: 270 gives floor(90/45) = 2, and 0
-		// gives floor(360/45) = 8, not 0.
-		selectedfirstNumber = Mathf.Floor((360 - firstLastAngle) / firstMoveDegree);
-		selectedsecondNumber = Mathf.Floor((360 - secondLastAngle) / secondMoveDegree);
-		selectedthirdNumber = Mathf.Floor((360 - thirdLastAngle) / thirdMoveDegree);
+		// Turns the stored 0..360 angle into the nearest dial position, so an angle read back a hair
+		// off its step still counts: 270 gives 90/45 = 2, and 0 gives 360/45 = 8, not 0.
+		selectedfirstNumber = Mathf.Round((360 - firstLastAngle) / firstMoveDegree);
+		selectedsecondNumber = Mathf.Round((360 - secondLastAngle) / secondMoveDegree);
+		selectedthirdNumber = Mathf.Round((360 - thirdLastAngle) / thirdMoveDegree);
 
 		CheckAndSetupAnswer();
 	}

@@ -250,8 +250,8 @@ public class GimmickController013 : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Maps a one-step change to a direction. Moving down counts as left, and 0 to 9 wraps to the
-	/// left. Any other jump counts as right.
+	/// Maps a change to a direction. Moving down counts as left, and 0 to 9 wraps to the left. A
+	/// jump of several steps counts as left when the shorter way round goes down, else as right.
 	/// </summary>
 	private bool checkLeft(float rCurrent, float rPrevious)
 	{
@@ -265,6 +265,8 @@ public class GimmickController013 : MonoBehaviour
 			isLeft = true;
 		}else if (rPrevious == 0 && rCurrent == dialCount + 1) {
 			isLeft = false;
+		}else if ((rPrevious - rCurrent + dialCount) % dialCount < dialCount / 2) {
+			isLeft = true;
 		}
 		
 		return isLeft;
@@ -329,9 +331,12 @@ public class GimmickController013 : MonoBehaviour
 					
 					float tempNumber = selectDialNumber0;
 
-					// Folds the result back into 0 to 9 after several full turns.
+					// Folds the result back into 0 to 9 after several full turns either way.
 					while (selectDialNumber0 >= dialCount) {
 						selectDialNumber0 = selectDialNumber0 - dialCount;
+					}
+					while (selectDialNumber0 < 0) {
+						selectDialNumber0 = selectDialNumber0 + dialCount;
 					}
 
 					if (selectDialNumber0 != previousNumber) {

@@ -192,7 +192,10 @@ namespace Game.Tests
             string dir = NewGame();
             ClimbContainer();
             var items = Items();
+            string file = Path.Combine(dir, "SAVE_V1.0.0.json");   // a save from an older hint table: hint099, no hint005
+            File.WriteAllText(file, File.ReadAllText(file).Replace("\"hintId\":\"hint005\"", "\"hintId\":\"hint099\""));
             Continue(dir);
+            Assert.Equal(HintItems.hintItems.Select(h => h.hintId), GM.saveData.hintDatas.Select(h => h.hintId).Where(h => h != "hint099").OrderBy(h => h));
             Assert.False(On("Canvas/StoryDialog"));
             Assert.Empty(GM.popupItems);
             Assert.Equal("bg_game02_01a", Room.roomId);

@@ -208,6 +208,19 @@ namespace Game.Tests
             Assert.Contains(GM.saveData.itemDatas, i => i.keyId == "item040");
         }
 
+        // Turns a player may make: a fast sweep that skips digits between drag events (left to 6 in two sweeps), and
+        // strokes begun away from the dial's mark that take it round past a whole turn (right to 4, twice across its left side).
+        [Theory]
+        [InlineData("0 1 2 3 4|4 0 -4|-4 -3 -2 -1 0 1")]
+        [InlineData("-4 -2|-4 -2|4 3 2 1 0 -1 -2|2 1 0|0 1 2 3 4 5")]
+        public void Gimmick013_FastSweepsAndTurnsPastAWholeTurn_StillOpenTheSafe(string strokes)
+        {
+            PlayTo("013");
+            foreach (var stroke in strokes.Split('|')) Do(Turn(stroke.Split(' ').Select(int.Parse).ToArray()));
+            Do("wait 2");
+            Assert.True(Flag("gimmick013"));
+        }
+
         // The lamps of spare017 (iTween fades) blink 4, 1, 3 and 2 times, the belt's code, then the round starts again.
         [Fact]
         public void Spare017_LampsBlinkTheBeltCode_ThenRepeat()
