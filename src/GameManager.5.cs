@@ -644,7 +644,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                             // that character is dropped to get the base id: "object004a" becomes
                             // "object004", while "object004" is kept as it is. This lets a variant
                             // sprite share the flag and the exception rules of its base.
-                            if(!Regex.IsMatch(spritePath.Substring(spritePath.Length - 1), "[^a-zA-z]"))
+                            if(!Regex.IsMatch(spritePath.Substring(spritePath.Length - 1), "[^a-zA-Z]"))
                             {
                                 spritePath = spritePath.Substring(0, spritePath.Length - 1);
                             }
@@ -688,7 +688,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                             var isAdditionalMultiCheck = false;
                             // Same suffix strip as for items, but the dropped suffix is remembered
                             // here. The swapped sprite then gets the "a" variant back.
-                            if(!Regex.IsMatch(spritePath.Substring(spritePath.Length - 1), "[^a-zA-z]"))
+                            if(!Regex.IsMatch(spritePath.Substring(spritePath.Length - 1), "[^a-zA-Z]"))
                             {
                                 spritePath = spritePath.Substring(0, spritePath.Length - 1);
                                 isAdditionalMultiCheck = true;

@@ -97,7 +97,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             viewPos = index - 5 + 1;
             Canvas.ForceUpdateCanvases();
             headerScrollContent.anchoredPosition = new Vector2(-(viewPos * (cellSize + space)), headerScrollContent.anchoredPosition.y);
-            OnChangedScrollByGetItem(index);
+            OnChangedScrollByGetItem(viewPos);
         }
         else if (viewPos <= index && (viewPos + 5) > index)
         {

@@ -341,6 +341,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         string imagePath = Application.temporaryCachePath + "/shareimage.png";
         File.WriteAllBytes(imagePath, www.bytes);
         SocialConnector.SocialConnector.Share(text, url, imagePath);
+        www.Dispose();
     }
 
 

@@ -184,8 +184,10 @@ public class SelectHintController : MonoBehaviour
 
 	public void OnFinishedAd (string zoneId, int playtime, bool skipped, string rewardParam)
 	{
-		// Runs even when the ad was skipped; the skipped flag is not checked.
-		UnlockHint ();
+		// A skipped ad unlocks nothing.
+		if (!skipped) {
+			UnlockHint ();
+		}
 	}
 
 	public void OnClickedAd (string zoneId)

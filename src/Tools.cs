@@ -92,7 +92,7 @@ public static class Tools
 
     public static Color GetColorTransparent(Color color,float alpha)
     {
-        return new Color(color.r, color.g, color.b, 0f);
+        return new Color(color.r, color.g, color.b, alpha);
     }
     /// <summary>
     /// Needs a SpriteRenderer with a sprite. Only local scale is applied, not parent scale.

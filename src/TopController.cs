@@ -43,6 +43,13 @@ public class TopController : MonoBehaviour
     {
     }
 
+    // The save events are static, so a destroyed title lets go of its handlers.
+    private void OnDestroy()
+    {
+        Saver.OnSaved -= Saver_OnSaved;
+        Saver.OnLoaded -= Saver_OnLoaded;
+    }
+
     private void LoadProcess()
     {
         // セーブロードイベント登録
@@ -377,5 +384,6 @@ public class TopController : MonoBehaviour
         File.WriteAllBytes(imagePath, www.bytes);
 
         SocialConnector.SocialConnector.Share(text, url, imagePath);
+        www.Dispose();
     }
 }

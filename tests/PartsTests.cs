@@ -104,7 +104,7 @@ namespace Game.Tests
             Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 1f), grey.color);      // neither end: left as it is
             Assert.Equal(Color.white, hidden.color);   // hidden: the blink stops at once
 
-            Assert.Equal(new Color(0.2f, 0.4f, 0.6f, 0f), Tools.GetColorTransparent(new Color(0.2f, 0.4f, 0.6f, 1f), 1f));
+            Assert.Equal(new Color(0.2f, 0.4f, 0.6f, 0.25f), Tools.GetColorTransparent(new Color(0.2f, 0.4f, 0.6f, 1f), 0.25f));
 
             var parent = new GameObject("Parent").transform;
             parent.localScale = new Vector3(10f, 10f, 1f);

@@ -23,7 +23,7 @@ namespace UnityEngine
     }
 
     // The file is read at once, so a coroutine that yields it goes on at the next frame.
-    public class WWW
+    public class WWW : IDisposable
     {
         private readonly byte[] m_Bytes = new byte[0];
         private readonly string m_Error;
@@ -44,5 +44,6 @@ namespace UnityEngine
         public string text { get { return Encoding.UTF8.GetString(m_Bytes); } }
         public string error { get { return m_Error; } }
         public bool isDone { get { return true; } }
+        public void Dispose() { }
     }
 }
