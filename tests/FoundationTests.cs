@@ -8,7 +8,7 @@ using zTap;
 
 namespace Game.Tests
 {
-    // Issues 4-5: the tables and the game's own components.
+    // The tables and the game's own components.
     public class FoundationTests
     {
         // ---- helper: a small component for the gesture dispatcher ----
@@ -26,7 +26,7 @@ namespace Game.Tests
             public void OnGestureFlick(GestureInfo info) { Log.Add(name + ":flick"); }
         }
 
-        // ---- issue 4: dictionaries and tables ----
+        // ---- dictionaries and tables ----
 
         [Fact]
         public void Dictionaries_SaveDictAndLoadDict_AreInverses()
@@ -70,7 +70,7 @@ namespace Game.Tests
             Assert.Null(StoryItems.GetStoryItemFromId("story999"));
         }
 
-        // ---- issue 5: the game's own components ----
+        // ---- the game's own components ----
 
         [Fact]
         public void GestureDispatcher_CallsDownDragUpFlickInOrder_WhereAllowed()

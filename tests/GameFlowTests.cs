@@ -7,7 +7,7 @@ using static Game.Tests.Play;
 
 namespace Game.Tests
 {
-    // Issue 8 part A: the "Game" scene's launch, new game and story, moving, popups, save and continue.
+    // The "Game" scene's launch, new game and story, moving, popups, save and continue.
     public class GameFlowTests
     {
         static SaveGameFree.RoomItem Room { get { return SingletonMonoBehaviour<RoomManager>.Instance.CurrentRoomItem; } }

@@ -10,7 +10,7 @@ using static Game.Tests.Play;
 
 namespace Game.Tests
 {
-    // Issue 9 (jobs 14-17): the hint screen, the menu, the ending and the ads, played through the host's "Game" scene.
+    // The hint screen, the menu, the ending and the ads, played through the host's "Game" scene.
     public class HintMenuTests
     {
         const string H = "Canvas/HintDialog/Container/Items/ScrollViews/", Video = H + "VideoDialog/Container/", Msg = H + "MessageDialog/Container/";
@@ -30,7 +30,7 @@ namespace Game.Tests
             return (shown("bannerView1") ? "H" : "") + (shown("bannerView2") ? "F" : "") + (GM.MenuAdArea.GetComponent<ZucksBanner>().IsShown ? "Z" : "");
         }
 
-        // Job 14: a locked hint asks for a video, the maio stand-in plays it, the hint unlocks (saved with the game's
+        // A locked hint asks for a video, the maio stand-in plays it, the hint unlocks (saved with the game's
         // flags), opens, goes back, closes; after a restart the unlocked hint opens at once.
         [Fact]
         public void HintScreen_VideoUnlocksHint_DetailBackClose_SavedWithProgress()
@@ -120,7 +120,7 @@ namespace Game.Tests
             finally { Maio.NoFill = GoogleMobileAds.Api.RewardBasedVideoAd.NoFill = false; }
         }
 
-        // Job 15, in Japanese: open, sound off and on, report, review, share, close; home goes back to the game's top
+        // In Japanese: open, sound off and on, report, review, share, close; home goes back to the game's top
         // view (with its PR and more-apps links).
         [Fact]
         public void Menu_SoundReportReviewShareClose_HomeBackToTopView()
@@ -154,7 +154,7 @@ namespace Game.Tests
             Assert.StartsWith("https://play.google.com/store/apps/developer?id=", EngineHost.OpenedUrls[3]);
         }
 
-        // Job 17: the banners of each screen (the ending's in Ending_...).
+        // The banners of each screen (the ending's in Ending_...).
         [Fact]
         public void Ads_EachScreenShowsItsBanners()
         {
@@ -217,8 +217,8 @@ namespace Game.Tests
             }
         }
 
-        // Job 16: cutting the chain and boarding the helicopter plays story002 with no header, footer or banner; when it
-        // ends the ending dialog opens (no banner); its home button goes back to the top view. On the way (job 11): the
+        // Cutting the chain and boarding the helicopter plays story002 with no header, footer or banner; when it
+        // ends the ending dialog opens (no banner); its home button goes back to the top view. On the way: the
         // second red gear shows a count badge of 2 (kept when the bar is redrawn), and item027 taken apart in its close-up
         // gives item037 and item038 in its place.
         [Fact]

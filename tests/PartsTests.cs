@@ -10,7 +10,7 @@ using static Game.Tests.Play;
 
 namespace Game.Tests
 {
-    // Issue 11: the parts made for other scripts (jobs 33-37), driven through the host like a player.
+    // The parts made for other scripts, driven through the host like a player.
     public class PartsTests
     {
         sealed class Runner : MonoBehaviour { }

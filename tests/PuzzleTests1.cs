@@ -8,7 +8,7 @@ using static Game.Tests.Play;
 
 namespace Game.Tests
 {
-    // Issue 10 part A: gimmicks 001-007 in their popup, opened from a room and played by clicks and drags.
+    // Gimmicks 001-007 in their popup, opened from a room and played by clicks and drags.
     public class PuzzleTests1
     {
         const string G = "Canvas/GimmickPopup/Container/Gimmicks/";

@@ -10,7 +10,7 @@ using static Game.Tests.Play;
 
 namespace Game.Tests
 {
-    // Issue 10 part B: gimmicks 008-013 in their popup and the blinking lamps of spare017, reached from a new game by a
+    // Gimmicks 008-013 in their popup and the blinking lamps of spare017, reached from a new game by a
     // player's route through the rooms (which solves the puzzles on the way as a player must).
     public class PuzzleTests2
     {

@@ -8,7 +8,7 @@ using static Game.Tests.Play;
 
 namespace Game.Tests
 {
-    // Issue 8 part B: tapping things in the rooms (job 10) and the item bar (job 11), played through the host like a
+    // Tapping things in the rooms and the item bar, played through the host like a
     // player. Rooms and touch areas: host/RoomPrefabs.cs (cell n is tapped at 180 + 360 * (n % 3), 1450 - 250 * (n / 3)).
     public class RoomEventTests
     {

@@ -6,7 +6,7 @@ using static Game.Tests.Play;
 
 namespace Game.Tests
 {
-    // Issue 7: the title scene ("Top", TopController), driven through the host like a player.
+    // The title scene ("Top", TopController), driven through the host like a player.
     public class TopTests
     {
 
