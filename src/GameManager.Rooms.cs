@@ -38,7 +38,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             }
 
             if (unlockMessage != null && !unlockMessage.Equals(string.Empty)) {
-                CreatePopupItem(true, 0, unlockMessage, false, false, null, null, null, null);
+                CreatePopupItem(true, (int)PopupType.Message, unlockMessage, false, false, null, null, null, null);
                 OpenPopupArea();
             }
 
@@ -82,18 +82,18 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
     /// failed add leaves no orphan entry in the save data. For an item already held, the count is
     /// raised before the refresh and is kept even if no Image is returned.
     /// </summary>
-    private bool AddKeyItem(string eventId, bool allRefresh = false, bool synthFlag = false) 
+    private bool AddKeyItem(string keyId, bool allRefresh = false, bool synthFlag = false) 
     {
         bool addFlag = false;
 
-        // keyItem is read only in the else branch. There, an eventId missing from KeyItems makes
+        // keyItem is read only in the else branch. There, a keyId missing from KeyItems makes
         // it null, and the copy throws.
-        KeyItem keyItem = KeyItems.keyItems.Find(c => c.keyId.Equals(eventId));
-        KeyItem saveKeyItem = saveData.itemDatas.Find(c => c.keyId.Equals(eventId));
+        KeyItem keyItem = KeyItems.keyItems.Find(c => c.keyId.Equals(keyId));
+        KeyItem saveKeyItem = saveData.itemDatas.Find(c => c.keyId.Equals(keyId));
         if (saveKeyItem != null) {
             saveKeyItem.keyCount++;
-            Image imageAddPartComponent = RefreshItemListDisplay(allRefresh, true, saveKeyItem);
-            if (imageAddPartComponent != null) {
+            Image itemSlotImage = RefreshItemListDisplay(allRefresh, true, saveKeyItem);
+            if (itemSlotImage != null) {
                 ChangeItemInPopupDialog1(saveKeyItem.keyId);
                 PrepareOpenItemInPopupDialog1(saveKeyItem, true, synthFlag);
                 addFlag = true;
@@ -112,8 +112,8 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             cloneKeyItem.keySynthesisItemIdList = keyItem.keySynthesisItemIdList;
             cloneKeyItem.keyMaterialItemIdList = keyItem.keyMaterialItemIdList;
             saveData.itemDatas.Add(cloneKeyItem);
-            Image imageAddPartComponent = RefreshItemListDisplay(allRefresh, false, cloneKeyItem);
-            if (imageAddPartComponent != null) {
+            Image itemSlotImage = RefreshItemListDisplay(allRefresh, false, cloneKeyItem);
+            if (itemSlotImage != null) {
                 ChangeItemInPopupDialog1(cloneKeyItem.keyId);
                 PrepareOpenItemInPopupDialog1(cloneKeyItem, true, synthFlag);
                 addFlag = true;
@@ -158,13 +158,13 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         RightButton.SetActive(false);
     }
 
-    private void MoveMainRoom(string eventId) 
+    private void MoveMainRoom(string roomId) 
     {
-        if (eventId != null && !eventId.Equals(string.Empty)) {
+        if (roomId != null && !roomId.Equals(string.Empty)) {
             // A move from bg_game01_01 to bg_game02_01 is refused while item017 is the selected
             // inventory item. The index check keeps a stale selectedItemIndex from reading past
             // the end of itemDatas.
-            if (SingletonMonoBehaviour<RoomManager>.Instance.CurrentParentRoom.name.Equals("bg_game01_01") && eventId.Equals("bg_game02_01") && selectedItemFlag && saveData.itemDatas.Count > selectedItemIndex) {
+            if (SingletonMonoBehaviour<RoomManager>.Instance.CurrentParentRoom.name.Equals("bg_game01_01") && roomId.Equals("bg_game02_01") && selectedItemFlag && saveData.itemDatas.Count > selectedItemIndex) {
                 KeyItem currentItem = saveData.itemDatas[selectedItemIndex];
                 if (currentItem.keyId.Equals("item017")) {
                     return;
@@ -174,12 +174,12 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             // Frees assets left over from earlier rooms before another room may be created.
             Resources.UnloadUnusedAssets();
 
-            if (this.CheckAvailableToMove(SingletonMonoBehaviour<RoomManager>.Instance.CurrentRoomItem.roomId, eventId)) {
+            if (this.CheckAvailableToMove(SingletonMonoBehaviour<RoomManager>.Instance.CurrentRoomItem.roomId, roomId)) {
                 GameObject destination;
                 // A room object is created only when the target differs from the current parent;
                 // otherwise the existing object is reused.
-                if (SingletonMonoBehaviour<RoomManager>.Instance.CurrentParentRoom != null && !SingletonMonoBehaviour<RoomManager>.Instance.CurrentParentRoom.name.Equals(eventId)) {
-                    destination = this.CreateRoom(eventId);
+                if (SingletonMonoBehaviour<RoomManager>.Instance.CurrentParentRoom != null && !SingletonMonoBehaviour<RoomManager>.Instance.CurrentParentRoom.name.Equals(roomId)) {
+                    destination = this.CreateRoom(roomId);
                 } else {
                     destination = SingletonMonoBehaviour<RoomManager>.Instance.CurrentParentRoom;
                 }
@@ -189,11 +189,11 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 // are already in place when it appears.
                 RefreshItemAndObjectInRoom(destination.transform.Find(destination.name));
 
-                // Both names are cut to eventId.Length - 3 characters. For "bg_game13_01" that is
+                // Both names are cut to roomId.Length - 3 characters. For "bg_game13_01" that is
                 // 9 characters, "bg_game13", so the gondola sound plays only when moving between
                 // two bg_game13 rooms. Substring throws if the current parent room name is shorter
                 // than that length.
-                if (SingletonMonoBehaviour<RoomManager>.Instance.CurrentParentRoom.name.Substring(0, eventId.Length - 3).Equals("bg_game13") && eventId.Substring(0, eventId.Length - 3).Equals("bg_game13")) {
+                if (SingletonMonoBehaviour<RoomManager>.Instance.CurrentParentRoom.name.Substring(0, roomId.Length - 3).Equals("bg_game13") && roomId.Substring(0, roomId.Length - 3).Equals("bg_game13")) {
                     this.PlaySoundEffect("se_gondola");
                 } else {
                     this.PlaySoundEffect("se_move_main");
@@ -214,18 +214,18 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                         SingletonMonoBehaviour<RoomManager>.Instance.CurrentSubRoomRect.SetActive(false);
                     }
 
-                    // LastRoomItem is compared with eventId here. When the target is the room
+                    // LastRoomItem is compared with roomId here. When the target is the room
                     // already shown, the parent is not deactivated, so the same object is not
                     // switched off and on again.
-                    if (!SingletonMonoBehaviour<RoomManager>.Instance.LastRoomItem.roomId.Equals(eventId)) {
+                    if (!SingletonMonoBehaviour<RoomManager>.Instance.LastRoomItem.roomId.Equals(roomId)) {
                         SingletonMonoBehaviour<RoomManager>.Instance.CurrentParentRoom.SetActive(false);
                         destination.gameObject.SetActive(true);
                     }
                     
                     // CurrentParentRoom is still the old room at this point, because it is only
                     // reassigned below. LastParentRoom was set to it before the delay, so the old
-                    // room is destroyed only when a new one was created for eventId.
-                    if (SingletonMonoBehaviour<RoomManager>.Instance.CurrentParentRoom != null && !SingletonMonoBehaviour<RoomManager>.Instance.CurrentParentRoom.name.Equals(eventId)) {
+                    // room is destroyed only when a new one was created for roomId.
+                    if (SingletonMonoBehaviour<RoomManager>.Instance.CurrentParentRoom != null && !SingletonMonoBehaviour<RoomManager>.Instance.CurrentParentRoom.name.Equals(roomId)) {
                         Destroy(SingletonMonoBehaviour<RoomManager>.Instance.LastParentRoom);
                     }
 
@@ -233,7 +233,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                     // RefreshCurrentRoomItem, the name label and the move buttons read it, and
                     // SaveRoomManagerItem then stores the new position before any autosave.
                     SingletonMonoBehaviour<RoomManager>.Instance.CurrentParentRoom = destination;
-                    SingletonMonoBehaviour<RoomManager>.Instance.RefreshCurrentRoomItem(eventId);
+                    SingletonMonoBehaviour<RoomManager>.Instance.RefreshCurrentRoomItem(roomId);
                     if (Application.systemLanguage.ToString() == "Japanese") {
                         RoomNameText.text = SingletonMonoBehaviour<RoomManager>.Instance.CurrentRoomItem.roomNameJP;
                     } else {
@@ -256,13 +256,13 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         }
     }
 
-    private void MoveSubRoom(string eventId) 
+    private void MoveSubRoom(string subRoomId) 
     {
-        if (eventId != null && !eventId.Equals(string.Empty)) {
-            // The parent room name is eventId with its last character dropped. For example
+        if (subRoomId != null && !subRoomId.Equals(string.Empty)) {
+            // The parent room name is subRoomId with its last character dropped. For example
             // "bg_game08_01a" gives "bg_game08_01". An empty result or a missing child makes Find
             // return null, and reading .gameObject from it throws before the null check below.
-            GameObject parentRoomRect = SingletonMonoBehaviour<RoomManager>.Instance.BaseRoom.transform.Find(eventId.Substring(0, eventId.Length - 1)).gameObject;
+            GameObject parentRoomRect = SingletonMonoBehaviour<RoomManager>.Instance.BaseRoom.transform.Find(subRoomId.Substring(0, subRoomId.Length - 1)).gameObject;
             if (parentRoomRect != null) {
                 Resources.UnloadUnusedAssets();
                 
@@ -274,9 +274,9 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                     RemoveAllActionItems();
                     this.StartFadeAnimation(FadeAnimation.FADE_OUT);
 
-                    GameObject grandChildRect = parentRoomRect.transform.Find(eventId).gameObject;
-                    if (grandChildRect != null) {
-                        RefreshItemAndObjectInRoom(grandChildRect.transform);
+                    GameObject subRoomRect = parentRoomRect.transform.Find(subRoomId).gameObject;
+                    if (subRoomRect != null) {
+                        RefreshItemAndObjectInRoom(subRoomRect.transform);
                         RoomNameText.text = string.Empty;
 
                         // The sub-room is shown after 0.3 seconds, which is shorter than the 0.5
@@ -284,9 +284,9 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                         // deactivated here; the sub-room is laid over it and becomes
                         // CurrentSubRoomRect.
                         StartCoroutine(DelayMethod(0.3f, () => {
-                            grandChildRect.gameObject.SetActive(true);
-                            SingletonMonoBehaviour<RoomManager>.Instance.CurrentSubRoomRect = grandChildRect;
-                            SingletonMonoBehaviour<RoomManager>.Instance.RefreshCurrentRoomItem(eventId);
+                            subRoomRect.gameObject.SetActive(true);
+                            SingletonMonoBehaviour<RoomManager>.Instance.CurrentSubRoomRect = subRoomRect;
+                            SingletonMonoBehaviour<RoomManager>.Instance.RefreshCurrentRoomItem(subRoomId);
                             if (Application.systemLanguage.ToString() == "Japanese") {
                                 RoomNameText.text = SingletonMonoBehaviour<RoomManager>.Instance.CurrentRoomItem.roomNameJP;
                             } else {
@@ -322,13 +322,13 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 messageList.Add("何か使える物はないだろうか");
                 messageList.Add("沢山のゴミと独特の臭い");
                 messageList.Add("産業廃棄物の山だ");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM02", true);
             } else {
                 List<string> messageList = new List<string>();
                 messageList.Add("Is there anything you can use?");
                 messageList.Add("There are many industrial waste.");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM02", true);
             }
         }
@@ -337,13 +337,13 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 List<string> messageList = new List<string>();
                 messageList.Add("一つずつ調べる必要がありそうだ");
                 messageList.Add("コンテナが3つ並んでいる");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM03", true);
             } else {
                 List<string> messageList = new List<string>();
                 messageList.Add("You need to investigate containers one by one.");
                 messageList.Add("There are three containers.");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM03", true);
             }
         }
@@ -353,13 +353,13 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 messageList.Add("あそこにも手掛かりがありそうだ");
                 messageList.Add("事務室のような部屋でもあるのだろう");
                 messageList.Add("奥に二階へ続く階段がある");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM04", true);
             } else {
                 List<string> messageList = new List<string>();
                 messageList.Add("It might be a room like an office.");
                 messageList.Add("The staircase to the second floor is all the way back.");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM04", true);
             }
         }
@@ -368,12 +368,12 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 List<string> messageList = new List<string>();
                 messageList.Add("年代別に沢山のワインが並んでいる");
                 messageList.Add("大型のワインセラーがある");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM05", true);
             } else {
                 List<string> messageList = new List<string>();
                 messageList.Add("There is a large wine cellar.");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM05", true);
             }
         }
@@ -382,12 +382,12 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 List<string> messageList = new List<string>();
                 messageList.Add("奥にあるのは木材だろうか");
                 messageList.Add("大きな袋が積まれている");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM06", true);
             } else {
                 List<string> messageList = new List<string>();
                 messageList.Add("Large bags are stacked.");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM06", true);
             }
         }
@@ -396,12 +396,12 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 List<string> messageList = new List<string>();
                 messageList.Add("みずみずしい香りが漂っている");
                 messageList.Add("沢山の花がある");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM07", true);
             } else {
                 List<string> messageList = new List<string>();
                 messageList.Add("There are lots of flowers.");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM07", true);
             }
         }
@@ -410,12 +410,12 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 List<string> messageList = new List<string>();
                 messageList.Add("机やロッカー、本棚などが置かれている");
                 messageList.Add("ここは事務室のようだ");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM08", true);
             } else {
                 List<string> messageList = new List<string>();
                 messageList.Add("This is the office on the second floor.");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM08", true);
             }
         }
@@ -424,12 +424,12 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 List<string> messageList = new List<string>();
                 messageList.Add("床のマンホールはどこへ通じているのだろう");
                 messageList.Add("扉が2つある");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM09", true);
             } else {
                 List<string> messageList = new List<string>();
                 messageList.Add("There are two doors.");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM09", true);
             }
         }
@@ -438,12 +438,12 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 List<string> messageList = new List<string>();
                 messageList.Add("何の目的で作ったのだろう");
                 messageList.Add("真っ暗な地下室だ");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM10", true);
             } else {
                 List<string> messageList = new List<string>();
                 messageList.Add("It is a dark basement.");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM10", true);
             }
         }
@@ -452,12 +452,12 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 List<string> messageList = new List<string>();
                 messageList.Add("通路の先には何があるのだろう");
                 messageList.Add("大きな棚や機材が見える");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM11", true);
             } else {
                 List<string> messageList = new List<string>();
                 messageList.Add("There are large shelves and equipment.");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM11", true);
             }
         }
@@ -465,12 +465,12 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             if (Application.systemLanguage.ToString() == "Japanese") {
                 List<string> messageList = new List<string>();
                 messageList.Add("ここは二階の通路の先だ");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM12", true);
             } else {
                 List<string> messageList = new List<string>();
                 messageList.Add("There is a vent.");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM12", true);
             }
         }
@@ -479,12 +479,12 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 List<string> messageList = new List<string>();
                 messageList.Add("調べる必要がありそうだ");
                 messageList.Add("大きな棚の近くにゴンドラがある");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM13", true);
             } else {
                 List<string> messageList = new List<string>();
                 messageList.Add("There is a gondola near the big shelf.");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM13", true);
             }
         }
@@ -493,12 +493,12 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 List<string> messageList = new List<string>();
                 messageList.Add("ドラム缶やリサイクルボックスがある");
                 messageList.Add("先ほど降りて来た梯子だ");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM14", true);
             } else {
                 List<string> messageList = new List<string>();
                 messageList.Add("There are oil drums and recycle box.");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM14", true);
             }
         }
@@ -507,12 +507,12 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 List<string> messageList = new List<string>();
                 messageList.Add("セキュリティは厳重そうだ");
                 messageList.Add("倉庫の出口がある");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM15", true);
             } else {
                 List<string> messageList = new List<string>();
                 messageList.Add("There is the warehouse exit.");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM15", true);
             }
         }
@@ -521,12 +521,12 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 List<string> messageList = new List<string>();
                 messageList.Add("作業員が寝るためのベッドもある");
                 messageList.Add("ここは宿直室のようだ");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM16", true);
             } else {
                 List<string> messageList = new List<string>();
                 messageList.Add("This is the night duty room.");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM16", true);
             }
         }
@@ -535,12 +535,12 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 List<string> messageList = new List<string>();
                 messageList.Add("慎重に調べる必要がありそうだ");
                 messageList.Add("何かの気配を感じる");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM17", true);
             } else {
                 List<string> messageList = new List<string>();
                 messageList.Add("There's something in prison.");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM17", true);
             }
         }
@@ -549,12 +549,12 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 List<string> messageList = new List<string>();
                 messageList.Add("辺りはすっかり真っ暗だ");
                 messageList.Add("ようやく外に出ることができた");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM18", true);
             } else {
                 List<string> messageList = new List<string>();
                 messageList.Add("It is totally dark.");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM18", true);
             }
         }
@@ -563,12 +563,12 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 List<string> messageList = new List<string>();
                 messageList.Add("これに乗って逃げよう");
                 messageList.Add("軍用のヘリコプターが一機ある");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM19", true);
             } else {
                 List<string> messageList = new List<string>();
                 messageList.Add("There is one military helicopter.");
-                CreateAndOpenMessages(4, messageList);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
                 saveData.gameBoolDatas.AddOrReplace("keM19", true);
             }
         }

@@ -197,7 +197,7 @@ public partial class GameManager
      /// Maps Japanese item names to indexes 0 to 20. Keys must stay unique, because a duplicate key
      /// makes the static initializer throw when the class is first used.
      /// </summary>
-     static Dictionary<string, int> cn = new Dictionary<string, int>()
+     static Dictionary<string, int> itemNameIndexes = new Dictionary<string, int>()
     {
         {"剪刀", 0},
         {"画板", 1},
@@ -226,7 +226,7 @@ public partial class GameManager
      /// Maps Japanese object names to indexes 0 to 12. The same uniqueness rule applies as for the
      /// item table.
      /// </summary>
-     static Dictionary<string, int> co = new Dictionary<string, int>()
+     static Dictionary<string, int> objectNameIndexes = new Dictionary<string, int>()
     {
         {"キャビネット", 0},
         {"釘のデスク", 1},
@@ -250,8 +250,8 @@ public partial class GameManager
         // Only the interstitial component is switched off here. The banners are handled in Start.
         if (DebugMode == true)
         {
-            InterstitialAdZucks adZ = InterAdArea.GetComponent<InterstitialAdZucks>();
-            if (adZ != null) adZ.enabled = false;
+            InterstitialAdZucks interstitialAd = InterAdArea.GetComponent<InterstitialAdZucks>();
+            if (interstitialAd != null) interstitialAd.enabled = false;
         }
 
         mainCamera = Camera.main;
@@ -338,7 +338,7 @@ public partial class GameManager
         GoogleMobileAds.Api.AdRequest request2 = new GoogleMobileAds.Api.AdRequest.Builder().Build();
         this.bannerView2.LoadAd(request2);
 
-        ZucksBanner zZucksBanner = MenuAdArea.GetComponent<ZucksBanner>();
+        ZucksBanner zucksBanner = MenuAdArea.GetComponent<ZucksBanner>();
 
         if (DebugMode == true)
         {
@@ -355,9 +355,9 @@ public partial class GameManager
             }
 
             //Zucksバナー非表示にする
-            if (zZucksBanner != null)
+            if (zucksBanner != null)
             {
-                zZucksBanner.enabled = false;
+                zucksBanner.enabled = false;
             }
 
             HeaderAdArea.SetActive(false);
@@ -372,7 +372,7 @@ public partial class GameManager
             bannerView2.Hide();
 
             //Zucksバナー非表示にする
-            zZucksBanner.enabled = false;
+            zucksBanner.enabled = false;
 
             //Top表示
             if (bannerView1 != null)
@@ -390,11 +390,11 @@ public partial class GameManager
             }
 
             //バナー広告を非表示
-            if (zZucksBanner != null)
+            if (zucksBanner != null)
             {
                 if (MenuAdAreaBootFlag == true)
                 {
-                    zZucksBanner.Hide();
+                    zucksBanner.Hide();
                 }
             }
         }
@@ -416,7 +416,7 @@ public partial class GameManager
         GoogleMobileAds.Api.AdRequest request2 = new GoogleMobileAds.Api.AdRequest.Builder().Build();
         this.bannerView2.LoadAd(request2);
 
-        ZucksBanner zZucksBanner = MenuAdArea.GetComponent<ZucksBanner>();
+        ZucksBanner zucksBanner = MenuAdArea.GetComponent<ZucksBanner>();
 
         if (DebugMode == true)
         {
@@ -433,9 +433,9 @@ public partial class GameManager
             }
 
             //Zucksバナー非表示にする
-            if (zZucksBanner != null)
+            if (zucksBanner != null)
             {
-                zZucksBanner.enabled = false;
+                zucksBanner.enabled = false;
             }
 
             HeaderAdArea.SetActive(false);
@@ -448,13 +448,13 @@ public partial class GameManager
 
             // Set when the story or ending dialog is open; either one forces every banner to be
             // hidden.
-            bool checkFlag = false;
+            bool storyOrEndingOpen = false;
 
             if (StoryDialog != null)
             {
                 if (StoryDialog.activeInHierarchy)
                 {
-                    checkFlag = true;
+                    storyOrEndingOpen = true;
                 }
             }
 
@@ -462,11 +462,11 @@ public partial class GameManager
             {
                 if (EndingDialog.activeInHierarchy)
                 {
-                    checkFlag = true;
+                    storyOrEndingOpen = true;
                 }
             }
 
-            if (checkFlag == false)
+            if (storyOrEndingOpen == false)
             {
                 if ((topView != null) && (topView.activeInHierarchy))
                 {
@@ -486,11 +486,11 @@ public partial class GameManager
                     }
 
                     //バナー広告を非表示
-                    if (zZucksBanner != null)
+                    if (zucksBanner != null)
                     {
                         if (MenuAdAreaBootFlag == true)
                         {
-                            zZucksBanner.Hide();
+                            zucksBanner.Hide();
                         }
                     }
                 }
@@ -512,11 +512,11 @@ public partial class GameManager
                     }
 
                     //バナー広告を非表示
-                    if (zZucksBanner != null)
+                    if (zucksBanner != null)
                     {
                         if (MenuAdAreaBootFlag == true)
                         {
-                            zZucksBanner.Hide();
+                            zucksBanner.Hide();
                         }
                     }
                 }
@@ -539,9 +539,9 @@ public partial class GameManager
                     }
 
                     //バナー広告を表示
-                    if (zZucksBanner != null)
+                    if (zucksBanner != null)
                     {
-                        zZucksBanner.Show();
+                        zucksBanner.Show();
                         MenuAdAreaBootFlag = true;
                     }
                 }
@@ -572,11 +572,11 @@ public partial class GameManager
                     }
 
                     //バナー広告を非表示
-                    if (zZucksBanner != null)
+                    if (zucksBanner != null)
                     {
                         if (MenuAdAreaBootFlag == true)
                         {
-                            zZucksBanner.Hide();
+                            zucksBanner.Hide();
                         }
                     }
                 }
@@ -600,11 +600,11 @@ public partial class GameManager
                 }
 
                 //バナー広告を非表示
-                if (zZucksBanner != null)
+                if (zucksBanner != null)
                 {
                     if (MenuAdAreaBootFlag == true)
                     {
-                        zZucksBanner.Hide();
+                        zucksBanner.Hide();
                     }
                 }
             }
@@ -730,25 +730,25 @@ public partial class GameManager
             // language falls back to English.
             if (Application.systemLanguage.ToString().Equals(SystemLanguage.Japanese.ToString()))
             {
-                List<string> xaki = new List<string>();
+                List<string> messageList = new List<string>();
 
-                xaki.Add(@"倉庫に入って脱出の手掛かりを探そう");
-                xaki.Add(@"まもなく暗くなるだろう……");
-                xaki.Add(@"周りはコンクリートの塀で囲まれている");
+                messageList.Add(@"倉庫に入って脱出の手掛かりを探そう");
+                messageList.Add(@"まもなく暗くなるだろう……");
+                messageList.Add(@"周りはコンクリートの塀で囲まれている");
 
-                CreateAndOpenMessages((int)PopupType.PrologueMessage, xaki);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
 
                 saveData.gameBoolDatas.AddOrReplace("keM01", true);
             }
             else
             {
-                List<string> xaki = new List<string>();
+                List<string> messageList = new List<string>();
 
-                xaki.Add(@"Enter the warehouse and find clues to escape.");
-                xaki.Add(@"This warehouse is surrounded by fence of concrete.");
-                xaki.Add(@"It will get dark soon.");
+                messageList.Add(@"Enter the warehouse and find clues to escape.");
+                messageList.Add(@"This warehouse is surrounded by fence of concrete.");
+                messageList.Add(@"It will get dark soon.");
 
-                CreateAndOpenMessages((int)PopupType.PrologueMessage, xaki);
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messageList);
 
                 saveData.gameBoolDatas.AddOrReplace("keM01", true);
             }
@@ -828,11 +828,11 @@ public partial class GameManager
         // z = 10 is the depth used by ScreenToWorldPoint; both cameras convert the same point.
         v.z = 10;
 
-        Vector3 screenPosition4Main = mainCamera.ScreenToWorldPoint(v);
+        Vector3 worldPointMain = mainCamera.ScreenToWorldPoint(v);
 
-        Vector3 screenPosition4Effect = effectCamera.ScreenToWorldPoint(v);
+        Vector3 worldPointEffect = effectCamera.ScreenToWorldPoint(v);
 
-        tapEffect.transform.position = screenPosition4Effect;
+        tapEffect.transform.position = worldPointEffect;
 
         tapEffect.Emit(1);
 
@@ -883,21 +883,19 @@ public partial class GameManager
 
         // Any hit on the UI layer ends the gesture, so the room behind UI elements never gets the
         // tap.
-        int layerMask2 = 1 << LayerMask.NameToLayer("UI");
+        int uiLayerMask = 1 << LayerMask.NameToLayer("UI");
         // The shared buffer holds 5 colliders, so hits beyond the fifth are dropped.
-        int count2 = Physics2D.OverlapPointNonAlloc(screenPosition4Main, hit2DArray, layerMask2);
-        if (count2 > 0)
+        int uiHitCount = Physics2D.OverlapPointNonAlloc(worldPointMain, hit2DArray, uiLayerMask);
+        if (uiHitCount > 0)
         {
-            bool UIFlag2 = false;
+            bool hitUI = false;
 
-            for (int i = 0; i < count2; i++)
+            for (int i = 0; i < uiHitCount; i++)
             {
-                Collider2D col = hit2DArray[i];
-
-                UIFlag2 = true;
+                hitUI = true;
             }
 
-            if (UIFlag2)
+            if (hitUI)
             {
                 return;
             }
@@ -905,13 +903,13 @@ public partial class GameManager
 
         // True when the message area is open and none of the three popup dialogs is open; all four
         // references must be set for this to be true.
-        bool yaki = false;
+        bool messageAreaOnlyOpen = false;
 
         if (MessageArea != null)
         {
             if (MessageArea.activeInHierarchy && popupDialog2 != null && !popupDialog2.activeInHierarchy && popupDialog1 != null && !popupDialog1.activeInHierarchy && popupDialog3 != null && !popupDialog3.activeInHierarchy)
             {
-                yaki = true;
+                messageAreaOnlyOpen = true;
             }
         }
 
@@ -957,13 +955,13 @@ public partial class GameManager
         }
 
         //LayerMaskで指定したUIコンポーネントのみ（画面）を拾ってくる
-        int count = Physics2D.OverlapPointNonAlloc(screenPosition4Main, hit2DArray, layerMask);
+        int count = Physics2D.OverlapPointNonAlloc(worldPointMain, hit2DArray, layerMask);
 
         // The first call removes a foreground message. The checkOnly call that follows stops the
         // tap if another message is now in front, so one tap removes only one message.
         gestureDownAndRemoveMessagePopupFlag = RemoveMessageOnlyItemInForegroundPopup(false);
 
-        if (yaki && gestureDownAndRemoveMessagePopupFlag)
+        if (messageAreaOnlyOpen && gestureDownAndRemoveMessagePopupFlag)
         {
             return;
         }
@@ -979,7 +977,7 @@ public partial class GameManager
             return;
         }
 
-        if (yaki)
+        if (messageAreaOnlyOpen)
         {
             return;
         }
@@ -996,9 +994,9 @@ public partial class GameManager
                 {
                     currentTouchEvent = touchEvent;
 
-                    bool newFlag = CheckAndGoTouchEvent(col.GetComponentInParent<RectTransform>());
+                    bool continueTap = CheckAndGoTouchEvent(col.GetComponentInParent<RectTransform>());
 
-                    if (!newFlag)
+                    if (!continueTap)
                     {
                         break;
                     }
