@@ -13,9 +13,8 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
     private bool CallKeyEvent003(Transform objectTransform)
     {
         bool bExecuted = false;
-        // Substring(0, Length) keeps the whole sprite name, so for SpriteRenderer objects the
-        // sprite name must equal the object id exactly.
-        ObjectItem currentTapObject = ObjectItems.GetObjectItemFromId(objectTransform.GetComponent<SpriteRenderer>().sprite.name.Substring(0, objectTransform.GetComponent<SpriteRenderer>().sprite.name.Length));
+        // For SpriteRenderer objects the sprite name must equal the object id exactly.
+        ObjectItem currentTapObject = ObjectItems.GetObjectItemFromId(objectTransform.GetComponent<SpriteRenderer>().sprite.name);
         // Once "ke003" is saved as true, this method does nothing and returns false, so the event
         // can happen only once per save.
         if (saveData.gameBoolDatas.TryGetValueEx("ke003", false) == false && currentTapObject != null)
@@ -37,7 +36,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 {
                     popupText = "You broke the barrel.";
                 }
-                CreatePopupItem(true, 0, popupText);
+                CreatePopupItem(true, (int)PopupType.Message, popupText);
                 OpenPopupArea();
             }
             if (bExecuted)
@@ -71,7 +70,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 }
                 if (popupText != null && !popupText.Equals(string.Empty))
                 {
-                    CreatePopupItem(true, 0, popupText);
+                    CreatePopupItem(true, (int)PopupType.Message, popupText);
                     OpenPopupArea();
                 }
             }
@@ -116,7 +115,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                     {
                         popupText = "You unlocked the door.";
                     }
-                    CreatePopupItem(true, 0, popupText);
+                    CreatePopupItem(true, (int)PopupType.Message, popupText);
                     OpenPopupArea();
                     // "spare007" is set together with "ke004". Other code may read either flag, so
                     // keep both writes.
@@ -159,7 +158,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             }
             if (popupText != null && !popupText.Equals(string.Empty))
             {
-                CreatePopupItem(true, 0, popupText);
+                CreatePopupItem(true, (int)PopupType.Message, popupText);
                 OpenPopupArea();
             }
         }
@@ -191,7 +190,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 {
                     popupText = "You removed rust.";
                 }
-                CreatePopupItem(true, 0, popupText);
+                CreatePopupItem(true, (int)PopupType.Message, popupText);
                 OpenPopupArea();
                 if (bExecuted == true)
                 {
@@ -230,7 +229,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 }
                 if (popupText != null && !popupText.Equals(string.Empty))
                 {
-                    CreatePopupItem(true, 0, popupText);
+                    CreatePopupItem(true, (int)PopupType.Message, popupText);
                     OpenPopupArea();
                 }
             }
@@ -272,7 +271,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 {
                     popupText = "You opend the manhole.";
                 }
-                CreatePopupItem(true, 0, popupText);
+                CreatePopupItem(true, (int)PopupType.Message, popupText);
                 OpenPopupArea();
             }
         }
@@ -311,7 +310,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             }
             if (popupText != null && !popupText.Equals(string.Empty))
             {
-                CreatePopupItem(true, 0, popupText);
+                CreatePopupItem(true, (int)PopupType.Message, popupText);
                 OpenPopupArea();
             }
         }
@@ -344,7 +343,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                     {
                         popupText = "You unlocked a drawer.";
                     }
-                    CreatePopupItem(true, 0, popupText);
+                    CreatePopupItem(true, (int)PopupType.Message, popupText);
                     OpenPopupArea();
                 }
             }
@@ -387,7 +386,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                     {
                         popupText = "You unlocked the door.";
                     }
-                    CreatePopupItem(true, 0, popupText);
+                    CreatePopupItem(true, (int)PopupType.Message, popupText);
                     OpenPopupArea();
                     // The fade is delayed 1.3 s after the unlock so the popup and sounds are seen
                     // first.
@@ -424,7 +423,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             }
             if (popupText != null && !popupText.Equals(string.Empty))
             {
-                CreatePopupItem(true, 0, popupText);
+                CreatePopupItem(true, (int)PopupType.Message, popupText);
                 OpenPopupArea();
             }
         }
@@ -440,7 +439,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
     private bool CallKeyEvent010(Transform objectTransform)
     {
         bool bExecuted = false;
-        ObjectItem currentTapObject = ObjectItems.GetObjectItemFromId(objectTransform.GetComponent<SpriteRenderer>().sprite.name.Substring(0, objectTransform.GetComponent<SpriteRenderer>().sprite.name.Length));
+        ObjectItem currentTapObject = ObjectItems.GetObjectItemFromId(objectTransform.GetComponent<SpriteRenderer>().sprite.name);
         if (saveData.gameBoolDatas.TryGetValueEx("ke010", false) == false)
         {
             if (currentSelectedItem != null && currentSelectedItem.keyId != null && currentTapObject != null && currentTapObject.objectId != null && currentSelectedItem.keyId.Equals("item017") && currentTapObject.objectId.Equals("object037"))
@@ -456,7 +455,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 {
                     popupText = "You set up the ladder.";
                 }
-                CreatePopupItem(true, 0, popupText);
+                CreatePopupItem(true, (int)PopupType.Message, popupText);
                 OpenPopupArea();
                 if (bExecuted == true)
                 {
@@ -518,7 +517,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                     {
                         popupText = "You set up star shaped object.";
                     }
-                    CreatePopupItem(true, 0, popupText);
+                    CreatePopupItem(true, (int)PopupType.Message, popupText);
                     OpenPopupArea();
                     objectTransform.GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
                 }
@@ -560,7 +559,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                     }
                     // Removal popups pass false as the first argument, while placement popups pass
                     // true.
-                    CreatePopupItem(false, 0, popupText);
+                    CreatePopupItem(false, (int)PopupType.Message, popupText);
                     OpenPopupArea();
                     // The placed object is shown and hidden only through alpha: 1 when placed, 0
                     // when removed.
@@ -602,7 +601,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                     {
                         popupText = "You set up heart shaped object.";
                     }
-                    CreatePopupItem(true, 0, popupText);
+                    CreatePopupItem(true, (int)PopupType.Message, popupText);
                     OpenPopupArea();
                     objectTransform.GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
                 }
@@ -639,7 +638,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                     {
                         popupText = "You removed heart shaped object.";
                     }
-                    CreatePopupItem(false, 0, popupText);
+                    CreatePopupItem(false, (int)PopupType.Message, popupText);
                     OpenPopupArea();
                     objectTransform.GetComponent<Image>().color = new Color(1f, 1f, 1f, 0f);
                 }
@@ -677,7 +676,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                     {
                         popupText = "You set up Teardrop shaped object.";
                     }
-                    CreatePopupItem(true, 0, popupText);
+                    CreatePopupItem(true, (int)PopupType.Message, popupText);
                     OpenPopupArea();
                     objectTransform.GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
                 }
@@ -714,7 +713,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                     {
                         popupText = "You removed Teardrop shaped object.";
                     }
-                    CreatePopupItem(false, 0, popupText);
+                    CreatePopupItem(false, (int)PopupType.Message, popupText);
                     OpenPopupArea();
                     objectTransform.GetComponent<Image>().color = new Color(1f, 1f, 1f, 0f);
                 }
@@ -754,7 +753,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                     {
                         popupText = "You unlocked a briefcase.";
                     }
-                    CreatePopupItem(true, 0, popupText);
+                    CreatePopupItem(true, (int)PopupType.Message, popupText);
                     OpenPopupArea();
                 }
             }

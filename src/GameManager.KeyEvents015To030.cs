@@ -23,18 +23,18 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 result = true;
                 PlaySoundEffect("se_barcode");
 
-                string item = string.Empty;
+                string popupText = string.Empty;
 
                 if (Application.systemLanguage.ToString() == "Japanese")
                 {
-                    item = "エアコンを「ON」に設定した。……窓が曇ってきた";
+                    popupText = "エアコンを「ON」に設定した。……窓が曇ってきた";
                 }
                 else
                 {
-                    item = "You turned on the AC.";
+                    popupText = "You turned on the AC.";
                 }
 
-                CreatePopupItem(true, 0, item, false, false, null, null, null, null);
+                CreatePopupItem(true, (int)PopupType.Message, popupText, false, false, null, null, null, null);
 
                 OpenPopupArea();
             }
@@ -47,18 +47,18 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             }
             else
             {
-                string item = string.Empty;
+                string popupText = string.Empty;
 
                 if (Application.systemLanguage.ToString() == "Japanese")
                 {
-                    item = "エアコンは切れている。どこかにリモコンはないだろうか";
+                    popupText = "エアコンは切れている。どこかにリモコンはないだろうか";
                 }
                 else
                 {
-                    item = "The air conditioner is off.";
+                    popupText = "The air conditioner is off.";
                 }
 
-                CreatePopupItem(true, 0, item, false, false, null, null, null, null);
+                CreatePopupItem(true, (int)PopupType.Message, popupText, false, false, null, null, null, null);
 
                 OpenPopupArea();
             }
@@ -75,18 +75,18 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         // stays silent.
         if (saveData.gameBoolDatas.TryGetValueEx("ke015", false))
         {
-            string item = string.Empty;
+            string popupText = string.Empty;
 
             if (Application.systemLanguage.ToString() == "Japanese")
             {
-                item = "曇った窓ガラスに「OUT」と書かれている";
+                popupText = "曇った窓ガラスに「OUT」と書かれている";
             }
             else
             {
-                item = "「O」、「U」、「T」";
+                popupText = "「O」、「U」、「T」";
             }
 
-            CreatePopupItem(true, 0, item, false, false, null, null, null, null);
+            CreatePopupItem(true, (int)PopupType.Message, popupText, false, false, null, null, null, null);
 
             OpenPopupArea();
             result = true;
@@ -102,8 +102,8 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         // The object id is the sprite name minus its last character, so a sprite named
         // "object049o" resolves to "object049"; renaming a sprite without that one-character
         // suffix breaks the lookup.
-        var keyItemId = objectTransform.GetComponent<Image>().sprite.name.Substring(0, objectTransform.GetComponent<Image>().sprite.name.Length - "o".Length);
-        SaveGameFree.ObjectItem objectItem = ObjectItems.GetObjectItemFromId(keyItemId);
+        var objectSpriteId = objectTransform.GetComponent<Image>().sprite.name.Substring(0, objectTransform.GetComponent<Image>().sprite.name.Length - "o".Length);
+        SaveGameFree.ObjectItem objectItem = ObjectItems.GetObjectItemFromId(objectSpriteId);
 
         if (!saveData.gameBoolDatas.TryGetValueEx("ke017", false))
         {
@@ -116,18 +116,18 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 result = true;
                 PlaySoundEffect("se_putstep");
 
-                string item = string.Empty;
+                string popupText = string.Empty;
 
                 if (Application.systemLanguage.ToString() == "Japanese")
                 {
-                    item = "ゴンドラの「バッテリー」をセットした";
+                    popupText = "ゴンドラの「バッテリー」をセットした";
                 }
                 else
                 {
-                    item = "You set up battery.";
+                    popupText = "You set up battery.";
                 }
 
-                CreatePopupItem(true, 0, item, false, false, null, null, null, null);
+                CreatePopupItem(true, (int)PopupType.Message, popupText, false, false, null, null, null, null);
 
                 OpenPopupArea();
                 // Raising alpha to 1 makes the placed battery visible on the object; the flag
@@ -160,18 +160,18 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         }
         else
         {
-            string item = string.Empty;
+            string popupText = string.Empty;
 
             if (Application.systemLanguage.ToString() == "Japanese")
             {
-                item = "ゴンドラの電源が切れている";
+                popupText = "ゴンドラの電源が切れている";
             }
             else
             {
-                item = "Gondola is off.";
+                popupText = "Gondola is off.";
             }
 
-            CreatePopupItem(true, 0, item, false, false, null, null, null, null);
+            CreatePopupItem(true, (int)PopupType.Message, popupText, false, false, null, null, null, null);
 
             OpenPopupArea();
         }
@@ -195,18 +195,18 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         }
         else
         {
-            string item = string.Empty;
+            string popupText = string.Empty;
 
             if (Application.systemLanguage.ToString() == "Japanese")
             {
-                item = "ゴンドラの電源が切れている";
+                popupText = "ゴンドラの電源が切れている";
             }
             else
             {
-                item = "Gondola is off.";
+                popupText = "Gondola is off.";
             }
 
-            CreatePopupItem(true, 0, item, false, false, null, null, null, null);
+            CreatePopupItem(true, (int)PopupType.Message, popupText, false, false, null, null, null, null);
 
             OpenPopupArea();
         }
@@ -232,36 +232,36 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             }
             else
             {
-                string item = string.Empty;
+                string popupText = string.Empty;
 
                 if (Application.systemLanguage.ToString() == "Japanese")
                 {
-                    item = "ゴンドラのリミッターを解除しなければならないようだ";
+                    popupText = "ゴンドラのリミッターを解除しなければならないようだ";
                 }
                 else
                 {
-                    item = "Remove limiter of gondola.";
+                    popupText = "Remove limiter of gondola.";
                 }
 
-                CreatePopupItem(true, 0, item, false, false, null, null, null, null);
+                CreatePopupItem(true, (int)PopupType.Message, popupText, false, false, null, null, null, null);
 
                 OpenPopupArea();
             }
         }
         else
         {
-            string item = string.Empty;
+            string popupText = string.Empty;
 
             if (Application.systemLanguage.ToString() == "Japanese")
             {
-                item = "ゴンドラの電源が切れている";
+                popupText = "ゴンドラの電源が切れている";
             }
             else
             {
-                item = "Gondola is off.";
+                popupText = "Gondola is off.";
             }
 
-            CreatePopupItem(true, 0, item, false, false, null, null, null, null);
+            CreatePopupItem(true, (int)PopupType.Message, popupText, false, false, null, null, null, null);
 
             OpenPopupArea();
         }
@@ -318,18 +318,18 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             }
             else
             {
-                string item = string.Empty;
+                string popupText = string.Empty;
 
                 if (Application.systemLanguage.ToString() == "Japanese")
                 {
-                    item = "ゴンドラのリミッターを解除しなければならないようだ";
+                    popupText = "ゴンドラのリミッターを解除しなければならないようだ";
                 }
                 else
                 {
-                    item = "Remove limiter of gondola.";
+                    popupText = "Remove limiter of gondola.";
                 }
 
-                CreatePopupItem(true, 0, item, false, false, null, null, null, null);
+                CreatePopupItem(true, (int)PopupType.Message, popupText, false, false, null, null, null, null);
 
                 OpenPopupArea();
             }
@@ -391,8 +391,8 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
         // As in the other Image-based handlers, the trailing one-character sprite suffix is cut
         // off to get the object id.
-        var keyItemId = objectTransform.GetComponent<Image>().sprite.name.Substring(0, objectTransform.GetComponent<Image>().sprite.name.Length - "o".Length);
-        SaveGameFree.ObjectItem objectItem = ObjectItems.GetObjectItemFromId(keyItemId);
+        var objectSpriteId = objectTransform.GetComponent<Image>().sprite.name.Substring(0, objectTransform.GetComponent<Image>().sprite.name.Length - "o".Length);
+        SaveGameFree.ObjectItem objectItem = ObjectItems.GetObjectItemFromId(objectSpriteId);
 
         if (!saveData.gameBoolDatas.TryGetValueEx("ke022", false))
         {
@@ -405,23 +405,23 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
                 // The door-open sound is delayed 0.5 s so it follows the key sound instead of
                 // overlapping it.
-                StartCoroutine(DelayMethod(0.5f, new Action(() =>
+                StartCoroutine(DelayMethod(0.5f, () =>
                 {
                     PlaySoundEffect("se_dooropen");
-                })));
+                }));
 
-                string item = string.Empty;
+                string popupText = string.Empty;
 
                 if (Application.systemLanguage.ToString() == "Japanese")
                 {
-                    item = "倉庫(北側)への扉のカギを開けた";
+                    popupText = "倉庫(北側)への扉のカギを開けた";
                 }
                 else
                 {
-                    item = "You unlocked the door.";
+                    popupText = "You unlocked the door.";
                 }
 
-                CreatePopupItem(true, 0, item, false, false, null, null, null, null);
+                CreatePopupItem(true, (int)PopupType.Message, popupText, false, false, null, null, null, null);
 
                 OpenPopupArea();
 
@@ -446,13 +446,13 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         {
             // The fades wait 1.3 s so the unlock popup and sounds play before the door objects
             // disappear.
-            StartCoroutine(DelayMethod(1.3f, new Action(() =>
+            StartCoroutine(DelayMethod(1.3f, () =>
             {
                 // The object faded here is two levels above eventLinkedObject1, so changing that
                 // hierarchy changes what vanishes.
                 thisEventItem.eventLinkedObject1.transform.parent.parent.GetComponent<EventFader>().FadeOut(false, 1f, false, "y", 0f, false, "x", 0f);
                 linkedBackgroundObjectForPopup.GetComponent<EventFader>().FadeOut(false, 1f, false, "z", 0f, false, "x", 0f);
-            })));
+            }));
         }
         else
         {
@@ -479,7 +479,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
             if (description != null && !description.Equals(string.Empty))
             {
-                CreatePopupItem(true, 0, description, false, false, null, null, null, null);
+                CreatePopupItem(true, (int)PopupType.Message, description, false, false, null, null, null, null);
 
                 OpenPopupArea();
             }
@@ -492,8 +492,8 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
     {
         bool result = false;
 
-        var keyItemId = objectTransform.GetComponent<Image>().sprite.name.Substring(0, objectTransform.GetComponent<Image>().sprite.name.Length - "o".Length);
-        SaveGameFree.ObjectItem objectItem = ObjectItems.GetObjectItemFromId(keyItemId);
+        var objectSpriteId = objectTransform.GetComponent<Image>().sprite.name.Substring(0, objectTransform.GetComponent<Image>().sprite.name.Length - "o".Length);
+        SaveGameFree.ObjectItem objectItem = ObjectItems.GetObjectItemFromId(objectSpriteId);
 
         if (!saveData.gameBoolDatas.TryGetValueEx("ke023", false))
         {
@@ -509,26 +509,26 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
                     PlaySoundEffect("se_clean");
 
-                    string item = string.Empty;
+                    string popupText = string.Empty;
 
                     if (Application.systemLanguage.ToString() == "Japanese")
                     {
-                        item = "ネットを切り裂いた……";
+                        popupText = "ネットを切り裂いた……";
                     }
                     else
                     {
-                        item = "You cut the web.";
+                        popupText = "You cut the web.";
                     }
 
-                    CreatePopupItem(true, 0, item, false, false, null, null, null, null);
+                    CreatePopupItem(true, (int)PopupType.Message, popupText, false, false, null, null, null, null);
 
                     OpenPopupArea();
 
                     // The web fades after 1.5 s so the cut message is read first.
-                    StartCoroutine(DelayMethod(1.5f, new Action(() =>
+                    StartCoroutine(DelayMethod(1.5f, () =>
                     {
                         objectTransform.transform.GetComponent<EventFader>().FadeOut(false, 1f, false, "z", 0f, false, "x", 0f);
-                    })));
+                    }));
                 }
 
                 if (result)
@@ -575,7 +575,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
                     if (description != null && !description.Equals(string.Empty))
                     {
-                        CreatePopupItem(true, 0, description, false, false, null, null, null, null);
+                        CreatePopupItem(true, (int)PopupType.Message, description, false, false, null, null, null, null);
 
                         OpenPopupArea();
                     }
@@ -599,18 +599,18 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         }
         else
         {
-            string item = string.Empty;
+            string popupText = string.Empty;
 
             if (Application.systemLanguage.ToString() == "Japanese")
             {
-                item = "こちら側からは開けられないようだ";
+                popupText = "こちら側からは開けられないようだ";
             }
             else
             {
-                item = "You can't unlock this door.";
+                popupText = "You can't unlock this door.";
             }
 
-            CreatePopupItem(true, 0, item, false, false, null, null, null, null);
+            CreatePopupItem(true, (int)PopupType.Message, popupText, false, false, null, null, null, null);
 
             OpenPopupArea();
         }
@@ -624,8 +624,8 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
         // For SpriteRenderer objects the full sprite name is the object id; no suffix is stripped
         // here.
-        var keyItemId = objectTransform.GetComponent<SpriteRenderer>().sprite.name.Substring(0, objectTransform.GetComponent<SpriteRenderer>().sprite.name.Length);
-        SaveGameFree.ObjectItem objectItem = ObjectItems.GetObjectItemFromId(keyItemId);
+        var objectSpriteId = objectTransform.GetComponent<SpriteRenderer>().sprite.name;
+        SaveGameFree.ObjectItem objectItem = ObjectItems.GetObjectItemFromId(objectSpriteId);
 
         if (!saveData.gameBoolDatas.TryGetValueEx("ke025", false))
         {
@@ -638,18 +638,18 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
                 PlaySoundEffect("se_putstep");
 
-                string item = string.Empty;
+                string popupText = string.Empty;
 
                 if (Application.systemLanguage.ToString() == "Japanese")
                 {
-                    item = "梯子をかけた";
+                    popupText = "梯子をかけた";
                 }
                 else
                 {
-                    item = "You set up the ladder.";
+                    popupText = "You set up the ladder.";
                 }
 
-                CreatePopupItem(true, 0, item, false, false, null, null, null, null);
+                CreatePopupItem(true, (int)PopupType.Message, popupText, false, false, null, null, null, null);
 
                 OpenPopupArea();
                 // Alpha 1 shows the placed ladder; CallKeyEvent025S sets it back to 0 when the
@@ -695,8 +695,8 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
     {
         bool result = false;
 
-        var keyItemId = objectTransform.GetComponent<SpriteRenderer>().sprite.name.Substring(0, objectTransform.GetComponent<SpriteRenderer>().sprite.name.Length);
-        SaveGameFree.ObjectItem objectItem = ObjectItems.GetObjectItemFromId(keyItemId);
+        var objectSpriteId = objectTransform.GetComponent<SpriteRenderer>().sprite.name;
+        SaveGameFree.ObjectItem objectItem = ObjectItems.GetObjectItemFromId(objectSpriteId);
 
         if (!saveData.gameBoolDatas.TryGetValueEx("ke026", false))
         {
@@ -709,18 +709,18 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
                 PlaySoundEffect("se_putstep");
 
-                string item = string.Empty;
+                string popupText = string.Empty;
 
                 if (Application.systemLanguage.ToString() == "Japanese")
                 {
-                    item = "梯子をかけた";
+                    popupText = "梯子をかけた";
                 }
                 else
                 {
-                    item = "You set up the ladder.";
+                    popupText = "You set up the ladder.";
                 }
 
-                CreatePopupItem(true, 0, item, false, false, null, null, null, null);
+                CreatePopupItem(true, (int)PopupType.Message, popupText, false, false, null, null, null, null);
 
                 OpenPopupArea();
                 if (result)
@@ -763,8 +763,8 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
     {
         bool result = false;
 
-        var keyItemId = objectTransform.GetComponent<Image>().sprite.name.Substring(0, objectTransform.GetComponent<Image>().sprite.name.Length - "o".Length);
-        SaveGameFree.ObjectItem objectItem = ObjectItems.GetObjectItemFromId(keyItemId);
+        var objectSpriteId = objectTransform.GetComponent<Image>().sprite.name.Substring(0, objectTransform.GetComponent<Image>().sprite.name.Length - "o".Length);
+        SaveGameFree.ObjectItem objectItem = ObjectItems.GetObjectItemFromId(objectSpriteId);
 
         if (!saveData.gameBoolDatas.TryGetValueEx("ke027", false))
         {
@@ -774,23 +774,23 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
                 PlaySoundEffect("se_hook");
 
-                StartCoroutine(DelayMethod(0.5f, new Action(() =>
+                StartCoroutine(DelayMethod(0.5f, () =>
                 {
                     PlaySoundEffect("se_gondola");
-                })));
+                }));
 
-                string item = string.Empty;
+                string popupText = string.Empty;
 
                 if (Application.systemLanguage.ToString() == "Japanese")
                 {
-                    item = "バールを使って屋根裏への扉のカギを開けた";
+                    popupText = "バールを使って屋根裏への扉のカギを開けた";
                 }
                 else
                 {
-                    item = "You unlocked the door.";
+                    popupText = "You unlocked the door.";
                 }
 
-                CreatePopupItem(true, 0, item, false, false, null, null, null, null);
+                CreatePopupItem(true, (int)PopupType.Message, popupText, false, false, null, null, null, null);
 
                 OpenPopupArea();
 
@@ -802,10 +802,10 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         {
             // The fade passes true and 4f for its x parameters, unlike the door fades, so this
             // object moves while fading.
-            StartCoroutine(DelayMethod(0.5f, new Action(() =>
+            StartCoroutine(DelayMethod(0.5f, () =>
             {
                 thisEventItem.eventLinkedObject1.transform.GetComponent<EventFader>().FadeOut(false, 1f, false, "y", 0f, true, "x", 4f);
-            })));
+            }));
 
             // This block runs only on success, since the per-event flag blocks repeats.
             RefreshItemAndObjectInRoom(RoomManager.Instance.CurrentParentRoom.transform.Find(RoomManager.Instance.CurrentParentRoom.name));
@@ -839,7 +839,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
             if (description != null && !description.Equals(string.Empty))
             {
-                CreatePopupItem(true, 0, description, false, false, null, null, null, null);
+                CreatePopupItem(true, (int)PopupType.Message, description, false, false, null, null, null, null);
 
                 OpenPopupArea();
             }
@@ -851,8 +851,8 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
     {
         bool result = false;
 
-        var keyItemId = objectTransform.GetComponent<Image>().sprite.name.Substring(0, objectTransform.GetComponent<Image>().sprite.name.Length - "o".Length);
-        SaveGameFree.ObjectItem objectItem = ObjectItems.GetObjectItemFromId(keyItemId);
+        var objectSpriteId = objectTransform.GetComponent<Image>().sprite.name.Substring(0, objectTransform.GetComponent<Image>().sprite.name.Length - "o".Length);
+        SaveGameFree.ObjectItem objectItem = ObjectItems.GetObjectItemFromId(objectSpriteId);
 
         if (!saveData.gameBoolDatas.TryGetValueEx("ke028", false))
         {
@@ -865,18 +865,18 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
                 PlaySoundEffect("se_openbox2");
 
-                string item = string.Empty;
+                string popupText = string.Empty;
 
                 if (Application.systemLanguage.ToString() == "Japanese")
                 {
-                    item = "コンテナ4の扉のカギを開けた";
+                    popupText = "コンテナ4の扉のカギを開けた";
                 }
                 else
                 {
-                    item = "You unlocked the door.";
+                    popupText = "You unlocked the door.";
                 }
 
-                CreatePopupItem(true, 0, item, false, false, null, null, null, null);
+                CreatePopupItem(true, (int)PopupType.Message, popupText, false, false, null, null, null, null);
 
                 OpenPopupArea();
 
@@ -897,11 +897,11 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         if (result)
         {
             // This uses a 0.5 s fade delay, shorter than the 1.3 s in CallKeyEvent022.
-            StartCoroutine(DelayMethod(0.5f, new Action(() =>
+            StartCoroutine(DelayMethod(0.5f, () =>
             {
                 thisEventItem.eventLinkedObject1.transform.parent.parent.GetComponent<EventFader>().FadeOut(false, 1f, false, "y", 0f, false, "x", 0f);
                 linkedBackgroundObjectForPopup.GetComponent<EventFader>().FadeOut(false, 1f, false, "z", 0f, false, "x", 0f);
-            })));
+            }));
         }
         else
         {
@@ -926,7 +926,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
             if (description != null && !description.Equals(string.Empty))
             {
-                CreatePopupItem(true, 0, description, false, false, null, null, null, null);
+                CreatePopupItem(true, (int)PopupType.Message, description, false, false, null, null, null, null);
 
                 OpenPopupArea();
             }
@@ -940,8 +940,8 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         bool result = false;
 
         // The sprite name is used unchanged as the object id.
-        var keyItemId = objectTransform.GetComponent<SpriteRenderer>().sprite.name;
-        SaveGameFree.ObjectItem objectItem = ObjectItems.GetObjectItemFromId(keyItemId);
+        var objectSpriteId = objectTransform.GetComponent<SpriteRenderer>().sprite.name;
+        SaveGameFree.ObjectItem objectItem = ObjectItems.GetObjectItemFromId(objectSpriteId);
 
         if (!saveData.gameBoolDatas.TryGetValueEx("ke029", false))
         {
@@ -958,26 +958,26 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
         if (result)
         {
-            StartCoroutine(DelayMethod(0.5f, new Action(() =>
+            StartCoroutine(DelayMethod(0.5f, () =>
             {
                 thisEventItem.eventLinkedObject1.GetComponent<EventFader>().FadeOut(false, 1f, false, "z", 0f, false, "x", 0f);
                 // The hanging body is faded out and eventLinkedObject2 is faded in to show the cut
                 // state.
                 thisEventItem.eventLinkedObject2.GetComponent<EventFader>().FadeIn();
-            })));
+            }));
 
-            string item = string.Empty;
+            string popupText = string.Empty;
 
             if (Application.systemLanguage.ToString() == "Japanese")
             {
-                item = "死骸を吊るしているロープを切った";
+                popupText = "死骸を吊るしているロープを切った";
             }
             else
             {
-                item = "You cut the rope";
+                popupText = "You cut the rope";
             }
 
-            CreatePopupItem(true, 0, item, false, false, null, null, null, null);
+            CreatePopupItem(true, (int)PopupType.Message, popupText, false, false, null, null, null, null);
 
             OpenPopupArea();
 
@@ -1002,7 +1002,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 description = "Dead animal is hung with rope.";
             }
 
-            CreatePopupItem(true, 0, description, false, false, null, null, null, null);
+            CreatePopupItem(true, (int)PopupType.Message, description, false, false, null, null, null, null);
 
             OpenPopupArea();
         }
@@ -1014,8 +1014,8 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
     {
         bool result = false;
 
-        var keyItemId = objectTransform.GetComponent<SpriteRenderer>().sprite.name.Substring(0, objectTransform.GetComponent<SpriteRenderer>().sprite.name.Length);
-        SaveGameFree.ObjectItem objectItem = ObjectItems.GetObjectItemFromId(keyItemId);
+        var objectSpriteId = objectTransform.GetComponent<SpriteRenderer>().sprite.name;
+        SaveGameFree.ObjectItem objectItem = ObjectItems.GetObjectItemFromId(objectSpriteId);
 
         if (!saveData.gameBoolDatas.TryGetValueEx("ke030", false))
         {
@@ -1037,9 +1037,9 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                     messages.Add(("You heard sound from second floor aisle."));
                 }
 
-                // The message goes through CreateAndOpenMessages with first argument 4, unlike the
-                // single popups elsewhere.
-                CreateAndOpenMessages(4, messages);
+                // The message goes through CreateAndOpenMessages with PopupType.PrologueMessage,
+                // unlike the single popups elsewhere.
+                CreateAndOpenMessages((int)PopupType.PrologueMessage, messages);
 
                 // Alpha 0 hides the lever sprite once it is pulled; the saved flag keeps it from
                 // firing again.

@@ -14,9 +14,8 @@ public partial class GameManager
     private bool CallKeyEvent031(Transform objectTransform)
     {
         bool requirementPassResult = false;
-        // Substring from 0 to the full length keeps the whole sprite name, unlike the Image-based
-        // events, which strip the final character.
-        var thisObjectItem = ObjectItems.GetObjectItemFromId(objectTransform.GetComponent<SpriteRenderer>().sprite.name.Substring(0, objectTransform.GetComponent<SpriteRenderer>().sprite.name.Length));
+        // The whole sprite name is the object id; Image-based events strip the final character.
+        var thisObjectItem = ObjectItems.GetObjectItemFromId(objectTransform.GetComponent<SpriteRenderer>().sprite.name);
 
         // Once ke031 is saved, the method does nothing and returns false.
         if (saveData.gameBoolDatas.TryGetValueEx("ke031", false) == false)
@@ -39,7 +38,7 @@ public partial class GameManager
                     {
                         popupDescription = "Creature melted.";
                     }
-                    this.CreatePopupItem(true, 0, popupDescription, false, false, null, null, null, null);
+                    this.CreatePopupItem(true, (int)PopupType.Message, popupDescription, false, false, null, null, null, null);
                     OpenPopupArea();
                     saveData.gameBoolDatas.AddOrReplace("ke031", true);
                 }
@@ -48,7 +47,7 @@ public partial class GameManager
                     if (Application.systemLanguage.ToString() == "Japanese")
                     {
                         var popupDescription = "普通のエサでは、謎の生物をどうすることもできない";
-                        this.CreatePopupItem(true, 0, popupDescription, false, false, null, null, null, null);
+                        this.CreatePopupItem(true, (int)PopupType.Message, popupDescription, false, false, null, null, null, null);
                         OpenPopupArea();
                     }
                 }
@@ -58,7 +57,7 @@ public partial class GameManager
                     if (Application.systemLanguage.ToString() == "Japanese")
                     {
                         var popupDescription = "食べられる物を与えてみよう";
-                        this.CreatePopupItem(true, 0, popupDescription, false, false, null, null, null, null);
+                        this.CreatePopupItem(true, (int)PopupType.Message, popupDescription, false, false, null, null, null, null);
                         OpenPopupArea();
                     }
                 }
@@ -90,7 +89,7 @@ public partial class GameManager
                 {
                     popupDescription = "Mysterious creature is hungry.";
                 }
-                this.CreatePopupItem(true, 0, popupDescription, false, false, null, null, null, null);
+                this.CreatePopupItem(true, (int)PopupType.Message, popupDescription, false, false, null, null, null, null);
                 OpenPopupArea();
             }
         }
@@ -141,7 +140,7 @@ public partial class GameManager
                         }
 
                         //ポップアップ
-                        CreatePopupItem(true, 0, popupDescription, false, false, null, null, null, null);
+                        CreatePopupItem(true, (int)PopupType.Message, popupDescription, false, false, null, null, null, null);
                         OpenPopupArea();
 
                         //セーブ情報変更
@@ -203,7 +202,7 @@ public partial class GameManager
 
             if (popupDescription != null && !popupDescription.Equals(string.Empty))
             {
-                this.CreatePopupItem(true, 0, popupDescription, false, false, null, null, null, null);
+                this.CreatePopupItem(true, (int)PopupType.Message, popupDescription, false, false, null, null, null, null);
                 OpenPopupArea();
             }
         }
@@ -238,7 +237,7 @@ public partial class GameManager
                     popupDescription = "You placed black gear.";
                 }
 
-                this.CreatePopupItem(true, 0, popupDescription, false, false, null, null, null, null);
+                this.CreatePopupItem(true, (int)PopupType.Message, popupDescription, false, false, null, null, null, null);
                 OpenPopupArea();
                 objectTransform.GetComponent<Image>().color = new Color(1, 1, 1, 0);
             }
@@ -278,7 +277,7 @@ public partial class GameManager
                     popupDescription = "You placed red gear.";
                 }
 
-                this.CreatePopupItem(true, 0, popupDescription, false, false, null, null, null, null);
+                this.CreatePopupItem(true, (int)PopupType.Message, popupDescription, false, false, null, null, null, null);
                 OpenPopupArea();
                 objectTransform.GetComponent<Image>().color = new Color(1, 1, 1, 0);
             }
@@ -326,7 +325,7 @@ public partial class GameManager
                     popupDescription = "You unlocked Safe.";
                 }
 
-                this.CreatePopupItem(true, 0, popupDescription, false, false, null, null, null, null);
+                this.CreatePopupItem(true, (int)PopupType.Message, popupDescription, false, false, null, null, null, null);
                 OpenPopupArea();
             }
         }
@@ -371,7 +370,7 @@ public partial class GameManager
                         popupDescription = "You placed white gear.";
                     }
 
-                    this.CreatePopupItem(true, 0, popupDescription, false, false, null, null, null, null);
+                    this.CreatePopupItem(true, (int)PopupType.Message, popupDescription, false, false, null, null, null, null);
                     OpenPopupArea();
                     thisEventItem.eventLinkedObject1.transform.GetComponent<Image>().color = new Color(1, 1, 1, 0);
                     thisEventItem.eventLinkedObject2.transform.GetComponent<Image>().color = new Color(1, 1, 1, 0);
@@ -398,7 +397,7 @@ public partial class GameManager
                     popupDescription = "There is dent.";
                 }
 
-                this.CreatePopupItem(true, 0, popupDescription, false, false, null, null, null, null);
+                this.CreatePopupItem(true, (int)PopupType.Message, popupDescription, false, false, null, null, null, null);
                 OpenPopupArea();
             }
         }
@@ -437,7 +436,7 @@ public partial class GameManager
                         popupDescription = "You cut chain.";
                     }
 
-                    this.CreatePopupItem(true, 0, popupDescription, false, false, null, null, null, null);
+                    this.CreatePopupItem(true, (int)PopupType.Message, popupDescription, false, false, null, null, null, null);
                     OpenPopupArea();
                     // An alpha of 0 hides the chain while keeping its renderer active.
                     objectTransform.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
@@ -472,7 +471,7 @@ public partial class GameManager
 
                 if (popupDescription != null && !popupDescription.Equals(string.Empty))
                 {
-                    this.CreatePopupItem(true, 0, popupDescription, false, false, null, null, null, null);
+                    this.CreatePopupItem(true, (int)PopupType.Message, popupDescription, false, false, null, null, null, null);
                     OpenPopupArea();
                 }
             }
@@ -506,7 +505,7 @@ public partial class GameManager
                 popupDescription = "You can't board helicopter.";
             }
 
-            this.CreatePopupItem(true, 0, popupDescription, false, false, null, null, null, null);
+            this.CreatePopupItem(true, (int)PopupType.Message, popupDescription, false, false, null, null, null, null);
             OpenPopupArea();
         }
 
@@ -664,7 +663,7 @@ public partial class GameManager
         // A popup is shown only when the touch is blocked and a message was set.
         if (!availableToTouch && !popupDescription.Equals(string.Empty))
         {
-            this.CreatePopupItem(true, 0, popupDescription, false, false, null, null, null, null);
+            this.CreatePopupItem(true, (int)PopupType.Message, popupDescription, false, false, null, null, null, null);
             OpenPopupArea();
         }
         return availableToTouch;
@@ -673,9 +672,7 @@ public partial class GameManager
     //移動可能か確認する
     private bool CheckAvailableToMove(string fromRoomId, string toRoomId)
     {
-        bool availabelToMove = true;
-
-        return availabelToMove;
+        return true;
     }
 
     /// <summary>
@@ -711,9 +708,6 @@ public partial class GameManager
     //例外対象にあったら、それの対処
     private bool CheckAndSetupExceptedItem(string keyName, string roomId, GameObject itemObject)
     {
-        //例外対象にあったかどうかを保持する
-        bool found = false;
-
-        return found;
+        return false;
     }
 }
