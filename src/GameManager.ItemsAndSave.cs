@@ -8,27 +8,23 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 {
     private void RemoveAllActionItems()
     {
-        bool refreshDisplay = false;
-        if (!refreshDisplay)
+        // Walks backwards so RemoveAt leaves the remaining indexes valid; each action's object
+        // and collider go back to their default positions and its sound stops before removal.
+        for (int i = actionItems.Count - 1; i >= 0; i--)
         {
-            // Walks backwards so RemoveAt leaves the remaining indexes valid; each action's object
-            // and collider go back to their default positions and its sound stops before removal.
-            for (int i = actionItems.Count - 1; i >= 0; i--)
+            ActionItem actionItem = actionItems[i];
+            if (actionItem.actionNeedPosition)
             {
-                ActionItem temp = actionItems[i];
-                if (temp.actionNeedPosition)
-                {
-                    temp.actionObject.transform.position = new Vector3(temp.actionDefaultObjectPosition.x, temp.actionDefaultObjectPosition.y, temp.actionDefaultObjectPosition.z);
-                    temp.actionCollider.transform.position = new Vector3(temp.actionDefaultColliderPosition.x, temp.actionDefaultColliderPosition.y, temp.actionDefaultColliderPosition.z);
-                }
-                if (temp.actionSoundCode != null && !temp.actionSoundCode.Equals(string.Empty))
-                {
-                    StopSoundEffect(temp.actionSoundCode);
-                }
-                actionItems.RemoveAt(i);
+                actionItem.actionObject.transform.position = new Vector3(actionItem.actionDefaultObjectPosition.x, actionItem.actionDefaultObjectPosition.y, actionItem.actionDefaultObjectPosition.z);
+                actionItem.actionCollider.transform.position = new Vector3(actionItem.actionDefaultColliderPosition.x, actionItem.actionDefaultColliderPosition.y, actionItem.actionDefaultColliderPosition.z);
             }
-            actionItems.Clear();
+            if (actionItem.actionSoundCode != null && !actionItem.actionSoundCode.Equals(string.Empty))
+            {
+                StopSoundEffect(actionItem.actionSoundCode);
+            }
+            actionItems.RemoveAt(i);
         }
+        actionItems.Clear();
         removeActionFromRefreshPopup = false;
     }
     private void RemoveActionItemFromId(string actionId)
@@ -42,18 +38,18 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         // Removes only the last matching entry, walking from the end, then stops.
         for (int i = actionItems.Count - 1; i >= 0; i--)
         {
-            ActionItem temp = actionItems[i];
-            if (temp.actionCode.Equals(actionId))
+            ActionItem actionItem = actionItems[i];
+            if (actionItem.actionCode.Equals(actionId))
             {
                 //位置を戻す
-                if (temp.actionNeedPosition)
+                if (actionItem.actionNeedPosition)
                 {
-                    temp.actionObject.transform.position = new Vector3(temp.actionDefaultObjectPosition.x, temp.actionDefaultObjectPosition.y, temp.actionDefaultObjectPosition.z);
-                    temp.actionCollider.transform.position = new Vector3(temp.actionDefaultColliderPosition.x, temp.actionDefaultColliderPosition.y, temp.actionDefaultColliderPosition.z);
+                    actionItem.actionObject.transform.position = new Vector3(actionItem.actionDefaultObjectPosition.x, actionItem.actionDefaultObjectPosition.y, actionItem.actionDefaultObjectPosition.z);
+                    actionItem.actionCollider.transform.position = new Vector3(actionItem.actionDefaultColliderPosition.x, actionItem.actionDefaultColliderPosition.y, actionItem.actionDefaultColliderPosition.z);
                 }
-                if (temp.actionSoundCode != null && !temp.actionSoundCode.Equals(string.Empty))
+                if (actionItem.actionSoundCode != null && !actionItem.actionSoundCode.Equals(string.Empty))
                 {
-                    StopSoundEffect(temp.actionSoundCode);
+                    StopSoundEffect(actionItem.actionSoundCode);
                 }
                 actionItems.RemoveAt(i);
                 break;
@@ -77,7 +73,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
     private Image RefreshItemListDisplay(bool allRefresh, bool alreadyExist, KeyItem item)
     {
         Image focusImageAtItem = null;
-        bool enableFindFocusImage = false;
+        bool focusImageFound = false;
         if (!allRefresh)
         {
             for (int i = 0; i < content.childCount; i++)
@@ -100,7 +96,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                         textCount.gameObject.SetActive(true);
                     }
                     focusImageAtItem = content.GetChild(i).Find("Image").GetComponent<Image>();
-                    enableFindFocusImage = true;
+                    focusImageFound = true;
                     break;
                 }
                 else if (!alreadyExist && !image.gameObject.activeInHierarchy)
@@ -111,7 +107,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                     image.GetComponent<Image>().sprite.name = item.keyIconFileName;
                     image.gameObject.SetActive(true);
                     focusImageAtItem = content.GetChild(i).Find("Image").GetComponent<Image>();
-                    enableFindFocusImage = true;
+                    focusImageFound = true;
                     break;
                 }
             }
@@ -138,30 +134,30 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             for (int i = 0; i < saveData.itemDatas.Count && i < content.childCount; i++)
             {
                 RectTransform image = content.GetChild(i).Find("Image") as RectTransform;
-                KeyItem temp = saveData.itemDatas[i];
-                image.GetComponent<Image>().sprite = spriteAtlasItem.GetSprite(temp.keyIconFileName);
-                image.GetComponent<Image>().sprite.name = temp.keyIconFileName;
-                if (!enableFindFocusImage && item != null)
+                KeyItem savedItem = saveData.itemDatas[i];
+                image.GetComponent<Image>().sprite = spriteAtlasItem.GetSprite(savedItem.keyIconFileName);
+                image.GetComponent<Image>().sprite.name = savedItem.keyIconFileName;
+                if (!focusImageFound && item != null)
                 {
-                    string tempKeyIconFileName = temp.keyIconFileName;
+                    string savedIconName = savedItem.keyIconFileName;
                     string itemKeyIconFileName = item.keyIconFileName;
                     // Matches the focused slot by icon name with its last character dropped,
                     // either against the full item icon name or against the item icon name also
                     // trimmed by one. Example: saved "icon_a2" and item "icon_a1" both trim to
                     // "icon_a", so they match. A name of length zero would make Substring throw.
-                    if (tempKeyIconFileName.Substring(0, tempKeyIconFileName.Length - 1).Equals(itemKeyIconFileName) || tempKeyIconFileName.Substring(0, tempKeyIconFileName.Length - 1).Equals(itemKeyIconFileName.Substring(0, itemKeyIconFileName.Length - 1)))
+                    if (savedIconName.Substring(0, savedIconName.Length - 1).Equals(itemKeyIconFileName) || savedIconName.Substring(0, savedIconName.Length - 1).Equals(itemKeyIconFileName.Substring(0, itemKeyIconFileName.Length - 1)))
                     {
                         focusImageAtItem = content.GetChild(i).Find("Image").GetComponent<Image>();
-                        enableFindFocusImage = true;
+                        focusImageFound = true;
                     }
                 }
 
                 RectTransform textCount = content.GetChild(i).Find("Text") as RectTransform;
                 Text text = textCount.GetComponent<Text>();
                 // A count of 1 shows no number; only counts of 2 or more are written.
-                if (temp.keyCount >= 2)
+                if (savedItem.keyCount >= 2)
                 {
-                    text.text = temp.keyCount.ToString();
+                    text.text = savedItem.keyCount.ToString();
                 }
                 else
                 {
@@ -380,12 +376,12 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             // A fresh copy of the hint list is taken so changes to hint state do not touch the
             // shared table.
             saveData.hintDatas = new List<HintItem>(HintItems.hintItems);
-            RectTransform tempScrollViews = HintDialog.transform.Find("Container/Items/ScrollViews") as RectTransform;
-            SelectHintController scrollViewsClass = tempScrollViews.GetComponent<SelectHintController>();
-            scrollViewsClass.ButtonClickForBack(); //最小化
-            scrollViewsClass.ResetScrollPositionForParentList();
-            scrollViewsClass.ResetScrollPositionForParentDetail();
-            scrollViewsClass.ResetUnlockDataForParentList();
+            RectTransform scrollViews = HintDialog.transform.Find("Container/Items/ScrollViews") as RectTransform;
+            SelectHintController hintController = scrollViews.GetComponent<SelectHintController>();
+            hintController.ButtonClickForBack(); //最小化
+            hintController.ResetScrollPositionForParentList();
+            hintController.ResetScrollPositionForParentDetail();
+            hintController.ResetUnlockDataForParentList();
 
             if (AutoSave)
             {
@@ -398,28 +394,28 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             //ヒント情報をプロジェクトから参照し、状態だけ入れ替える
             for (int i = 0; i < HintItems.hintItems.Count; i ++)
             {
-                HintItem hintItemTemp = HintItems.hintItems[i];
+                HintItem tableHint = HintItems.hintItems[i];
 
-                bool enableDataCreate = false;
-                HintItem tempItem = null;
+                bool foundInSave = false;
+                HintItem savedHint = null;
                 for (int j = 0; j < saveData.hintDatas.Count; j++)
                 {
-                    tempItem = saveData.hintDatas[j];
-                    if (tempItem.hintId.Equals(hintItemTemp.hintId))
+                    savedHint = saveData.hintDatas[j];
+                    if (savedHint.hintId.Equals(tableHint.hintId))
                     {
-                        tempItem.hintDescriptionJP = hintItemTemp.hintDescriptionJP;
-                        tempItem.hintDescriptionEN = hintItemTemp.hintDescriptionEN;
-                        tempItem.hintAnswerDescriptionJP = hintItemTemp.hintAnswerDescriptionJP;
-                        tempItem.hintAnswerDescriptionEN = hintItemTemp.hintAnswerDescriptionEN;
+                        savedHint.hintDescriptionJP = tableHint.hintDescriptionJP;
+                        savedHint.hintDescriptionEN = tableHint.hintDescriptionEN;
+                        savedHint.hintAnswerDescriptionJP = tableHint.hintAnswerDescriptionJP;
+                        savedHint.hintAnswerDescriptionEN = tableHint.hintAnswerDescriptionEN;
 
-                        enableDataCreate = true;
+                        foundInSave = true;
                         break;
                     }
                 }
                 // A table hint that the save does not hold yet is added to it.
-                if (!enableDataCreate)
+                if (!foundInSave)
                 {
-                    saveData.hintDatas.Add(hintItemTemp);
+                    saveData.hintDatas.Add(tableHint);
                 }
             }
         }
@@ -434,19 +430,19 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
     {
         for (int i = 0; i < saveData.itemDatas.Count; i++)
         {
-            KeyItem tempItem = saveData.itemDatas[i];
+            KeyItem savedItem = saveData.itemDatas[i];
             for (int j = 0; j < KeyItems.keyItems.Count; j++)
             {
-                KeyItem tempRefreshItem = KeyItems.keyItems[j];
-                if (tempItem.keyId.Equals(tempRefreshItem.keyId))
+                KeyItem tableItem = KeyItems.keyItems[j];
+                if (savedItem.keyId.Equals(tableItem.keyId))
                 {
-                    tempItem.keyIconFileName = tempRefreshItem.keyIconFileName;
-                    tempItem.keyNameJP = tempRefreshItem.keyNameJP;
-                    tempItem.keyNameEN = tempRefreshItem.keyNameEN;
-                    tempItem.keyDescriptionJP = tempRefreshItem.keyDescriptionJP;
-                    tempItem.keyDescriptionEN = tempRefreshItem.keyDescriptionEN;
-                    tempItem.keySynthesisItemIdList = tempRefreshItem.keySynthesisItemIdList;
-                    tempItem.keyMaterialItemIdList = tempRefreshItem.keyMaterialItemIdList;
+                    savedItem.keyIconFileName = tableItem.keyIconFileName;
+                    savedItem.keyNameJP = tableItem.keyNameJP;
+                    savedItem.keyNameEN = tableItem.keyNameEN;
+                    savedItem.keyDescriptionJP = tableItem.keyDescriptionJP;
+                    savedItem.keyDescriptionEN = tableItem.keyDescriptionEN;
+                    savedItem.keySynthesisItemIdList = tableItem.keySynthesisItemIdList;
+                    savedItem.keyMaterialItemIdList = tableItem.keyMaterialItemIdList;
                     break;
                 }
             }
@@ -458,10 +454,8 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         if (saveData != null)
         {
             //Dictionaryのシリアライズ
-            string serializedStr01 = saveData.gameBoolDatas.SaveDict();
-            saveData.serizlizedGameBoolDatas = serializedStr01;
-            string serializedStr02 = saveData.gameIntDatas.SaveDict();
-            saveData.serizlizedGameIntDatas = serializedStr02;
+            saveData.serizlizedGameBoolDatas = saveData.gameBoolDatas.SaveDict();
+            saveData.serizlizedGameIntDatas = saveData.gameIntDatas.SaveDict();
 
             Saver.Save(saveData, "SAVE_V1.0.0");
         }
@@ -476,10 +470,8 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             if (!allInitProcess)
             {
                 //Dictionaryのシリアライズ
-                string serializedStr01 = saveData.gameBoolDatas.SaveDict();
-                saveData.serizlizedGameBoolDatas = serializedStr01;
-                string serializedStr02 = saveData.gameIntDatas.SaveDict();
-                saveData.serizlizedGameIntDatas = serializedStr02;
+                saveData.serizlizedGameBoolDatas = saveData.gameBoolDatas.SaveDict();
+                saveData.serizlizedGameIntDatas = saveData.gameIntDatas.SaveDict();
 
                 //セーブを実行
                 if (!saveData.saved)
@@ -497,8 +489,8 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         // Removes only the first popup of type 1 in the list.
         for (int i = 0; i < popupItems.Count; i ++)
         {
-            PopupItem tempItem = popupItems[i];
-            if (tempItem.popupType == 1)
+            PopupItem popupItem = popupItems[i];
+            if (popupItem.popupType == (int)PopupType.KeyItem)
             {
                 popupItems.RemoveAt(i);
                 break;
@@ -512,23 +504,23 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         if (MessageArea != null && MessageArea.activeInHierarchy && popupDialog2 != null && !popupDialog2.activeInHierarchy && popupDialog1 != null && !popupDialog1.activeInHierarchy && popupDialog3 != null && !popupDialog3.activeInHierarchy)
         {
             //アウトマット中は処理をキャンセル
-            if (GetItemTypeInForegroundPopup() == 4)
+            if (GetItemTypeInForegroundPopup() == (int)PopupType.PrologueMessage)
             {
                 return;
             }
 
-            bool checkDataItem = true;
+            bool onlyMessagePopups = true;
             for (int i = 0; i < popupItems.Count; i ++)
             {
-                PopupItem tempItem = popupItems[i];
-                if (tempItem.popupType != 0)
+                PopupItem popupItem = popupItems[i];
+                if (popupItem.popupType != (int)PopupType.Message)
                 {
-                    checkDataItem = false;
+                    onlyMessagePopups = false;
                     break;
                 }
             }
 
-            if (checkDataItem)
+            if (onlyMessagePopups)
             {
                 while (popupItems.Count > 0) RefreshForPopupContents(true);
                 MessageArea.SetActive(false); //(不要処理の可能性あり)
@@ -551,7 +543,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         {
             Image focusImageAtItem = content.GetChild(index).Find("Image").GetComponent<Image>();
             selectedItemIndex = index;
-            KeyItem tempItem = saveData.itemDatas[index];
+            KeyItem tappedItem = saveData.itemDatas[index];
 
             //データがあるときのみ選択状態に変える
             if (focusImageAtItem != null && focusImageAtItem.IsActive())
@@ -568,7 +560,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 if (selectedItemFlag && selectedItemIndex == lastSelectedItemIndex)
                 {
                     //2回連続で同じものを押した場合の処理※そもそも←が移動の場合
-                    ChangeItemInPopupDialog1(tempItem.keyId);
+                    ChangeItemInPopupDialog1(tappedItem.keyId);
 
                     //カテゴリのチェーンだった時は開く
                     //以下の場合はポップアップをやり直し(閉じた後に同じカテゴリで開く)
@@ -619,7 +611,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             lastSelectedItemIndex = index;
 
             //比較しやすいようアイテムid取ったときにハサミのボタンとか光らせる
-            if (tempItem.keyId.Equals("item014"))
+            if (tappedItem.keyId.Equals("item014"))
             {
                 if (selectedItemFlag)
                 {
@@ -645,7 +637,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 }
                 RefreshItemAndObjectInRoom(SingletonMonoBehaviour<RoomManager>.Instance.CurrentParentRoom.transform.Find(SingletonMonoBehaviour<RoomManager>.Instance.CurrentParentRoom.name));
             }
-            else if (tempItem.keyId.Equals("item039"))
+            else if (tappedItem.keyId.Equals("item039"))
             {
                 if (selectedItemFlag)
                 {
@@ -762,10 +754,10 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             RectTransform spare = popupDialog2.transform.Find("Container/Spares") as RectTransform;
             // Assumes Spares has at least one child; with none, GetChild(-1) throws.
             Transform lastItem = spare.GetChild(spare.childCount - 1);
-            RectTransform containerItems = lastItem.Find("EventArea") as RectTransform;
-            if (containerItems != null && containerItems.childCount > 0)
+            RectTransform eventArea = lastItem.Find("EventArea") as RectTransform;
+            if (eventArea != null && eventArea.childCount > 0)
             {
-                foreach (Transform tempFrame in containerItems)
+                foreach (Transform tempFrame in eventArea)
                 {
                     if (tempFrame.gameObject.activeInHierarchy)
                     {
@@ -773,9 +765,9 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                     }
                 }
                 
-                if (containerItems.Find(receivedEventIdSuffix) != null)
+                if (eventArea.Find(receivedEventIdSuffix) != null)
                 {
-                    containerItems.Find(receivedEventIdSuffix).gameObject.SetActive(true);
+                    eventArea.Find(receivedEventIdSuffix).gameObject.SetActive(true);
                     findEvent = true;
                 }
             }
@@ -789,10 +781,10 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         GameObject resultObj = null;
 
         //オブジェクト生成(シーン更新を動的生成中に実施した場合の修正)
-        GameObject globalObj = (GameObject)Resources.Load("Prefabs/" + roomId);
-        if (globalObj != null)
+        GameObject prefab = (GameObject)Resources.Load("Prefabs/" + roomId);
+        if (prefab != null)
         {
-            GameObject createdObj = Instantiate(globalObj);
+            GameObject createdObj = Instantiate(prefab);
             createdObj.name = roomId;
             createdObj.transform.SetParent(SingletonMonoBehaviour<RoomManager>.Instance.BaseRoom.transform, false);
             createdObj.SetActive(false);
@@ -812,15 +804,15 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         if (popupDialog1 != null)
         {
             RectTransform items = popupDialog1.transform.Find("Container/Items") as RectTransform;
-            foreach (Transform tempItem in items)
+            foreach (Transform child in items)
             {
-                GameObject.Destroy(tempItem.gameObject);
+                GameObject.Destroy(child.gameObject);
             }
 
             // The prefab name must equal the key id; a missing prefab makes Instantiate fail.
-            GameObject globalObj = (GameObject)Resources.Load("Prefabs/" + imageName);
-            GameObject createdObj = Instantiate(globalObj);
-            createdObj.name = globalObj.name;
+            GameObject prefab = (GameObject)Resources.Load("Prefabs/" + imageName);
+            GameObject createdObj = Instantiate(prefab);
+            createdObj.name = prefab.name;
             createdObj.transform.SetParent(items, false);
 
             currentItemInPopup = KeyItems.keyItems.Find(c => c.keyId.Equals(imageName));

@@ -15,10 +15,8 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
     /// </summary>
     private bool CheckAndSetupExceptedObject(string keyName, string roomId, GameObject exObject)
     {
-        // Every branch sets this back to false and nothing sets it to true, so the method always
-        // returns false. Callers therefore always go on to apply the saved flag, even for objects
-        // this method has just tinted.
-        var isKeepCheckOrDoing = false;
+        // This method always returns false, so callers always go on to apply the saved flag, even
+        // for objects this method has just tinted.
         // The same key appears under more than one room ("object004" here and in "spare001",
         // "object060" in "bg_game10_01" and "spare028"). Each room needs its own branch, with the
         // same flag logic kept in step.
@@ -32,8 +30,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(false, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object004") && roomId.Equals("spare001"))
         {
@@ -45,8 +41,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(false, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object006") && roomId.Equals("bg_game02_01"))
         {
@@ -58,8 +52,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(true, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object007") && roomId.Equals("bg_game02_01"))
         {
@@ -71,8 +63,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(true, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object008") && roomId.Equals("bg_game02_01"))
         {
@@ -84,8 +74,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(true, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object017") && roomId.Equals("bg_game06_02"))
         {
@@ -97,8 +85,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(true, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object018") && roomId.Equals("bg_game06_02"))
         {
@@ -110,8 +96,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(true, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object031") && roomId.Equals("bg_game07_01"))
         {
@@ -123,8 +107,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(true, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object023") && roomId.Equals("bg_game07_01"))
         {
@@ -136,8 +118,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(true, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object037") && roomId.Equals("bg_game01_01"))
         {
@@ -149,8 +129,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(false, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object042") && roomId.Equals("spare021"))
         {
@@ -184,8 +162,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 // "gimmick009" is done.
                 ChangeColorForImageAndSprite(false, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object043") && roomId.Equals("spare021"))
         {
@@ -210,8 +186,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(false, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object044") && roomId.Equals("spare021"))
         {
@@ -236,8 +210,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(false, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object029") && roomId.Equals("bg_game06_02"))
         {
@@ -249,8 +221,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(true, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object065") && roomId.Equals("bg_game09_02"))
         {
@@ -262,8 +232,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(true, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object049") && roomId.Equals("spare024"))
         {
@@ -275,8 +243,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(true, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object057") && roomId.Equals("bg_game13_01"))
         {
@@ -288,8 +254,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(true, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object056") && roomId.Equals("bg_game13_02"))
         {
@@ -301,8 +265,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(true, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object055") && roomId.Equals("bg_game13_03"))
         {
@@ -314,8 +276,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(true, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object052") && roomId.Equals("bg_game09_01"))
         {
@@ -327,8 +287,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(true, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object016") && roomId.Equals("bg_game02_02"))
         {
@@ -340,8 +298,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(true, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object054") && roomId.Equals("bg_game02_01"))
         {
@@ -353,8 +309,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(false, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object059") && roomId.Equals("bg_game10_01"))
         {
@@ -366,8 +320,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(false, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object060") && roomId.Equals("bg_game10_01"))
         {
@@ -379,8 +331,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(false, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object060") && roomId.Equals("spare028"))
         {
@@ -392,8 +342,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(false, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object063") && roomId.Equals("bg_game09_03"))
         {
@@ -405,8 +353,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(true, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object066") && roomId.Equals("bg_game11_01"))
         {
@@ -418,8 +364,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(true, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object067") && roomId.Equals("bg_game11_01"))
         {
@@ -431,8 +375,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(true, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object069") && roomId.Equals("bg_game11_01"))
         {
@@ -444,8 +386,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(true, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object070") && roomId.Equals("bg_game08_01a"))
         {
@@ -457,8 +397,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(true, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object076") && roomId.Equals("bg_game11_01"))
         {
@@ -470,8 +408,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(true, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object074") && roomId.Equals("bg_game11_01"))
         {
@@ -483,8 +419,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(true, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object080") && roomId.Equals("spare034"))
         {
@@ -496,8 +430,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(true, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object079") && roomId.Equals("spare034"))
         {
@@ -509,8 +441,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(true, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object032") && roomId.Equals("bg_game07_01"))
         {   
@@ -522,8 +452,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(true, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object083") && roomId.Equals("bg_game07_01"))
         {
@@ -535,8 +463,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(true, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object084") && roomId.Equals("bg_game07_01"))
         {
@@ -548,8 +474,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(true, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object086") && roomId.Equals("spare037"))
         {   
@@ -561,8 +485,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(true, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object087") && roomId.Equals("spare037"))
         {
@@ -574,8 +496,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(true, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object064") && roomId.Equals("bg_game09_03"))
         {
@@ -587,8 +507,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(true, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         else if (keyName.Equals("object089") && roomId.Equals("bg_game12_02"))
         {
@@ -600,11 +518,9 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 ChangeColorForImageAndSprite(true, exObject);
             }
-
-            isKeepCheckOrDoing = false;
         }
         
-        return isKeepCheckOrDoing;
+        return false;
     }
 
     /// <summary>
@@ -628,35 +544,35 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                     {
                         // Stays empty when the child has neither a SpriteRenderer nor an Image,
                         // and such children are then skipped.
-                        var spritePath = string.Empty;
+                        var spriteId = string.Empty;
                         if (itemObject.gameObject.GetComponent<SpriteRenderer>() != null)
                         {
-                            spritePath = itemObject.gameObject.GetComponent<SpriteRenderer>().sprite.name;
+                            spriteId = itemObject.gameObject.GetComponent<SpriteRenderer>().sprite.name;
                         }
                         else if (itemObject.gameObject.GetComponent<Image>() != null)
                         {
-                            spritePath = itemObject.gameObject.GetComponent<Image>().sprite.name;
+                            spriteId = itemObject.gameObject.GetComponent<Image>().sprite.name;
                         }
                         
-                        if (!spritePath.Equals(string.Empty))
+                        if (!spriteId.Equals(string.Empty))
                         {
                             // If the last character of the sprite name falls in the letter range,
                             // that character is dropped to get the base id: "object004a" becomes
                             // "object004", while "object004" is kept as it is. This lets a variant
                             // sprite share the flag and the exception rules of its base.
-                            if(!Regex.IsMatch(spritePath.Substring(spritePath.Length - 1), "[^a-zA-Z]"))
+                            if(!Regex.IsMatch(spriteId.Substring(spriteId.Length - 1), "[^a-zA-Z]"))
                             {
-                                spritePath = spritePath.Substring(0, spritePath.Length - 1);
+                                spriteId = spriteId.Substring(0, spriteId.Length - 1);
                             }
                             
                             // A true result from the item exception table means that table has set
                             // the item's state, and the saved flag is not read.
-                            if (!CheckAndSetupExceptedItem(spritePath, baseParent.name, itemObject.gameObject))
+                            if (!CheckAndSetupExceptedItem(spriteId, baseParent.name, itemObject.gameObject))
                             {   
                                 // A set flag means the item was already collected, so it stays
                                 // hidden. A missing flag shows it again, which also undoes a hide
                                 // left over from an earlier state.
-                                if (saveData.gameBoolDatas.TryGetValueEx(baseParent.name + " " + eventArea.name + " " + itemObject.name + " " + spritePath))
+                                if (saveData.gameBoolDatas.TryGetValueEx(baseParent.name + " " + eventArea.name + " " + itemObject.name + " " + spriteId))
                                 {
                                     itemObject.gameObject.SetActive(false);
                                 }
@@ -673,43 +589,43 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                     var interactObject = child;
                     if (interactObject)
                     {
-                        var spritePath = string.Empty;
+                        var spriteId = string.Empty;
                         if (interactObject.gameObject.GetComponent<SpriteRenderer>() != null)
                         {
-                            spritePath = interactObject.gameObject.GetComponent<SpriteRenderer>().sprite.name;
+                            spriteId = interactObject.gameObject.GetComponent<SpriteRenderer>().sprite.name;
                         }
                         else if (interactObject.gameObject.GetComponent<Image>() != null)
                         {
-                            spritePath = interactObject.gameObject.GetComponent<Image>().sprite.name;
+                            spriteId = interactObject.gameObject.GetComponent<Image>().sprite.name;
                         }
                         
-                        if (!spritePath.Equals(string.Empty))
+                        if (!spriteId.Equals(string.Empty))
                         {
-                            var isAdditionalMultiCheck = false;
+                            var hadSuffixLetter = false;
                             // Same suffix strip as for items, but the dropped suffix is remembered
                             // here. The swapped sprite then gets the "a" variant back.
-                            if(!Regex.IsMatch(spritePath.Substring(spritePath.Length - 1), "[^a-zA-Z]"))
+                            if(!Regex.IsMatch(spriteId.Substring(spriteId.Length - 1), "[^a-zA-Z]"))
                             {
-                                spritePath = spritePath.Substring(0, spritePath.Length - 1);
-                                isAdditionalMultiCheck = true;
+                                spriteId = spriteId.Substring(0, spriteId.Length - 1);
+                                hadSuffixLetter = true;
                             }
                             
                             // An object with a non-empty objectRelationalId has a used-state
                             // sprite. When its flag is set it is swapped to that sprite instead of
                             // being hidden.
-                            var objectItemFromId = ObjectItems.GetObjectItemFromId(spritePath);
+                            var objectItemFromId = ObjectItems.GetObjectItemFromId(spriteId);
                             if (objectItemFromId?.objectRelationalId != null && !objectItemFromId.objectRelationalId.Equals(string.Empty))
                             {
-                                if (!CheckAndSetupExceptedObject(spritePath, baseParent.name, interactObject.gameObject))
+                                if (!CheckAndSetupExceptedObject(spriteId, baseParent.name, interactObject.gameObject))
                                 {
                                     // The swap happens only when the flag is set. When the flag is
                                     // missing, the current sprite is left as it is and is not
                                     // reverted here.
-                                    if (saveData.gameBoolDatas.TryGetValueEx(baseParent.name + " " + eventArea.name + " " + interactObject.name + " " + spritePath))
+                                    if (saveData.gameBoolDatas.TryGetValueEx(baseParent.name + " " + eventArea.name + " " + interactObject.name + " " + spriteId))
                                     {
                                         if (interactObject.GetComponent<SpriteRenderer>() != null)
                                         {
-                                            if (isAdditionalMultiCheck)
+                                            if (hadSuffixLetter)
                                             {
                                                 // The atlas holds the used sprite under the
                                                 // relational id, with "a" added for the variant
@@ -732,7 +648,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                                         }
                                         else if (interactObject.GetComponent<Image>() != null)
                                         {
-                                            if (isAdditionalMultiCheck)
+                                            if (hadSuffixLetter)
                                             {   
                                                 interactObject.GetComponent<Image>().sprite =
                                                     spriteAtlasObject.GetSprite(objectItemFromId.objectRelationalId + "a");
@@ -753,8 +669,8 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                                         // id, so rules keyed on the swapped look get their tint.
                                         // The result is not used because the swap has already been
                                         // done.
-                                        spritePath = objectItemFromId.objectRelationalId;
-                                        CheckAndSetupExceptedObject(spritePath, baseParent.name, interactObject.gameObject);
+                                        spriteId = objectItemFromId.objectRelationalId;
+                                        CheckAndSetupExceptedObject(spriteId, baseParent.name, interactObject.gameObject);
                                     }
                                 }
                             }
@@ -763,9 +679,9 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
                                 // Objects without a relational id have no used look. When their
                                 // flag is set they are simply hidden.
-                                if (!CheckAndSetupExceptedObject(spritePath, baseParent.name, interactObject.gameObject))
+                                if (!CheckAndSetupExceptedObject(spriteId, baseParent.name, interactObject.gameObject))
                                 {
-                                    if (saveData.gameBoolDatas.TryGetValueEx(baseParent.name + " " + eventArea.name + " " + interactObject.name + " " + spritePath))
+                                    if (saveData.gameBoolDatas.TryGetValueEx(baseParent.name + " " + eventArea.name + " " + interactObject.name + " " + spriteId))
                                     {
                                         interactObject.gameObject.SetActive(false);
                                         // The sibling "TouchPoint" is hidden too, so a spent
@@ -788,9 +704,9 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                                 // with the same saved key. This runs after the object pass, so its
                                 // SetActive call decides the final state when both tables return
                                 // false. Because both passes read one flag, they agree.
-                                if (!CheckAndSetupExceptedItem(spritePath, baseParent.name, interactObject.gameObject))
+                                if (!CheckAndSetupExceptedItem(spriteId, baseParent.name, interactObject.gameObject))
                                 {
-                                    if (saveData.gameBoolDatas.TryGetValueEx(baseParent.name + " " + eventArea.name + " " + interactObject.name + " " + spritePath))
+                                    if (saveData.gameBoolDatas.TryGetValueEx(baseParent.name + " " + eventArea.name + " " + interactObject.name + " " + spriteId))
                                     {
                                         interactObject.gameObject.SetActive(false);
                                     }

@@ -35,7 +35,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 EventItem eventItem = currentTouchEvent.eventItemList[i];
 
                 //条件をチェックする;
-                bool goEvent1 = true;
+                bool canRunEvent = true;
 
                 //条件1;
                 if (eventItem != null)
@@ -44,19 +44,19 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                     // skipped. A missing flag reads as false.
                     if (saveData.gameBoolDatas.TryGetValueEx(eventItem.eventId, false))
                     {
-                        goEvent1 = false;
+                        canRunEvent = false;
                     }
                     else
                     {
                         //条件2;
-                        bool goEventLock = false;
+                        bool eventLocked = false;
                         // Every non-empty lock id must be satisfied before the event can run. A
                         // lock counts as met if its flag is saved as true, or if an action item
                         // with the same actionCode is currently in actionItems. That second case
                         // lets a running object action unlock the event before anything is saved.
                         for (int j = 0; j < eventItem.eventLockIdList.Count; j++)
                         {
-                            if (goEventLock)
+                            if (eventLocked)
                             {
                                 break;
                             }
@@ -81,25 +81,25 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                                     // not checked.
                                     if (!existInActions)
                                     {
-                                        goEventLock = true;
+                                        eventLocked = true;
                                     }
                                 }
                             }
                         }
-                        if (goEventLock)
+                        if (eventLocked)
                         {
-                            goEvent1 = false;
+                            canRunEvent = false;
                         }
                     }
                 }
                 else
                 {
                     // A null entry in the list is skipped.
-                    goEvent1 = false;
+                    canRunEvent = false;
                 }
 
                 // This block runs only for an event that is not yet done and has all locks met.
-                if (goEvent1)
+                if (canRunEvent)
                 {
                     //画面に対応しているかを必ず見る;
                     if (!CheckAvailableToTouch(SingletonMonoBehaviour<RoomManager>.Instance.CurrentRoomItem.roomId, rectTransform, eventItem))
@@ -675,7 +675,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         return goNextEvent;
     }
 
-    //ゲーム開発、ボタンクリックとオブジェクトクリックの効果を含んで、canButtonClick（本当の判断はObjectButtonClickLongの中）はもう間違った変数名になった;
+    //ゲーム開発、ボタンクリックとオブジェクトクリックの効果を含んで、recordAction（本当の判断はObjectButtonClickLongの中）はアクションを記録するかどうか;
 
     bool ObjectActionPlay(EventItem thisEventItem, Transform actionObjectTransform, Transform actionColliderTransform)
     {
@@ -706,65 +706,65 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             }
 
             //チェックイベントを動けるかどうかを確認する;
-            bool canButtonClick = true;
+            bool recordAction = true;
 
             //リストを初期化した後、ボタンを動いているかどうかを判断するできない、bug発生する状況、オブジェクトを動いている途中タッチしたら「まだactionNeedPosition、ホーム彼に戻っていない」でまたオブジェクトを動ける;
             if (actionItems != null && actionItems.Count > 0)
             {
                 // The pair is matched by reference on both the object and the collider. After a
-                // full loop with no match, atThisActionItem still points at the last entry, so the
+                // full loop with no match, existingActionItem still points at the last entry, so the
                 // flag check is what decides.
                 bool actionObjectAndActionTargetExist = false;
-                ActionItem atThisActionItem = null;
+                ActionItem existingActionItem = null;
                 for (int i = 0; i < actionItems.Count; i++)
                 {
-                    atThisActionItem = actionItems[i];
-                    if (atThisActionItem.actionObject == actionObjectTransform.gameObject && atThisActionItem.actionCollider == actionColliderTransform.gameObject)
+                    existingActionItem = actionItems[i];
+                    if (existingActionItem.actionObject == actionObjectTransform.gameObject && existingActionItem.actionCollider == actionColliderTransform.gameObject)
                     {
                         actionObjectAndActionTargetExist = true;
                         break;
                     }
                 }
-                if (actionObjectAndActionTargetExist && atThisActionItem != null)
+                if (actionObjectAndActionTargetExist && existingActionItem != null)
                 {
                     // For moved actions, the object and collider are put back to their saved world
                     // positions, the frame the forward move reads and writes.
-                    if (atThisActionItem.actionNeedPosition)
+                    if (existingActionItem.actionNeedPosition)
                     {
-                        actionObjectTransform.position = new UnityEngine.Vector3(atThisActionItem.actionDefaultObjectPosition.x, atThisActionItem.actionDefaultObjectPosition.y, atThisActionItem.actionDefaultObjectPosition.z);
-                        actionColliderTransform.position = new UnityEngine.Vector3(atThisActionItem.actionDefaultColliderPosition.x, atThisActionItem.actionDefaultColliderPosition.y, atThisActionItem.actionDefaultColliderPosition.z);
+                        actionObjectTransform.position = new UnityEngine.Vector3(existingActionItem.actionDefaultObjectPosition.x, existingActionItem.actionDefaultObjectPosition.y, existingActionItem.actionDefaultObjectPosition.z);
+                        actionColliderTransform.position = new UnityEngine.Vector3(existingActionItem.actionDefaultColliderPosition.x, existingActionItem.actionDefaultColliderPosition.y, existingActionItem.actionDefaultColliderPosition.z);
                     }
 
                     // While a fade or switch tween is still running, the tap is ignored and the
                     // record is kept, so the tween is not interrupted.
                     if (actionObjectTransform.transform.GetComponent<ObjectFader>() != null && actionObjectTransform.transform.GetComponent<ObjectFader>().iTweenMoving)
                     {
-                        canButtonClick = false;
+                        recordAction = false;
                     }
                     else if (actionObjectTransform.transform.GetComponent<ObjectSwitcher>() != null && actionObjectTransform.transform.GetComponent<ObjectSwitcher>().iTweenMoving)
                     {
-                        canButtonClick = false;
+                        recordAction = false;
                     }
                     else
                     {
                         // Removing the record undoes the action, which also removes its unlock for
                         // any events locked on it. The tap then ends, except for ac012, which
                         // records itself again and moves again.
-                        RemoveActionItemFromId(atThisActionItem.actionCode);
-                        if (atThisActionItem.actionCode.Equals("ac012"))
+                        RemoveActionItemFromId(existingActionItem.actionCode);
+                        if (existingActionItem.actionCode.Equals("ac012"))
                         {
                             //ac012の特殊処理;
-                            canButtonClick = true;
+                            recordAction = true;
                         }
                         else
                         {
-                            canButtonClick = false;
+                            recordAction = false;
                         }
                     }
                 }
             }
 
-            if (canButtonClick)
+            if (recordAction)
             {
                 //アクションアイテムを入れる;
                 ActionItem thisActionItem = new ActionItem();
@@ -871,64 +871,63 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
     {
         //、ゲーム開発、オブジェクトのメッセージを表示;
         //オブジェクトだけが説明を持っている;
-        bool doneEvent = false;
-        Transform mixTransform = null;
+        Transform objectChild = null;
         if (rectTransform.Find("Object"))
         {
-            mixTransform = rectTransform.Find("Object");
+            objectChild = rectTransform.Find("Object");
         }
-        if (mixTransform != null)
+        if (objectChild != null)
         {
-            ObjectItem mixObjectItem = null;
-            if (mixTransform.GetComponent<Image>() != null)
+            ObjectItem objectItem = null;
+            if (objectChild.GetComponent<Image>() != null)
             {
                 // The sprite name is tried first with its last character removed, then as it is.
                 // For example, a sprite "obj012a" finds the entry "obj012" before "obj012a".
-                if (ObjectItems.GetObjectItemFromId(mixTransform.GetComponent<Image>().sprite.name.Substring(0, mixTransform.GetComponent<Image>().sprite.name.Length - 1)) != null)
+                if (ObjectItems.GetObjectItemFromId(objectChild.GetComponent<Image>().sprite.name.Substring(0, objectChild.GetComponent<Image>().sprite.name.Length - 1)) != null)
                 {
-                    mixObjectItem = ObjectItems.GetObjectItemFromId(mixTransform.GetComponent<Image>().sprite.name.Substring(0, mixTransform.GetComponent<Image>().sprite.name.Length - 1));
+                    objectItem = ObjectItems.GetObjectItemFromId(objectChild.GetComponent<Image>().sprite.name.Substring(0, objectChild.GetComponent<Image>().sprite.name.Length - 1));
                 }
-                else if (ObjectItems.GetObjectItemFromId(mixTransform.GetComponent<Image>().sprite.name) != null)
+                else if (ObjectItems.GetObjectItemFromId(objectChild.GetComponent<Image>().sprite.name) != null)
                 {
-                    mixObjectItem = ObjectItems.GetObjectItemFromId(mixTransform.GetComponent<Image>().sprite.name);
+                    objectItem = ObjectItems.GetObjectItemFromId(objectChild.GetComponent<Image>().sprite.name);
                 }
             }
-            else if (mixTransform.GetComponent<SpriteRenderer>() != null)
+            else if (objectChild.GetComponent<SpriteRenderer>() != null)
             {
-                if (ObjectItems.GetObjectItemFromId(mixTransform.GetComponent<SpriteRenderer>().sprite.name.Substring(0, mixTransform.GetComponent<SpriteRenderer>().sprite.name.Length - 1)) != null)
+                if (ObjectItems.GetObjectItemFromId(objectChild.GetComponent<SpriteRenderer>().sprite.name.Substring(0, objectChild.GetComponent<SpriteRenderer>().sprite.name.Length - 1)) != null)
                 {
-                    mixObjectItem = ObjectItems.GetObjectItemFromId(mixTransform.GetComponent<SpriteRenderer>().sprite.name.Substring(0, mixTransform.GetComponent<SpriteRenderer>().sprite.name.Length - 1));
+                    objectItem = ObjectItems.GetObjectItemFromId(objectChild.GetComponent<SpriteRenderer>().sprite.name.Substring(0, objectChild.GetComponent<SpriteRenderer>().sprite.name.Length - 1));
                 }
-                else if (ObjectItems.GetObjectItemFromId(mixTransform.GetComponent<SpriteRenderer>().sprite.name) != null)
+                else if (ObjectItems.GetObjectItemFromId(objectChild.GetComponent<SpriteRenderer>().sprite.name) != null)
                 {
-                    mixObjectItem = ObjectItems.GetObjectItemFromId(mixTransform.GetComponent<SpriteRenderer>().sprite.name);
+                    objectItem = ObjectItems.GetObjectItemFromId(objectChild.GetComponent<SpriteRenderer>().sprite.name);
                 }
             }
-            string getMessage = string.Empty;
+            string message = string.Empty;
             if (Application.systemLanguage.ToString() == "Japanese")
             {
-                // mixObjectItem is null when neither lookup matched, or when the object has
+                // objectItem is null when neither lookup matched, or when the object has
                 // neither an Image nor a SpriteRenderer; then no message is shown.
-                if (mixObjectItem != null && mixObjectItem.objectDescriptionJP != null && !mixObjectItem.objectDescriptionJP.Equals(string.Empty))
+                if (objectItem != null && objectItem.objectDescriptionJP != null && !objectItem.objectDescriptionJP.Equals(string.Empty))
                 {
-                    getMessage = mixObjectItem.objectDescriptionJP;
+                    message = objectItem.objectDescriptionJP;
                 }
             }
             else
             {
-                if (mixObjectItem != null && mixObjectItem.objectDescriptionEN != null && !mixObjectItem.objectDescriptionEN.Equals(string.Empty))
+                if (objectItem != null && objectItem.objectDescriptionEN != null && !objectItem.objectDescriptionEN.Equals(string.Empty))
                 {
-                    getMessage = mixObjectItem.objectDescriptionEN;
+                    message = objectItem.objectDescriptionEN;
                 }
             }
             // Nothing is shown when the description for the chosen language is empty.
-            if (getMessage != null && !getMessage.Equals(string.Empty))
+            if (message != null && !message.Equals(string.Empty))
             {
-                CreatePopupItem(true, 0, getMessage, false, false, null, null, null, null);
+                CreatePopupItem(true, (int)PopupType.Message, message, false, false, null, null, null, null);
                 OpenPopupArea();
             }
         }
         // This always returns false, so the caller's scan goes on after the popup.
-        return doneEvent;
+        return false;
     }
 }
