@@ -293,8 +293,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
     public void ButtonClickForReview()
     {
         PlaySoundEffect("se_button1");
-        string url = string.Empty;
-        url = "https://play.google.com/store/apps/details?id=com.example.escape2d4";
+        string url = "https://play.google.com/store/apps/details?id=com.example.escape2d4";
         Application.OpenURL(url);
     }
 
@@ -312,9 +311,8 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
     /// </summary>
     public void ButtonClickForShare()
     {
-        string url = string.Empty;
         PlaySoundEffect("se_button1");
-        url = "https://play.google.com/store/apps/details?id=com.example.escape2d4";
+        string url = "https://play.google.com/store/apps/details?id=com.example.escape2d4";
         if (Application.systemLanguage.ToString() == "Japanese")
         {
             AndroidSocialGate.StartShareIntent("アプリをシェアする", "閉ざされた倉庫から逃げ出そう！『脱出ゲーム 閉ざされた倉庫～サイコなゲームに巻き込まれた～』\n"+ url + "\n#脱出ゲーム #倉庫 #脱出 #拡散希望", string.Empty);

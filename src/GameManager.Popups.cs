@@ -48,10 +48,10 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 Destroy(child.gameObject);
             }
 
-            GameObject _base = (GameObject)Resources.Load("Prefabs/" + imageName);
-            GameObject furniture = Instantiate(_base);
-            furniture.name = _base.name;
-            furniture.transform.SetParent(parentWK, false);
+            GameObject prefab = (GameObject)Resources.Load("Prefabs/" + imageName);
+            GameObject instance = Instantiate(prefab);
+            instance.name = prefab.name;
+            instance.transform.SetParent(parentWK, false);
         }
     }
 
@@ -67,11 +67,11 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 Destroy(child.gameObject);
             }
 
-            GameObject _base = (GameObject)Resources.Load("Prefabs/" + imageName);
-            GameObject furniture = Instantiate(_base);
-            furniture.name = _base.name;
-            furniture.transform.SetParent(parentWK, false);
-            RefreshItemAndObjectInRoom(furniture.transform);
+            GameObject prefab = (GameObject)Resources.Load("Prefabs/" + imageName);
+            GameObject instance = Instantiate(prefab);
+            instance.name = prefab.name;
+            instance.transform.SetParent(parentWK, false);
+            RefreshItemAndObjectInRoom(instance.transform);
         }
     }
 
@@ -165,7 +165,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                     KeyItem currentItemWK = saveData.itemDatas[selectedItemIndex];
                     if (currentItemWK.keyId.Equals(receivedRequiredItemId))
                     {
-                        string detachItemId = currentItemInPopup.keyId;
                         string message = string.Empty;
                         if (Application.systemLanguage.ToString() == "Japanese")
                         {
@@ -182,7 +181,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
                             if (AddKeyItem(receivedItemId, false, false))
                             {
-                                CreatePopupItem(false, 0, message, false, false, null, null, null, null);
+                                CreatePopupItem(false, (int)PopupType.Message, message, false, false, null, null, null, null);
                                 OpenPopupArea();
 
                                 itemGet = true;
@@ -192,7 +191,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 }
                 else
                 {
-                    string detachItemId = currentItemInPopup.keyId;
                     string message = string.Empty;
                     if (Application.systemLanguage.ToString() == "Japanese")
                     {
@@ -209,7 +207,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
                         if (AddKeyItem(receivedItemId, false, false))
                         {
-                            CreatePopupItem(false, 0, message, false, false, null, null, null, null);
+                            CreatePopupItem(false, (int)PopupType.Message, message, false, false, null, null, null, null);
                             OpenPopupArea();
 
                             itemGet = true;
@@ -242,8 +240,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         {
             if (currentItemInPopup != null && currentItemInPopup.keyMaterialItemIdList!= null && currentItemInPopup.keyMaterialItemIdList.Count > 0)
             {
-                KeyItem tempkeyItem = new KeyItem();
-                tempkeyItem = currentItemInPopup;
+                KeyItem disassembledItem = currentItemInPopup;
 
                 bool disassembleItemFlag = false;
                 KeyItem currentItemWK = saveData.itemDatas[selectedItemIndex];
@@ -265,7 +262,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
                 if (disassembleItemFlag)
                 {
-                    KeyItem itemWK = saveData.itemDatas.Find((KeyItem x) => { return x.keyId.Equals(tempkeyItem.keyId); });
+                    KeyItem itemWK = saveData.itemDatas.Find((KeyItem x) => { return x.keyId.Equals(disassembledItem.keyId); });
                     if (itemWK.keyCount > 0)
                     {
                         if (itemWK.keyCount >= 2)
@@ -279,9 +276,9 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                         }
                         RemovePopupItem1InForeground();
 
-                        for (int i = 0; i < tempkeyItem.keyMaterialItemIdList.Count; i++)
+                        for (int i = 0; i < disassembledItem.keyMaterialItemIdList.Count; i++)
                         {
-                            KeyItem templateItem = KeyItems.keyItems.Find(x => x.keyId.Equals(tempkeyItem.keyMaterialItemIdList[i]));
+                            KeyItem templateItem = KeyItems.keyItems.Find(x => x.keyId.Equals(disassembledItem.keyMaterialItemIdList[i]));
                             AddKeyItem(templateItem.keyId, true, false);
                             itemGet = true;
                         }
@@ -310,98 +307,98 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                         if (currentSelectedItem.keySynthesisItemIdList.Count > 0 && currentItemInPopup.keySynthesisItemIdList.Count > 0)
                         {
                             //合成用の素材のアイテムIDリストを作る
-                            List<string> inputWK_01 = new List<string>();
+                            List<string> candidateResultIds = new List<string>();
                             for (int i=0;i< currentItemInPopup.keySynthesisItemIdList.Count; i++)
                             {
-                                inputWK_01.Add(currentItemInPopup.keySynthesisItemIdList[i]);
+                                candidateResultIds.Add(currentItemInPopup.keySynthesisItemIdList[i]);
                             }
 
                             for (int i = 0; i < currentSelectedItem.keySynthesisItemIdList.Count; i++)
                             {
-                                inputWK_01.Add(currentSelectedItem.keySynthesisItemIdList[i]);
+                                candidateResultIds.Add(currentSelectedItem.keySynthesisItemIdList[i]);
                             }
                             
-                            List<KeyItem> outputWK_01 = new List<KeyItem>();
-                            for (int i = 0; i < inputWK_01.Count; i++)
+                            List<KeyItem> candidateResults = new List<KeyItem>();
+                            for (int i = 0; i < candidateResultIds.Count; i++)
                             {
-                                string idWK = inputWK_01[i];
+                                string candidateId = candidateResultIds[i];
                                 for (int j = 0; j < KeyItems.keyItems.Count; j++)
                                 {
                                     KeyItem templateItem = KeyItems.keyItems[j];
-                                    if (templateItem.keyId.Equals(idWK))
+                                    if (templateItem.keyId.Equals(candidateId))
                                     {
-                                        outputWK_01.Add(templateItem);
+                                        candidateResults.Add(templateItem);
                                     }
                                 }
                             }
 
                             //同一グループのアイテムから合成用のアイテムIDをチェック
-                            KeyItem keyItemWK = null;
-                            for (int i = 0; i < outputWK_01.Count; i++)
+                            KeyItem synthesizedItem = null;
+                            for (int i = 0; i < candidateResults.Count; i++)
                             {
-                                List<string> inputWK_02 = new List<string>();
-                                inputWK_02.Add(currentItemInPopup.keyId);
-                                inputWK_02.Add(currentSelectedItem.keyId);
+                                List<string> remainingMaterialIds = new List<string>();
+                                remainingMaterialIds.Add(currentItemInPopup.keyId);
+                                remainingMaterialIds.Add(currentSelectedItem.keyId);
 
-                                KeyItem idWK = outputWK_01[i];
-                                for (int j = 0; j < idWK.keyMaterialItemIdList.Count; j++)
+                                KeyItem candidate = candidateResults[i];
+                                for (int j = 0; j < candidate.keyMaterialItemIdList.Count; j++)
                                 {
-                                    string itemId = idWK.keyMaterialItemIdList[j];
-                                    for (int k = 0; k < inputWK_02.Count; k++)
+                                    string itemId = candidate.keyMaterialItemIdList[j];
+                                    for (int k = 0; k < remainingMaterialIds.Count; k++)
                                     {
-                                        string keyId = inputWK_02[k];
+                                        string keyId = remainingMaterialIds[k];
                                         if (keyId.Equals(itemId))
                                         {
-                                            inputWK_02.RemoveAt(k);
+                                            remainingMaterialIds.RemoveAt(k);
                                             break;
                                         }
                                     }
 
-                                    if (inputWK_02.Count == 0)
+                                    if (remainingMaterialIds.Count == 0)
                                     {
-                                        keyItemWK = idWK;
+                                        synthesizedItem = candidate;
                                         break;
                                     }
                                 }
-                                inputWK_02.Clear();
-                                inputWK_02 = null;
+                                remainingMaterialIds.Clear();
+                                remainingMaterialIds = null;
 
-                                if (keyItemWK != null)
+                                if (synthesizedItem != null)
                                 {
                                     break;
                                 }
                             }
-                            outputWK_01.Clear();
-                            outputWK_01 = null;
+                            candidateResults.Clear();
+                            candidateResults = null;
 
-                            if (keyItemWK != null)
+                            if (synthesizedItem != null)
                             {
-                                KeyItem itemWK_01 = saveData.itemDatas.Find((KeyItem x) => { return x.keyId.Equals(currentItemInPopup.keyId); });
-                                KeyItem itemWK_02 = saveData.itemDatas.Find((KeyItem x) => { return x.keyId.Equals(currentSelectedItem.keyId); });
+                                KeyItem ownedPopupItem = saveData.itemDatas.Find((KeyItem x) => { return x.keyId.Equals(currentItemInPopup.keyId); });
+                                KeyItem ownedSelectedItem = saveData.itemDatas.Find((KeyItem x) => { return x.keyId.Equals(currentSelectedItem.keyId); });
 
-                                if (itemWK_01.keyCount > 0 && itemWK_02.keyCount > 0)
+                                if (ownedPopupItem.keyCount > 0 && ownedSelectedItem.keyCount > 0)
                                 {
-                                    if (itemWK_01.keyCount >= 2)
+                                    if (ownedPopupItem.keyCount >= 2)
                                     {
-                                        itemWK_01.keyCount--;
+                                        ownedPopupItem.keyCount--;
                                     }
                                     else
                                     {
-                                        itemWK_01.keyCount = 0;
-                                        saveData.itemDatas.Remove(itemWK_01);
+                                        ownedPopupItem.keyCount = 0;
+                                        saveData.itemDatas.Remove(ownedPopupItem);
                                     }
-                                    if (itemWK_02.keyCount >= 2)
+                                    if (ownedSelectedItem.keyCount >= 2)
                                     {
-                                        itemWK_02.keyCount--;
+                                        ownedSelectedItem.keyCount--;
                                     }
                                     else
                                     {
-                                        itemWK_02.keyCount = 0;
-                                        saveData.itemDatas.Remove(itemWK_02);
+                                        ownedSelectedItem.keyCount = 0;
+                                        saveData.itemDatas.Remove(ownedSelectedItem);
                                     }
                                     RemovePopupItem1InForeground();
 
-                                    AddKeyItem(keyItemWK.keyId, true, true);
+                                    AddKeyItem(synthesizedItem.keyId, true, true);
                                     OpenPopupArea();
 
                                     itemGet = true;
@@ -496,9 +493,9 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         }
         else
         {
-            ZucksBanner bannerAD3;
+            ZucksBanner menuBanner;
             
-            bannerAD3 = MenuAdArea.GetComponent<ZucksBanner>();
+            menuBanner = MenuAdArea.GetComponent<ZucksBanner>();
 
             if (bannerView1 != null && HeaderAdBootFlag)
             {
@@ -508,9 +505,9 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 bannerView2.Hide();
             }
-            if (bannerAD3 != null && MenuAdAreaBootFlag)
+            if (menuBanner != null && MenuAdAreaBootFlag)
             {
-                bannerAD3.Hide();
+                menuBanner.Hide();
             }
         }
         
@@ -544,7 +541,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 }
             }
 
-            CreatePopupItem(true, 1, msg, getEvent, synthFlag, item, null, null, null);
+            CreatePopupItem(true, (int)PopupType.KeyItem, msg, getEvent, synthFlag, item, null, null, null);
         }
     }
 
@@ -557,7 +554,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         {
             if (targetSpareItem != null)
             {
-                CreatePopupItem(true, 2, null, false, false, null, targetSpareItem, null, null);
+                CreatePopupItem(true, (int)PopupType.SpareItem, null, false, false, null, targetSpareItem, null, null);
                 OpenPopupArea();
             }
         }                           
@@ -572,7 +569,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         {
             if (targetGimmickItem != null)
             {
-                CreatePopupItem(true, 3, null, false, false, null, null, targetGimmickItem, null);
+                CreatePopupItem(true, (int)PopupType.GimmickItem, null, false, false, null, null, targetGimmickItem, null);
                 OpenPopupArea();
             }
         }
@@ -603,7 +600,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             
             switch (type)
             {
-                case 0:
+                case (int)PopupType.Message:
                     if (message != null && !message.Equals(string.Empty))
                     {
                         popupItem.popupCustomTextList.Add(message);
@@ -613,7 +610,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                         popupItem.popupCustomTextList.Add("……。");
                     }
                     break;
-                case 1:
+                case (int)PopupType.KeyItem:
                     if (keyItem != null)
                     {
                         if (popupItem.popupKeyItem == null)
@@ -653,7 +650,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                     }
                     popupItem.popupKeyItem = keyItem;
                     break;
-                case 2:
+                case (int)PopupType.SpareItem:
                     if (spareItem != null)
                     {
                         if (popupItem.popupSpareItem == null)
@@ -686,7 +683,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                     }
                     popupItem.popupSpareItem = spareItem;
                     break;
-                case 3:
+                case (int)PopupType.GimmickItem:
                     if (gimmickItem != null)
                     {
                         if (popupItem.popupGimmickItem == null)
@@ -719,7 +716,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                     }
                     popupItem.popupGimmickItem = gimmickItem;
                     break;
-                case 4:
+                case (int)PopupType.PrologueMessage:
                     if (message != null && !message.Equals(string.Empty))
                     {
                         popupItem.popupCustomTextList.Add(message);
@@ -767,18 +764,18 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
     //現時点でポップアップ対象になっているポップアップアイテムのテキスト背景を入れ替える
     private void ChangeMessageBackgroundImage(int type)
     {
-        RectTransform totalbacK_01 = MessageArea.transform.Find("Image1") as RectTransform;
-        RectTransform totalbacK_02 = MessageArea.transform.Find("Image2") as RectTransform;
+        RectTransform prologueBackground = MessageArea.transform.Find("Image1") as RectTransform;
+        RectTransform messageBackground = MessageArea.transform.Find("Image2") as RectTransform;
 
-        if(type == 4)
+        if(type == (int)PopupType.PrologueMessage)
         {
-            totalbacK_01.gameObject.SetActive(true);
-            totalbacK_02.gameObject.SetActive(false);
+            prologueBackground.gameObject.SetActive(true);
+            messageBackground.gameObject.SetActive(false);
         }
         else
         {
-            totalbacK_01.gameObject.SetActive(false);
-            totalbacK_02.gameObject.SetActive(true);
+            prologueBackground.gameObject.SetActive(false);
+            messageBackground.gameObject.SetActive(true);
         }
     }
 
@@ -828,9 +825,9 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
                 switch (popupItemWK.popupType)
                 {
-                    case 0:
+                    case (int)PopupType.Message:
                         break;
-                    case 1:
+                    case (int)PopupType.KeyItem:
                         RectTransform image1 = popupDialog1.transform.Find("Container/Background/Frame01") as RectTransform;
                         RectTransform image2 = popupDialog1.transform.Find("Container/Background/Frame02") as RectTransform;
                         if (popupItemWK.getNewItemFlag)
@@ -863,12 +860,12 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                         popupDialog2.SetActive(false);
                         popupDialog3.SetActive(false);
                         break;
-                    case 2:
+                    case (int)PopupType.SpareItem:
                         popupDialog1.SetActive(false);
                         popupDialog2.SetActive(true);
                         popupDialog3.SetActive(false);
                         break;
-                    case 3:
+                    case (int)PopupType.GimmickItem:
                         popupDialog1.SetActive(false);
                         popupDialog2.SetActive(false);
                         popupDialog3.SetActive(true);
@@ -1062,10 +1059,10 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         }
         if (timeForDisplayInterAd <= 0f)
         {
-            InterstitialAdZucks bannerAD =  InterAdArea.GetComponent<InterstitialAdZucks>();
-            if (bannerAD != null)
+            InterstitialAdZucks interstitialAd =  InterAdArea.GetComponent<InterstitialAdZucks>();
+            if (interstitialAd != null)
             {
-                bannerAD.Show();
+                interstitialAd.Show();
             }
 
             timeForDisplayInterAd = 1f;
