@@ -16,21 +16,21 @@ public class GimmickClickDetector : MonoBehaviour
         // throw.
         EventTrigger trigger = gameObject.GetComponent<EventTrigger>();
 
-        EventTrigger.Entry entry = new EventTrigger.Entry();
-        entry.eventID = EventTriggerType.Drag;
-        entry.callback.AddListener(OnDrag);
+        EventTrigger.Entry dragEntry = new EventTrigger.Entry();
+        dragEntry.eventID = EventTriggerType.Drag;
+        dragEntry.callback.AddListener(OnDrag);
         // Entries are appended, so any triggers already set up in the inspector are kept.
-        trigger.triggers.Add(entry);
+        trigger.triggers.Add(dragEntry);
 
-        EventTrigger.Entry entry2 = new EventTrigger.Entry();
-        entry2.eventID = EventTriggerType.EndDrag;
-        entry2.callback.AddListener(OnEndDrag);
-        trigger.triggers.Add(entry2);
+        EventTrigger.Entry endDragEntry = new EventTrigger.Entry();
+        endDragEntry.eventID = EventTriggerType.EndDrag;
+        endDragEntry.callback.AddListener(OnEndDrag);
+        trigger.triggers.Add(endDragEntry);
 
-        EventTrigger.Entry entry3 = new EventTrigger.Entry();
-        entry3.eventID = EventTriggerType.PointerDown;
-        entry3.callback.AddListener(OnPointerDown);
-        trigger.triggers.Add(entry3);
+        EventTrigger.Entry pointerDownEntry = new EventTrigger.Entry();
+        pointerDownEntry.eventID = EventTriggerType.PointerDown;
+        pointerDownEntry.callback.AddListener(OnPointerDown);
+        trigger.triggers.Add(pointerDownEntry);
     }
 
     public void OnDrag(BaseEventData eventData)

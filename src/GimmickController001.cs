@@ -7,12 +7,12 @@ using UnityEngine.UI;
 /// </summary>
 public class GimmickController001 : MonoBehaviour
 {
-    private GimmickController001Manager gimmickController010Manager;
+    private GimmickController001Manager gimmickController001Manager;
     public Image buttonImage;
 
     private void Awake()
     {
-        gimmickController010Manager = transform.parent.GetComponent<GimmickController001Manager>();
+        gimmickController001Manager = transform.parent.GetComponent<GimmickController001Manager>();
     }
 
     /// <summary>
@@ -22,7 +22,7 @@ public class GimmickController001 : MonoBehaviour
     /// </summary>
     public void OnButtonClick1()
     {
-        if (gimmickController010Manager.GetClearStatus())
+        if (gimmickController001Manager.GetClearStatus())
         {
             return;
         }
@@ -30,33 +30,33 @@ public class GimmickController001 : MonoBehaviour
         // below also sets the name.
         var prevString = buttonImage.GetComponent<Image>().sprite.name;
 
-        int _toIndex = gimmickController010Manager.GetSelectListIndexFromString(prevString);
+        int symbolIndex = gimmickController001Manager.GetSelectListIndexFromString(prevString);
 
         // Wraps around at the end of the list. Using >= also sends a bad index back to 0.
-        if (_toIndex >= gimmickController010Manager.selectList1.Length - 1)
+        if (symbolIndex >= gimmickController001Manager.selectList1.Length - 1)
         {
-            _toIndex = 0;
+            symbolIndex = 0;
         }
         else
         {
-            _toIndex++;
+            symbolIndex++;
         }
 
-        int _fromIndex = gimmickController010Manager.GetButtonIndexFromGameObject(buttonImage.transform);
+        int buttonIndex = gimmickController001Manager.GetButtonIndexFromGameObject(buttonImage.transform);
 
         // The entry for this button's slot is updated before CheckAvailable reads it, and
         // CheckAvailable also saves it.
-        gimmickController010Manager.inputList[_fromIndex] = _toIndex;
-        var selectString = gimmickController010Manager.selectList1[_toIndex];
-        buttonImage.sprite = gimmickController010Manager.spriteAtlasGimmick.GetSprite(selectString);
+        gimmickController001Manager.inputList[buttonIndex] = symbolIndex;
+        var selectString = gimmickController001Manager.selectList1[symbolIndex];
+        buttonImage.sprite = gimmickController001Manager.spriteAtlasGimmick.GetSprite(selectString);
         buttonImage.sprite.name = selectString;
 
-        if (gimmickController010Manager.CheckAvailable()) {
+        if (gimmickController001Manager.CheckAvailable()) {
             Debug.Log("GimmickController001 チェックOK");
             // Once solved, the saved progress is deleted, so the lock is not restored half-done.
             PlayerPrefs.DeleteKey("SGMK001");
             PlayerPrefs.Save();
-            gimmickController010Manager.GameClear();
+            gimmickController001Manager.GameClear();
             SingletonMonoBehaviour<GameManager>.Instance.PlaySoundEffect("se_gimmick");
         }
     }
@@ -66,36 +66,36 @@ public class GimmickController001 : MonoBehaviour
     /// </summary>
     public void OnButtonClick2()
     {
-        if (gimmickController010Manager.GetClearStatus())
+        if (gimmickController001Manager.GetClearStatus())
         {
             return;
         }
 
         var prevString = buttonImage.GetComponent<Image>().sprite.name;
-        int _toIndex = gimmickController010Manager.GetSelectListIndexFromString(prevString);
+        int symbolIndex = gimmickController001Manager.GetSelectListIndexFromString(prevString);
 
-        if (_toIndex >= gimmickController010Manager.selectList2.Length - 1)
+        if (symbolIndex >= gimmickController001Manager.selectList2.Length - 1)
         {
-            _toIndex = 0;
+            symbolIndex = 0;
         }
         else
         {
-            _toIndex++;
+            symbolIndex++;
         }
 
-        int _fromIndex = gimmickController010Manager.GetButtonIndexFromGameObject(buttonImage.transform);
+        int buttonIndex = gimmickController001Manager.GetButtonIndexFromGameObject(buttonImage.transform);
 
-        gimmickController010Manager.inputList[_fromIndex] = _toIndex;
-        var selectString = gimmickController010Manager.selectList2[_toIndex];
-        buttonImage.sprite = gimmickController010Manager.spriteAtlasGimmick.GetSprite(selectString);
+        gimmickController001Manager.inputList[buttonIndex] = symbolIndex;
+        var selectString = gimmickController001Manager.selectList2[symbolIndex];
+        buttonImage.sprite = gimmickController001Manager.spriteAtlasGimmick.GetSprite(selectString);
         buttonImage.sprite.name = selectString;
 
-        if (gimmickController010Manager.CheckAvailable())
+        if (gimmickController001Manager.CheckAvailable())
         {
             Debug.Log("GimmickController001 チェックOK");
             PlayerPrefs.DeleteKey("SGMK001");
             PlayerPrefs.Save();
-            gimmickController010Manager.GameClear();
+            gimmickController001Manager.GameClear();
             SingletonMonoBehaviour<GameManager>.Instance.PlaySoundEffect("se_gimmick");
         }
 
@@ -106,37 +106,37 @@ public class GimmickController001 : MonoBehaviour
     /// </summary>
     public void OnButtonClick3()
     {
-        if (gimmickController010Manager.GetClearStatus())
+        if (gimmickController001Manager.GetClearStatus())
         {
             return;
         }
 
         var prevString = buttonImage.GetComponent<Image>().sprite.name;
 
-        int _toIndex = gimmickController010Manager.GetSelectListIndexFromString(prevString);
+        int symbolIndex = gimmickController001Manager.GetSelectListIndexFromString(prevString);
 
-        if (_toIndex >= gimmickController010Manager.selectList3.Length - 1)
+        if (symbolIndex >= gimmickController001Manager.selectList3.Length - 1)
         {
-            _toIndex = 0;
+            symbolIndex = 0;
         }
         else
         {
-            _toIndex++;
+            symbolIndex++;
         }
 
-        int _fromIndex = gimmickController010Manager.GetButtonIndexFromGameObject(buttonImage.transform);
+        int buttonIndex = gimmickController001Manager.GetButtonIndexFromGameObject(buttonImage.transform);
 
-        gimmickController010Manager.inputList[_fromIndex] = _toIndex;
-        var selectString = gimmickController010Manager.selectList3[_toIndex];
-        buttonImage.sprite = gimmickController010Manager.spriteAtlasGimmick.GetSprite(selectString);
+        gimmickController001Manager.inputList[buttonIndex] = symbolIndex;
+        var selectString = gimmickController001Manager.selectList3[symbolIndex];
+        buttonImage.sprite = gimmickController001Manager.spriteAtlasGimmick.GetSprite(selectString);
         buttonImage.sprite.name = selectString;
 
-        if (gimmickController010Manager.CheckAvailable())
+        if (gimmickController001Manager.CheckAvailable())
         {
             Debug.Log("GimmickController001 チェックOK");
             PlayerPrefs.DeleteKey("SGMK001");
             PlayerPrefs.Save();
-            gimmickController010Manager.GameClear();
+            gimmickController001Manager.GameClear();
             SingletonMonoBehaviour<GameManager>.Instance.PlaySoundEffect("se_gimmick");
         }
 

@@ -86,9 +86,9 @@ public class GimmickController001Manager : MonoBehaviour
     {
         buttonList = new List<GameObject>();
 
-        foreach (Transform transform in transform)
+        foreach (Transform child in transform)
         {
-            buttonList.Add(transform.gameObject);
+            buttonList.Add(child.gameObject);
         }
     }
 
@@ -189,14 +189,11 @@ public class GimmickController001Manager : MonoBehaviour
     /// </summary>
     public int GetSelectListIndexFromString(string receivedString)
     {
-        int index = 0;
-
         for (int i = 0; i < selectList1.Length; i++)
         {
             if (receivedString.Equals(selectList1[i]))
             {
-                index = i;
-                return index;
+                return i;
             }
         }
 
@@ -204,8 +201,7 @@ public class GimmickController001Manager : MonoBehaviour
         {
             if (receivedString.Equals(selectList2[i]))
             {
-                index = i;
-                return index;
+                return i;
             }
         }
 
@@ -213,12 +209,11 @@ public class GimmickController001Manager : MonoBehaviour
         {
             if (receivedString.Equals(selectList3[i]))
             {
-                index = i;
-                return index;
+                return i;
             }
         }
 
-        return index;
+        return 0;
     }
 
     /// <summary>

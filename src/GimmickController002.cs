@@ -23,9 +23,9 @@ public class GimmickController002 : MonoBehaviour
         {
             return;
         }
-        int fromIndex = gimmickController002Manager.GetButtonIndexFromGameObject(transform);
+        int buttonIndex = gimmickController002Manager.GetButtonIndexFromGameObject(transform);
 
-        gimmickController002Manager.changeButtonStatus(transform, fromIndex);
+        gimmickController002Manager.changeButtonStatus(transform, buttonIndex);
 
         if (gimmickController002Manager.CheckAvailable())
         {

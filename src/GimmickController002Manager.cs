@@ -127,13 +127,13 @@ public class GimmickController002Manager : MonoBehaviour
             selectedButton.transform.position = new Vector3(buttonList[toIndex].transform.position.x, buttonList[toIndex].transform.position.y, buttonList[toIndex].transform.position.z);
             receivedTransform.position = _tmpPosition;
 
-            Image compornent1 = selectedButton.GetComponent<Image>();
+            Image selectedImage = selectedButton.GetComponent<Image>();
 
-            compornent1.color = new Color(1, 1, 1, 1.0f);
+            selectedImage.color = new Color(1, 1, 1, 1.0f);
 
-            Image compornent2 = receivedTransform.GetComponent<Image>();
+            Image tappedImage = receivedTransform.GetComponent<Image>();
 
-            compornent2.color = new Color(1, 1, 1, 1.0f);
+            tappedImage.color = new Color(1, 1, 1, 1.0f);
 
             selectedButton = null;
             // Clearing the selection makes the next tap start a new pair.

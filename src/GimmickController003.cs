@@ -32,7 +32,7 @@ public class GimmickController003 : MonoBehaviour {
 	float spaceTime = 1f, spaceLimitTime = 0.7f;
 
 	void Start () {
-		InitializeTime();
+		InitializeHands();
 	}
 
 	public bool GetClearStatus() {
@@ -44,7 +44,7 @@ public class GimmickController003 : MonoBehaviour {
 		clear = true;
 	}
 
-	private void InitializeTime () {
+	private void InitializeHands () {
 		// Position n sits at -n/8 of a full turn, clockwise from the top; for example n=2 gives
 		// -90 degrees.
 		first.transform.eulerAngles = new Vector3(0, 0, firstNumber / 8 * -360);
@@ -65,7 +65,7 @@ public class GimmickController003 : MonoBehaviour {
 		}
 
 		var pointer = eventData as PointerEventData;
-		Vector2 point = (Vector2)Camera.main.ScreenToWorldPoint(pointer.position);
+		Vector2 point = Camera.main.ScreenToWorldPoint(pointer.position);
 
 		// なぜか予備として指定していたLayerすら取れないので、GimmickPopupのLayer指定を行う
 		int layerMask = 1 << LayerMask.NameToLayer("GimmickPopup");

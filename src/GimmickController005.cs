@@ -77,10 +77,10 @@ public class GimmickController005 : MonoBehaviour {
 		float step = speed * Time.deltaTime;
 
 		if (moveAnimation) {
-			int returnToFalse = 0;
+			int movingCount = 0;
 			for (int i = 0; i < moveAnimationList.Count; i++) {
 				if (moveAnimationList[i] == true) {
-					returnToFalse++;
+					movingCount++;
 					// Vector3 != compares with a small tolerance, so MoveTowards reaches a state
 					// that counts as equal and the loop ends.
 					if (moveToPositionList[i] != buttonList[i].transform.position) {
@@ -105,7 +105,7 @@ public class GimmickController005 : MonoBehaviour {
 			}
 
 			// The animation runs until a full frame passes with no block marked as moving.
-			if (returnToFalse == 0) {
+			if (movingCount == 0) {
 				moveAnimation = false;
 			}
 		}
@@ -145,7 +145,7 @@ public class GimmickController005 : MonoBehaviour {
 		}
 
 		var pointer = eventData as PointerEventData;
-		Vector2 point = (Vector2)Camera.main.ScreenToWorldPoint(pointer.position);
+		Vector2 point = Camera.main.ScreenToWorldPoint(pointer.position);
 
 		// なぜか予備として指定していたLayerすら取れないので、GimmickPopupのLayer指定を行う
 		int layerMask = 1 << LayerMask.NameToLayer("GimmickPopup");

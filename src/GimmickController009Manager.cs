@@ -107,42 +107,42 @@ public class GimmickController009Manager : MonoBehaviour
 
 	public int GetButtonIndexFromGameObject(Transform receivedTransform)
 	{
-		int returnInt = 0;
+		int buttonIndex = 0;
 
 		for (int indexInt = 0; indexInt < buttonList.Count; indexInt++) {
 			if (receivedTransform.gameObject == buttonList[indexInt]) {
-				returnInt = indexInt;
+				buttonIndex = indexInt;
 				break;
 			}	
 		}
 		
-		return returnInt;
+		return buttonIndex;
 	}
 
 	public int GetSelectListIndexFromString(string receivedString)
 	{
-		int returnInt = 0;
+		int selectListIndex = 0;
 		
 		for (int indexInt = 0; indexInt < selectList.Length; indexInt++) {
 			// Unknown text maps to index 0, so a label outside selectList counts as the first
 			// symbol.
 			if (receivedString.Equals(selectList[indexInt])) {
-				returnInt = indexInt;
+				selectListIndex = indexInt;
 				break;
 			}	          
 		}
 		
-		return returnInt;
+		return selectListIndex;
 	}
 
 	public bool CheckAvailable()
 	{
-		bool returnBool = true;
+		bool isCorrect = true;
 
 		// A shorter saved array would only be compared as far as it reaches.
 		for (int indexInt = 0; indexInt < inputList.Length && indexInt < answerList.Length; indexInt++) {
 			if (!selectList[inputList[indexInt]].Equals(answerList[indexInt])) {
-				returnBool = false;
+				isCorrect = false;
 				break;
 			}
 		}
@@ -151,6 +151,6 @@ public class GimmickController009Manager : MonoBehaviour
 		PlayerPrefsX.SetIntArray("SGMK009", inputList);
 		PlayerPrefs.Save();
 
-		return returnBool;
+		return isCorrect;
 	}
 }

@@ -103,41 +103,41 @@ public class GimmickController010Manager : MonoBehaviour
 	
 	public int GetButtonIndexFromGameObject(Transform receivedTransform)
 	{
-		int returnInt = 0;
+		int buttonIndex = 0;
 
 		for (int indexInt = 0; indexInt < buttonList.Count; indexInt++) {
 			if (receivedTransform.gameObject == buttonList[indexInt]) {
-				returnInt = indexInt;
+				buttonIndex = indexInt;
 				break;
 			}	
 		}
 		
-		return returnInt;
+		return buttonIndex;
 	}
 	
 	public int GetSelectListIndexFromString(string receivedString)
 	{
-		int returnInt = 0;
+		int selectListIndex = 0;
 		
 		for (int indexInt = 0; indexInt < selectList.Length; indexInt++) {
 			// Text not in selectList maps to index 0.
 			if (receivedString.Equals(selectList[indexInt])) {
-				returnInt = indexInt;
+				selectListIndex = indexInt;
 				break;
 			}	          
 		}
 		
-		return returnInt;
+		return selectListIndex;
 	}
 	
 	public bool CheckAvailable()
 	{
-		bool returnBool = true;
+		bool isCorrect = true;
 
 		// Only the overlap of input and answer is compared.
 		for (int indexInt = 0; indexInt < inputList.Length && indexInt < answerList.Length; indexInt++) {
 			if (!selectList[inputList[indexInt]].Equals(answerList[indexInt])) {
-				returnBool = false;
+				isCorrect = false;
 				break;
 			}
 		}
@@ -146,6 +146,6 @@ public class GimmickController010Manager : MonoBehaviour
 		PlayerPrefsX.SetIntArray("SGMK010", inputList);
 		PlayerPrefs.Save();
 
-		return returnBool;
+		return isCorrect;
 	}
 }

@@ -29,11 +29,11 @@ public class GimmickController011 : MonoBehaviour
 	{
 		// Resets to the same values as the defaults, so each failure starts a fresh blink.
 		if (this.allTimeOut != 0.5f) {
-			this.allTimeOut = 0.5f;
+			this.allTimeOut = defaultAllTimeOut;
 		}
 		
 		if (this.allTimeElapsed != 0.0f) {
-			this.allTimeElapsed = 0.0f;
+			this.allTimeElapsed = defaultAllTimeElapsed;
 		}
 		
 		if (this.timeOut != defaultTimeOut) {
@@ -41,7 +41,7 @@ public class GimmickController011 : MonoBehaviour
 		}
 		
 		if (this.timeElapsed != 0.0f) {
-			this.timeElapsed = 0.0f;
+			this.timeElapsed = defaultTimeElapsed;
 		}
 	}
 
@@ -58,13 +58,13 @@ public class GimmickController011 : MonoBehaviour
 			if (timeElapsed >= timeOut) {
 				// Toggles visibility every 0.07 s, so a 0.5 s blink gives about seven toggles.
 				buttonImage.enabled = !buttonImage.enabled;
-				timeElapsed = 0.0f;
+				timeElapsed = defaultTimeElapsed;
 			}
 			
 			allTimeElapsed = allTimeElapsed + Time.deltaTime;
 			
 			if (allTimeElapsed >= allTimeOut) {
-				allTimeElapsed = 0.0f;
+				allTimeElapsed = defaultAllTimeElapsed;
 				// Clearing the flag ends the blink for every button, since they all read the same
 				// manager flag.
 				gimmickController011Manager.blinkFlag = false;

@@ -75,12 +75,12 @@ public class GimmickController011Manager : MonoBehaviour
 
 	public bool CheckAvailable()
 	{
-		bool returnBool = true;
+		bool isCorrect = true;
 
 		// Only the overlap is compared; callers check the length first.
 		for (int indexInt = 0; indexInt < inputList.Count && indexInt < answerList.Length; indexInt++) {
 			if (!inputList[indexInt].Equals(answerList[indexInt])) {
-				returnBool = false;
+				isCorrect = false;
 				break;
 			}
 		}
@@ -89,6 +89,6 @@ public class GimmickController011Manager : MonoBehaviour
 		// Leaves inputList null, so InitializeInputList must run before the next press.
 		inputList = null;
 
-		return returnBool;
+		return isCorrect;
 	}
 }

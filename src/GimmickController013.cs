@@ -66,7 +66,7 @@ public class GimmickController013 : MonoBehaviour
 
 	void Start()
 	{
-		InitializeTime();
+		ResetDial();
 	}
 
 	public bool GetClearStatus()
@@ -80,7 +80,7 @@ public class GimmickController013 : MonoBehaviour
 		clear = true;
 	}
 	
-	private void InitializeTime()
+	private void ResetDial()
 	{
 		dial.transform.eulerAngles = new Vector3(0.0f, 0.0f, defaultDialNumber / dialCount * -360.0f);
 		// The rotation is set to zero right after, so the dial always starts at 0 degrees.
@@ -126,7 +126,7 @@ public class GimmickController013 : MonoBehaviour
 
 		selectedHand = dial;
 		
-		SpinnerScreenPoint = (Vector2)Camera.main.WorldToScreenPoint(selectedHand.transform.position);
+		SpinnerScreenPoint = Camera.main.WorldToScreenPoint(selectedHand.transform.position);
 		
 		GesturePoint.x = point.position.x;
 		GesturePoint.y = point.position.y;
@@ -142,9 +142,9 @@ public class GimmickController013 : MonoBehaviour
 		// jump to the finger.
 		originalRotateAngle = RotationAngle;
 
-		float selectDialNumber0 = Mathf.Floor((360 - dialLastAngle) / dialMoveDegree);
+		float dialNumber = Mathf.Floor((360 - dialLastAngle) / dialMoveDegree);
 		
-		Debug.Log ("CCCCC:" + selectDialNumber0);
+		Debug.Log ("CCCCC:" + dialNumber);
 	}
 
 	public void OnBeginDrag(BaseEventData eventData)
@@ -179,15 +179,12 @@ public class GimmickController013 : MonoBehaviour
 	
 	private bool CheckAndSetupAnswer()
 	{
-		bool resultBool = true;
-		
 		// More than ten steps in one direction counts as a failure and resets the dial.
 		if (currentDialMoveCount >= dialCount) {
 			GameManager.Instance.PlaySoundEffect("se_emitcan");
 
-			InitializeTime();
-			resultBool = false;
-			return resultBool;
+			ResetDial();
+			return false;
 		}
 		
 		// Solved only when the number of stops equals the answer length and each stop has a
@@ -195,8 +192,8 @@ public class GimmickController013 : MonoBehaviour
 		if (selectDialList.Count == answerDialList.Length && 
 		    selectDialList.Count == selectForwardList.Count) {
 			
-			bool flagBool = true;
-			bool clearBool = false;
+			bool allMatch = true;
+			bool solved = false;
 			
 			for (int indexInt = 0; indexInt < selectDialList.Count && indexInt < selectForwardList.Count; indexInt++) {
 				
@@ -205,21 +202,21 @@ public class GimmickController013 : MonoBehaviour
 				if (indexInt == selectDialList.Count - 1) {
 					if (selectDialList[indexInt] == answerDialList[indexInt]) {
 						if (selectDialList[indexInt] == answerDialList[indexInt]) {
-							for (int indexInt2 = 0; indexInt2 < answerDialList.Length; indexInt2++) {
-								if (selectDialList[indexInt2] != answerDialList[indexInt2]) {
-									flagBool = false;
+							for (int j = 0; j < answerDialList.Length; j++) {
+								if (selectDialList[j] != answerDialList[j]) {
+									allMatch = false;
 									break;
 								}
 							}
 							
-							if (flagBool == true) {
-								clearBool = true;
+							if (allMatch == true) {
+								solved = true;
 							}
 							
 							break;
 						}
 					} else {
-						flagBool = false;
+						allMatch = false;
 						break;
 					}
 				} else {
@@ -228,25 +225,24 @@ public class GimmickController013 : MonoBehaviour
 					if (selectForwardList[indexInt] == answerForwardList[indexInt]) {
 						
 					} else {
-						flagBool = false;
+						allMatch = false;
 						break;
 					}
 				}
 			}
 			
-			if (flagBool == true && clearBool == true) {
+			if (allMatch == true && solved == true) {
 				GameClear();
 				GameManager.Instance.PlaySoundEffect("se_gimmick");
 			}
 		} else if (selectDialList.Count > answerDialList.Length) {
 			GameManager.Instance.PlaySoundEffect("se_emitcan");
 
-			InitializeTime();
-			resultBool = false;
-			return resultBool;
+			ResetDial();
+			return false;
 		}
 		
-		return resultBool;
+		return true;
 	}
 
 	/// <summary>
@@ -278,7 +274,7 @@ public class GimmickController013 : MonoBehaviour
 			
 			PointerEventData point = eventData as PointerEventData;
 			
-			SpinnerScreenPoint = (Vector2)Camera.main.WorldToScreenPoint(selectedHand.transform.position);
+			SpinnerScreenPoint = Camera.main.WorldToScreenPoint(selectedHand.transform.position);
 			
 			GesturePoint.x = point.position.x;
 			GesturePoint.y = point.position.y; 
@@ -327,19 +323,17 @@ public class GimmickController013 : MonoBehaviour
 
 					// With the dial at 0 degrees this gives 10, folded to 0 below. At -36 it gives
 					// 11, folded to 1.
-					float selectDialNumber0 = Mathf.Floor((360 - RotationAngle) / dialMoveDegree);
+					float dialNumber = Mathf.Floor((360 - RotationAngle) / dialMoveDegree);
 					
-					float tempNumber = selectDialNumber0;
-
 					// Folds the result back into 0 to 9 after several full turns either way.
-					while (selectDialNumber0 >= dialCount) {
-						selectDialNumber0 = selectDialNumber0 - dialCount;
+					while (dialNumber >= dialCount) {
+						dialNumber = dialNumber - dialCount;
 					}
-					while (selectDialNumber0 < 0) {
-						selectDialNumber0 = selectDialNumber0 + dialCount;
+					while (dialNumber < 0) {
+						dialNumber = dialNumber + dialCount;
 					}
 
-					if (selectDialNumber0 != previousNumber) {
+					if (dialNumber != previousNumber) {
 
 						GameManager.Instance.PlaySoundEffect("se_switch1");
 
@@ -349,34 +343,34 @@ public class GimmickController013 : MonoBehaviour
 							startCheck = true;
 							currentDialMoveCount++;
 
-							selectDialList.Add((int)selectDialNumber0);
-							selectForwardList.Add(checkLeft(selectDialNumber0, previousNumber));
+							selectDialList.Add((int)dialNumber);
+							selectForwardList.Add(checkLeft(dialNumber, previousNumber));
 						} else {
 						
-							bool tempCheck = checkLeft(selectDialNumber0, previousNumber);
+							bool movedLeft = checkLeft(dialNumber, previousNumber);
 
 							// Moving the same way updates the current stop. Reversing opens a new
 							// stop and restarts the step count at 1.
-							if (tempCheck) {
+							if (movedLeft) {
 								if (selectForwardList[selectForwardList.Count - 1]) {
 									
-									selectDialList[selectDialList.Count - 1] = (int)selectDialNumber0;
+									selectDialList[selectDialList.Count - 1] = (int)dialNumber;
 									currentDialMoveCount++;
 								} else {
 									
-									selectDialList.Add((int)selectDialNumber0);
+									selectDialList.Add((int)dialNumber);
 									currentDialMoveCount = 1;
 									selectForwardList.Add(true);
 								}
 							} else {
 								if (selectForwardList[selectForwardList.Count - 1]) {
 
-									selectDialList.Add((int)selectDialNumber0);
+									selectDialList.Add((int)dialNumber);
 									currentDialMoveCount = 1;
 									selectForwardList.Add(false);
 								} else {
 
-									selectDialList[selectDialList.Count - 1] = (int)selectDialNumber0;
+									selectDialList[selectDialList.Count - 1] = (int)dialNumber;
 									currentDialMoveCount++;
 								}
 							}
@@ -384,7 +378,7 @@ public class GimmickController013 : MonoBehaviour
 						
 						// On failure the dial has been reset, so previousNumber stays as it was.
 						if (CheckAndSetupAnswer() == true) {
-							previousNumber = selectDialNumber0;
+							previousNumber = dialNumber;
 						}
 					}
 				}
