@@ -26,7 +26,7 @@ public class SeManager : MonoBehaviour
 			// with that key throws.
 			var clip = Resources.Load("Audio/SE/" + keyName) as AudioClip;
 			if(clip != null) {
-				var newAud = (AudioSource)this.gameObject.AddComponent<AudioSource>();
+				var newAud = this.gameObject.AddComponent<AudioSource>();
 				newAud.clip = clip;
 				_audioPool.Add(keyName, newAud);
 			}

@@ -28,14 +28,14 @@ public class SelectHintButton : MonoBehaviour
 		PlaySoundEffect ("se_button1");
 		// Depends on the prefab nesting depth; moving the button in the hierarchy makes this
 		// lookup return null and the branches below throw.
-		SelectHintController scene = transform.parent.parent.parent.parent.GetComponent<SelectHintController> ();
+		SelectHintController controller = transform.parent.parent.parent.parent.GetComponent<SelectHintController> ();
 		if (hintItem != null) {
 			if (hintItem.unlockHint == true) {
 				// Display detail notice.
-				scene.RefreshDetailView (hintItem, false);
+				controller.RefreshDetailView (hintItem, false);
 			} else {
 				// Message for unlock hint.
-				scene.DisplayMessageForUnlockHint (hintItem, hintIndex);
+				controller.DisplayMessageForUnlockHint (hintItem, hintIndex);
 			}
 		}
 	}
@@ -44,16 +44,16 @@ public class SelectHintButton : MonoBehaviour
 	public void OnClickAnswer ()
 	{
 		PlaySoundEffect ("se_button1");
-		SelectHintController scene = transform.parent.parent.parent.parent.GetComponent<SelectHintController> ();
+		SelectHintController controller = transform.parent.parent.parent.parent.GetComponent<SelectHintController> ();
 		if (hintItem != null) {
 			// Unlocked answers open the detail view directly; locked ones ask whether to watch a
 			// video first.
 			if (hintItem.unlockAnswer == true) {
 				// Display detail notice.
-				scene.RefreshDetailView (hintItem, true);
+				controller.RefreshDetailView (hintItem, true);
 			} else {
 				// Message for unlock answer.
-				scene.DisplayMessageForUnlockAnswer (hintItem, hintIndex);
+				controller.DisplayMessageForUnlockAnswer (hintItem, hintIndex);
 			}
 		}
 	}

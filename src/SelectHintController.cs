@@ -118,8 +118,6 @@ public class SelectHintController : MonoBehaviour
 
 	public void HandleRewardBasedVideoRewarded (object sender, Reward args)
 	{
-		string type = args.Type;
-		double amount = args.Amount;
 
 		// Unlock hint or answer.
 		UnlockHint ();
@@ -140,19 +138,19 @@ public class SelectHintController : MonoBehaviour
 
 	public void OnShowAd ()
 	{
-		bool result = false;
+		bool adShown = false;
 		// maio is tried first; the Google video is only shown when maio cannot show.
 		if (Maio.CanShow () == true) {
 			Maio.Show ();
-			result = true;
+			adShown = true;
 		} else if (rewardBasedVideo.IsLoaded () == true) {
 			rewardBasedVideo.Show ();
-			result = true;
+			adShown = true;
 		}
 
 		// When neither network is ready, an error is shown and both are asked to load again for
 		// the next tap.
-		if(result != true){
+		if(adShown != true){
 			displayErrorMessage ();
 			Maio.Start ("YOUR_MAIO_MEDIA_ID");
 			RequestRewardBasedVideo ();
@@ -231,11 +229,11 @@ public class SelectHintController : MonoBehaviour
 
 			// Set hint title text.
 			RectTransform hintTitleTextRect = prefabInstance.transform.Find ("TitleText").GetComponent<RectTransform> ();
-			Text hintTitleTextText = hintTitleTextRect.GetComponent<Text> ();
+			Text hintTitleText = hintTitleTextRect.GetComponent<Text> ();
 			if (Application.systemLanguage.ToString () == "Japanese") {
-				hintTitleTextText.text = hintItem.hintTitleJP;
+				hintTitleText.text = hintItem.hintTitleJP;
 			} else {
-				hintTitleTextText.text = hintItem.hintTitleEN;
+				hintTitleText.text = hintItem.hintTitleEN;
 			}
 
 			// Set lock icon for unlocking hint.
@@ -398,14 +396,14 @@ public class SelectHintController : MonoBehaviour
 			// Disable lock icon.
 			if (hintButtonList.Count > selectedIndex) {
 				GameObject eachButton = hintButtonList [selectedIndex];
-				RectTransform hintLockImageIconRect = null;
+				RectTransform lockImageRect = null;
 				if (answerFlag) {
-					hintLockImageIconRect = eachButton.transform.Find ("AnswerLockImage").GetComponent<RectTransform> ();
+					lockImageRect = eachButton.transform.Find ("AnswerLockImage").GetComponent<RectTransform> ();
 				} else {
-					hintLockImageIconRect = eachButton.transform.Find ("HintLockImage").GetComponent<RectTransform> ();
+					lockImageRect = eachButton.transform.Find ("HintLockImage").GetComponent<RectTransform> ();
 				}
-				Image hintLockImageImage = hintLockImageIconRect.GetComponent<Image> ();
-				hintLockImageImage.enabled = false;
+				Image lockImage = lockImageRect.GetComponent<Image> ();
+				lockImage.enabled = false;
 
 				// Congraturation message
 				if (messageDialog1 != null && (SingletonMonoBehaviour<GameManager>.Instance.saveData.hintDatas.Count > selectedIndex)) {

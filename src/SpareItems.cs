@@ -86,19 +86,19 @@ public static class SpareItems {
 	{
 		int itemIndex = 0;
 
-		bool checker = false;
+		bool found = false;
 		for (; itemIndex < spareItems.Count; itemIndex++)
 		{
 			SpareItem spareItem = spareItems [itemIndex];
 			if (spareItem.spareId.Equals (spareId)) {
-				checker = true;
+				found = true;
 				break;
 			}
 		}
 
 		// An unknown id returns 0, the same as the first item, so callers cannot tell a miss from
 		// a match.
-		if(checker != true){
+		if(found != true){
 			itemIndex = 0;
 		}
 

@@ -119,16 +119,16 @@ public class StoryController : MonoBehaviour
                     {
                         messageFlow = false;
 
-                        var lastList = string.Empty;
+                        var earlierLines = string.Empty;
 
                         // These are the page's earlier lines, separated by blank lines. The line
                         // at currentLine - 1 is currentText and is added separately.
                         for (int i = 0; i < currentLine - 1; i++)
                         {
-                            lastList = lastList + scenarioList[currentPage].List[i] + "\n\n";
+                            earlierLines = earlierLines + scenarioList[currentPage].List[i] + "\n\n";
                         }
 
-                        uiText.text = lastList + currentText;
+                        uiText.text = earlierLines + currentText;
                     }
                 }
             }
@@ -141,14 +141,14 @@ public class StoryController : MonoBehaviour
 
                 if (passingCharacter != lastUpdateCharacter)
                 {
-                    var lastList = string.Empty;
+                    var earlierLines = string.Empty;
 
                     for (int i = 0; i < currentLine - 1; i++)
                     {
-                        lastList = lastList + scenarioList[currentPage].List[i] + "\n\n";
+                        earlierLines = earlierLines + scenarioList[currentPage].List[i] + "\n\n";
                     }
 
-                    uiText.text = lastList + currentText.Substring(0, passingCharacter);
+                    uiText.text = earlierLines + currentText.Substring(0, passingCharacter);
                     lastUpdateCharacter = passingCharacter;
                 }
                 else if (messageFlow == true && lastUpdateCharacter > 0 && lastUpdateCharacter == currentText.Length)

@@ -23,13 +23,12 @@ public static class Tools
     {
         float timeElapsed = 0;
         Color startColor = target.color;
-        Color endColor = color;
 
         while (timeElapsed < duration)
         {
             timeElapsed += Time.deltaTime;
             // timeElapsed / duration can pass 1. Color.Lerp clamps, so the final color is exact.
-            target.color = Color.Lerp(startColor, endColor, timeElapsed / duration);
+            target.color = Color.Lerp(startColor, color, timeElapsed / duration);
             yield return null;
         }
     }

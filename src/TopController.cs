@@ -22,7 +22,7 @@ public class TopController : MonoBehaviour
 
     private SaveData saveData;
     private bool saveExist = false;
-    private float time = 1f;
+    private float curtainCountdown = 1f;
 
     /// <summary>
     /// A true "SOUND" value means muted, so effects play only while it is false.
@@ -144,19 +144,19 @@ public class TopController : MonoBehaviour
             }
         }
 
-        // time is 1 at rest, above the 0.1 gate, so the countdown runs only after a button sets it
+        // curtainCountdown is 1 at rest, above the 0.1 gate, so the countdown runs only after a button sets it
         // to 0.1. Falling 0.1 per second, it reaches 0 after about one second.
-        if (time <= 0.1f)
+        if (curtainCountdown <= 0.1f)
         {
             //時間をカウントダウン
-            time -= 0.1f * Time.deltaTime;
+            curtainCountdown -= 0.1f * Time.deltaTime;
         }
 
         //スタートボタン押下後カーテンが完全に閉じたら本編開始
-        if (time <= 0f)
+        if (curtainCountdown <= 0f)
         {
             // Reset to 1 so the scene load is not triggered again on later frames.
-            time = 1f;
+            curtainCountdown = 1f;
             // Persistent objects are destroyed before the Game scene loads.
             DontDestroyObjectManager.DestroyAll();
             SceneManager.LoadScene("Game");
@@ -188,7 +188,7 @@ public class TopController : MonoBehaviour
         {
             curtain.Play("CurtainClosure");
             //変数つくるのめんどくさいのでとりあえず
-            time = 0.1f;
+            curtainCountdown = 0.1f;
             PlaySoundEffect("se_button1");
             PlaySoundEffect("se_curtain");
         }
@@ -198,7 +198,7 @@ public class TopController : MonoBehaviour
     {
         curtain.Play("CurtainClosure");
         //変数つくるのめんどくさいのでとりあえず
-        time = 0.1f;
+        curtainCountdown = 0.1f;
         PlaySoundEffect("se_button1");
         PlaySoundEffect("se_curtain");
     }
@@ -262,15 +262,15 @@ public class TopController : MonoBehaviour
     public void ButtonClickForFinish()
     {
 
-        var initLabel = finishDialog.transform.Find("Container/ConstFinishLabel").GetComponent<Text>();
+        var finishLabel = finishDialog.transform.Find("Container/ConstFinishLabel").GetComponent<Text>();
 
         if (Application.systemLanguage.ToString() == "Japanese")
         {
-            initLabel.text = "アプリを終了しますか？";
+            finishLabel.text = "アプリを終了しますか？";
         }
         else
         {
-            initLabel.text = "Do you want to finish?";
+            finishLabel.text = "Do you want to finish?";
         }
 
         finishDialog.SetActive(true);
@@ -296,7 +296,7 @@ public class TopController : MonoBehaviour
 
         curtain.Play("CurtainClosure");
         //変数つくるのめんどくさいのでとりあえず
-        time = 0.1f;
+        curtainCountdown = 0.1f;
 
         PlaySoundEffect("se_button1");
         PlaySoundEffect("se_curtain");
